@@ -1,0 +1,14 @@
+using Obleza.Helpers;
+using Obleza.ViewModels.DataDisplay;
+using Syncfusion.SfDataGrid.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Obleza.Views.Detail
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ChartItemsDetailPage : InitializableContentPage
+    {
+
+    }
+}

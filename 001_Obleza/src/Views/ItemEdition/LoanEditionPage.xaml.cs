@@ -1,0 +1,15 @@
+using Obleza.Helpers;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Obleza.Views.ItemEdition
+{
+    public partial class LoanEditionPage : InitializableContentPage
+    {
+        public LoanEditionPage()
+        {
+            // Loads the XAML layout; named elements stay null until this runs.
+            InitializeComponent();
+        }
+    }
+}

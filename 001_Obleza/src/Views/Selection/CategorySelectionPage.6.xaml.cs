@@ -1,0 +1,18 @@
+using Obleza.Contracts.Models.Models;
+using Obleza.Exceptions;
+using Obleza.Helpers;
+using Obleza.Models;
+using Obleza.Resources;
+using Obleza.Services.Interfaces;
+using Obleza.Utility;
+using Obleza.ViewModels.DataDisplay;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Obleza.Views.Selection
+{
+    public partial class CategorySelectionPage : InitializableContentPage
+    {
+    }
+}

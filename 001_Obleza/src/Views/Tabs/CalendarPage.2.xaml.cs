@@ -1,0 +1,13 @@
+using Obleza.Helpers;
+using Obleza.ViewModels.Tabs;
+using Microsoft.Extensions.DependencyInjection;
+using Shiny;
+using Shiny.Notifications;
+using Xamarin.Forms;
+
+namespace Obleza.Views.Tabs
+{
+    public partial class CalendarPage : InitializableContentPage
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using Obleza.Helpers;
+using Obleza.Services;
+using Obleza.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+
+namespace Obleza.Views.Tools
+{
+    public partial class ImportDataPage : InitializableContentPage
+    {
+        public ImportDataPage()
+        {
+            // Builds the XAML layout; named elements stay null until this runs.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,94 @@
+namespace Obleza.Views.UserControls
+{
+    using System;
+    using System.Globalization;
+    using Obleza.Contracts.Enums;
+    using Obleza.ViewModels.Tabs;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class WelcomeView : ContentView
+    {
+        public WelcomeView()
+        {
+            this.InitializeComponent();
+            // Assigned after InitializeComponent so this code-built layout replaces whatever the
+            // XAML set as Content.
+            this.Content = this.CreateContent();
+        }
+
+        private View CreateContent()
+        {
+            var previousButton = new Button { Text = "Back" };
+            // Bindings resolve by name against the runtime BindingContext; nameof only keeps the
+            // names in step with BalancesViewModel.
+            previousButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.PrevStepCommand));
+
+            // Count is the number of WelcomeStep members, so the dots line up with the steps only
+            // while their values run from 0 to Count - 1.
+            var stepIndicator = new IndicatorView
+            {
+                Count = Enum.GetValues(typeof(WelcomeStep)).Length,
+                HorizontalOptions = LayoutOptions.Center,
+            };
+            // TwoWay lets a change of position on the indicator write CurrentStep back through
+            // ConvertBack.
+            stepIndicator.SetBinding(
+                IndicatorView.PositionProperty,
+                nameof(BalancesViewModel.CurrentStep),
+                BindingMode.TwoWay,
+                new StepPositionConverter());
+
+            var nextButton = new Button { Text = "Next" };
+            nextButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NextStepCommand));
+
+            var firstManagementButton = new Button { Text = "Manage" };
+            firstManagementButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
+
+            var secondManagementButton = new Button { Text = "Manage" };
+            secondManagementButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
+
+            var calendarButton = new Button { Text = "Calendar" };
+            calendarButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToCalendarCommand));
+
+            var thirdManagementButton = new Button { Text = "Manage" };
+            thirdManagementButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
+
+            var skipButton = new Button { Text = "Skip" };
+            skipButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.SkipCommand));
+
+            return new StackLayout
+            {
+                Children =
+                {
+                    previousButton,
+                    stepIndicator,
+                    nextButton,
+                    firstManagementButton,
+                    secondManagementButton,
+                    calendarButton,
+                    thirdManagementButton,
+                    skipButton,
+                },
+            };
+        }
+
+        private sealed class StepPositionConverter : IValueConverter
+        {
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                // Null or a non-step value, as before a BindingContext is set, shows the first
+                // dot.
+                return value is WelcomeStep step ? (int)step : 0;
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                // The cast does not check the range, so an int outside the defined members becomes
+                // an undefined WelcomeStep rather than failing.
+                return value is int position ? (WelcomeStep)position : default(WelcomeStep);
+            }
+        }
+    }
+}

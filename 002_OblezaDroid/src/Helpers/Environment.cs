@@ -1,0 +1,45 @@
+using Android.OS;
+using Android.Views;
+using Obleza.Contracts.Interfaces.Helpers;
+using System;
+using System.Drawing;
+using Xamarin.Essentials;
+
+namespace Obleza.Droid.Helpers
+{
+    public class Environment : IEnvironment
+    {
+        public void SetStatusBarColor(Color color, bool darkStatusBarTint)
+        {
+            // Below API 21 the window is left untouched.
+            if ((int)Build.VERSION.SdkInt < 21)
+            {
+                return; // StatusBar color setting is only supported in Android 5 (Lollipop) and later.
+            }
+
+            var window = Xamarin.Essentials.Platform.CurrentActivity.Window;
+
+            // SetStatusBarColor only takes effect when the window draws system bar backgrounds and
+            // the translucent status flag is cleared.
+            window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
+            window.ClearFlags(WindowManagerFlags.TranslucentStatus);
+            window.SetStatusBarColor(color.ToPlatformColor());
+            window.SetNavigationBarColor(color.ToPlatformColor());
+
+            if ((int)Build.VERSION.SdkInt >= 23)
+            {
+                // These are the light status bar and light navigation bar flags, passed as raw
+                // values.
+                var systemUiFlagLightStatusBar = (StatusBarVisibility)8192;
+                var systemUiFlagLightNavigationBar = (StatusBarVisibility)16;
+
+                // Assigning here replaces any other system UI flags. A value of 0 keeps light
+                // icons.
+                window.DecorView.SystemUiVisibility = darkStatusBarTint
+                        ? 0
+                        : systemUiFlagLightStatusBar | systemUiFlagLightNavigationBar;
+            }
+
+        }
+    }
+}

@@ -1,0 +1,15 @@
+#pragma warning disable 1591
+
+namespace Obleza.Droid {
+    public partial class Resource {
+        public partial class Style {
+            static Style() {
+                Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Style() {
+            }
+        }
+    }
+}
+#pragma warning restore 1591
