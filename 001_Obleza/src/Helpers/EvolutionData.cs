@@ -1,4 +1,5 @@
 using Syncfusion.SfChart.XForms;
+using Xamarin.Forms;
 using Xamarin.CommunityToolkit.ObjectModel;
 
 namespace Obleza.Helpers
@@ -10,6 +11,7 @@ namespace Obleza.Helpers
     {
         public ObservableRangeCollection<ChartDataPoint> ChartPoints { get; set; }
 
+        public ObservableRangeCollection<Color> BalanceColors { get; set; }
 
     }
 }

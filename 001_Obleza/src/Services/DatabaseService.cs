@@ -71,7 +71,7 @@ namespace Obleza.Services
                         // Only local databases keep the local-to-sync id map. Only the cloud copy
                         // keeps key-change tables, which record renames and moves for other
                         // devices to replay.
-                        if (_targetDatabase == TargetDatabase.DefaultDatabase || _targetDatabase == TargetDatabase.LocalSync)
+                        if (_targetDatabase == TargetDatabase.Local || _targetDatabase == TargetDatabase.LocalSync)
                         {
                             await db.CreateTableAsync<LocalToSyncRelationItem>();
                         }
@@ -535,7 +535,7 @@ namespace Obleza.Services
             await Task.Run(() =>
             {
                 projectedIncome = currentMonthRecurrings
-                                .Where(r => r.RecurringType == RecurringType.Recurring
+                                .Where(r => r.RecurringType == RecurringType.Reminder
                                 && r.CategoryId != null && r.TransactionType == TransactionType.Income && r.IsPaid != true)
                                 .Sum(r => r.EstimatedAmount);
 
@@ -794,7 +794,7 @@ namespace Obleza.Services
 
             var sqlCommand = string.Empty;
 
-            if (recurring.RecurringType == RecurringType.Recurring)
+            if (recurring.RecurringType == RecurringType.Reminder)
             {
                 sqlCommand = $"select sum (t.Amount) from Transactions t left join Categories c on t.CategoryId = c.Id where t.IsDeleted = false ";
                 sqlCommand += $"and t.CategoryId = {recurring.CategoryId} ";

@@ -361,7 +361,7 @@ namespace Obleza.Helpers.ModelHelpers
             foreach (var exclusion in recurringExclusions.Where(e => e.RecurringId == recurringID && !e.IsDeleted))
             {
                 // One month exclusion
-                if (exclusion.ExclusionType == ExclusionType.OneMonth && date.Month == (int)exclusion.ExcludedMonth)
+                if (exclusion.ExclusionType == ExclusionType.Month && date.Month == (int)exclusion.ExcludedMonth)
                 {
                     return true;
                 }
@@ -583,7 +583,7 @@ namespace Obleza.Helpers.ModelHelpers
 
             // Plain recurrings match on category alone, so any transaction in the same category
             // can mark them paid.
-            var transaction = transactions.FirstOrDefault(t => ((recurring.RecurringType == RecurringType.Recurring && t.CategoryId == recurring.CategoryId) || (recurring.RecurringType == RecurringType.Loan && !t.IsAmortization && t.RecurringId == recurring.Id)) && !t.IsAssignedToRecurring);
+            var transaction = transactions.FirstOrDefault(t => ((recurring.RecurringType == RecurringType.Reminder && t.CategoryId == recurring.CategoryId) || (recurring.RecurringType == RecurringType.Loan && !t.IsAmortization && t.RecurringId == recurring.Id)) && !t.IsAssignedToRecurring);
 
             if (transaction != null)
             {

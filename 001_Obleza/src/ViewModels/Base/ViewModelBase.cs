@@ -278,7 +278,7 @@ namespace Obleza.ViewModels.Base
                 // second interactive login.
                 GlobalData.IsLoginRequested = false;
 
-                await GlobalData.OneDriveService.InitAsync(interactive: true);
+                await GlobalData.OneDriveService.InitAsync(force: true);
 
                 if (GlobalData.OneDriveService.IsLoggedIn)
                 {

@@ -82,7 +82,7 @@ namespace Obleza.ViewModels.DataDisplay
         /// <summary>
         /// Derived from the field, and RecurringType's setter notifies only its own name.
         /// </summary>
-        public bool IsRecurring { get => _recurringType == RecurringType.Transaction; }
+        public bool IsRecurring { get => _recurringType == RecurringType.Reminder; }
         public bool IsOverdue { get => _isOverdue; set => SetProperty(ref _isOverdue, value); }
         public bool IsEnoughBalance { get => _isEnoughBalance; set => SetProperty(ref _isEnoughBalance, value); }
         public bool IsPaid { get => _isPaid; set => SetProperty(ref _isPaid, value); }

@@ -1,0 +1,10 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum AccountType
+    {
+        Bank,
+        CreditCard,
+        Wallet,
+        Savings
+    }
+}

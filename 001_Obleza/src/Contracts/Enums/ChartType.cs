@@ -1,0 +1,8 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum ChartType
+    {
+        Column,
+        Pie
+    }
+}

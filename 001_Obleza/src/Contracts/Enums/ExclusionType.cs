@@ -1,0 +1,9 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum ExclusionType
+    {
+        Month,
+        DateRange,
+        DateRangeNonRepetitive
+    }
+}

@@ -1,0 +1,11 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum GroupType
+    {
+        Category,
+        Subcategory,
+        Day,
+        Month,
+        Year
+    }
+}

@@ -1,0 +1,11 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum ImportStep
+    {
+        Load,
+        Settings,
+        Fields,
+        Categories,
+        Import
+    }
+}

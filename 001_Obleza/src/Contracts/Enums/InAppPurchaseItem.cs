@@ -1,0 +1,11 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum InAppPurchaseItem
+    {
+        RemoveAds,
+        ImagesPack1,
+        Budgets,
+        Loans,
+        CustomImages
+    }
+}

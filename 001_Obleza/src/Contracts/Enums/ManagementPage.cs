@@ -1,0 +1,13 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum ManagementPage
+    {
+        Accounts,
+        Categories,
+        Budgets,
+        Loans,
+        Reminders,
+        AccountImages,
+        CategoryImages
+    }
+}

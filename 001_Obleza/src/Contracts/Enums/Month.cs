@@ -1,0 +1,18 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum Month
+    {
+        January = 1,
+        February,
+        March,
+        April,
+        May,
+        June,
+        July,
+        August,
+        September,
+        October,
+        November,
+        December
+    }
+}

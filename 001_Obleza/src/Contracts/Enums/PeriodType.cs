@@ -1,0 +1,8 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum PeriodType
+    {
+        Month,
+        Range
+    }
+}

@@ -1,0 +1,8 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum SyncDirection
+    {
+        LocalToSync,
+        SyncToLocal
+    }
+}

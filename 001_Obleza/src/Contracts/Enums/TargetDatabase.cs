@@ -1,0 +1,11 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum TargetDatabase
+    {
+        Local,
+        LocalSync,
+        CloudSync,
+        ZipSync,
+        TempLocal
+    }
+}

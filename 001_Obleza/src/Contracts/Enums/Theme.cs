@@ -1,0 +1,9 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum Theme
+    {
+        Default,
+        Light,
+        Dark
+    }
+}

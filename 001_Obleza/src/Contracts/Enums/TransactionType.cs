@@ -1,0 +1,12 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum TransactionType
+    {
+        Income,
+        Expense,
+        Transfer,
+        Loan,
+        LoanAmortization,
+        All
+    }
+}

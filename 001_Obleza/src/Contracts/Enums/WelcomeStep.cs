@@ -1,0 +1,11 @@
+namespace Obleza.Contracts.Enums
+{
+    public enum WelcomeStep
+    {
+        Welcome,
+        Accounts,
+        Categories,
+        Calendar,
+        Reminders
+    }
+}

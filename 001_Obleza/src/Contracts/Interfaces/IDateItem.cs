@@ -1,0 +1,9 @@
+using System;
+
+namespace Obleza.Contracts.Interfaces
+{
+    public interface IDateItem
+    {
+        DateTime Date { get; }
+    }
+}

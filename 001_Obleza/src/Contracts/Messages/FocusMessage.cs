@@ -1,0 +1,5 @@
+namespace Obleza.Contracts.Messages
+{
+    public class FocusMessage
+    {}
+}

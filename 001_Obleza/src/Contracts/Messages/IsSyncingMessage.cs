@@ -1,0 +1,7 @@
+namespace Obleza.Contracts.Messages
+{
+    public class IsSyncingMessage
+    {
+        public bool IsSyncing { get; set; }
+    }
+}

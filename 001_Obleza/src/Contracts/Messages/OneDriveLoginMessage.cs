@@ -1,0 +1,7 @@
+namespace Obleza.Contracts.Messages
+{
+    public class OneDriveLoginMessage
+    {
+        public bool LoggedIn { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obleza.Contracts.Messages
+{
+    public class ScrollToItemMessage
+    {
+        public object Item { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obleza.Converters
+{
+    public class TransactionTypeToTextColorConverter : TransactionTypeToColorConverter
+    {
+        protected override string Suffix => "TextColor";
+    }
+}

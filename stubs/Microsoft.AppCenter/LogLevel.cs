@@ -1,0 +1,8 @@
+// Stand-in for Microsoft.AppCenter's LogLevel.
+namespace Microsoft.AppCenter
+{
+    public enum LogLevel
+    {
+        None
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Plugin.InAppBilling's ItemType: the kind of store item.
+namespace Plugin.InAppBilling
+{
+    public enum ItemType
+    {
+        InAppPurchase
+    }
+}

@@ -1,0 +1,121 @@
+// Stand-in for Xamarin.Forms.Platform.Android (the Android platform): a platform with no renderer.
+// It installs the platform services, creates and enables the pages the app shows, and answers
+// alerts through AlertHandler.
+using System;
+using System.Collections.Generic;
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public static class NoRendererPlatform
+    {
+        const string AlertSignal = "Xamarin.SendAlert";
+
+        static readonly object subscriber = new object();
+        static readonly HashSet<Shell> hookedShells = new HashSet<Shell>();
+
+        public static readonly List<AlertArguments> Alerts = new List<AlertArguments>();
+
+        public static Func<AlertArguments, bool> AlertHandler = DefaultAlertHandler;
+
+        public static bool DefaultAlertHandler(AlertArguments alert)
+        {
+            Console.WriteLine("ALERT: " + alert.Title + " / " + alert.Message);
+            return alert.Accept != null;
+        }
+
+        internal static void Install()
+        {
+            Device.PlatformServices = new PlatformServices();
+            Device.Info = new PhoneDeviceInfo();
+            Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, AlertSignal);
+            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, AlertSignal, OnAlert);
+        }
+
+        internal static void Load(Application application)
+        {
+            Application.Current = application;
+            application.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(Application.MainPage))
+                {
+                    Show(application.MainPage);
+                }
+            };
+            application.DescendantAdded += (sender, e) =>
+            {
+                if (e.Element is Page page)
+                {
+                    page.IsPlatformEnabled = true;
+                }
+            };
+            Show(application.MainPage);
+            application.SendStart();
+        }
+
+        static void Show(Page page)
+        {
+            if (page == null)
+            {
+                return;
+            }
+            page.IsPlatformEnabled = true;
+            if (page is Shell shell)
+            {
+                if (hookedShells.Add(shell))
+                {
+                    shell.Navigated += (sender, e) => ShowShell(shell);
+                    shell.PropertyChanged += (sender, e) =>
+                    {
+                        if (e.PropertyName == nameof(Shell.CurrentState))
+                        {
+                            ShowShell(shell);
+                        }
+                    };
+                }
+                ShowShell(shell);
+            }
+            ShowStacks(page.Navigation);
+        }
+
+        static void ShowShell(Shell shell)
+        {
+            var content = shell.CurrentItem?.CurrentItem?.CurrentItem;
+            if (content != null)
+            {
+                ((IShellContentController)content).GetOrCreateContent().IsPlatformEnabled = true;
+            }
+            ShowStacks(shell.Navigation);
+        }
+
+        static void ShowStacks(INavigation navigation)
+        {
+            foreach (var page in navigation.NavigationStack)
+            {
+                if (page != null)
+                {
+                    page.IsPlatformEnabled = true;
+                }
+            }
+            foreach (var page in navigation.ModalStack)
+            {
+                if (page != null)
+                {
+                    page.IsPlatformEnabled = true;
+                }
+            }
+        }
+
+        static void OnAlert(Page sender, AlertArguments alert)
+        {
+            lock (Alerts)
+            {
+                Alerts.Add(alert);
+            }
+            alert.SetResult(AlertHandler(alert));
+        }
+    }
+}

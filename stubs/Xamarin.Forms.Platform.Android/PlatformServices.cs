@@ -1,0 +1,167 @@
+// Stand-in for Xamarin.Forms.Platform.Android (the Android platform services): no main thread
+// (actions run at once), no animation ticks, timers on the thread pool, platform Android.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    class PlatformServices : IPlatformServices
+    {
+        static readonly HttpClient http = new HttpClient();
+        static readonly HashSet<Timer> timers = new HashSet<Timer>();
+
+        public bool IsInvokeRequired
+        {
+            get { return false; }
+        }
+
+        public OSAppTheme RequestedTheme
+        {
+            get { return OSAppTheme.Light; }
+        }
+
+        public string RuntimePlatform
+        {
+            get { return Device.Android; }
+        }
+
+        public void BeginInvokeOnMainThread(Action action)
+        {
+            action();
+        }
+
+        public Ticker CreateTicker()
+        {
+            return new DisabledTicker();
+        }
+
+        public Assembly[] GetAssemblies()
+        {
+            return AppDomain.CurrentDomain.GetAssemblies();
+        }
+
+        public string GetHash(string input)
+        {
+            return GetMD5Hash(input);
+        }
+
+        public string GetMD5Hash(string input)
+        {
+            return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input))).ToLowerInvariant();
+        }
+
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+        {
+            switch (size)
+            {
+                case NamedSize.Micro:
+                    return 10;
+                case NamedSize.Small:
+                    return 14;
+                case NamedSize.Medium:
+                    return 17;
+                case NamedSize.Large:
+                    return 22;
+                case NamedSize.Body:
+                    return 16;
+                case NamedSize.Header:
+                    return 96;
+                case NamedSize.Title:
+                    return 24;
+                case NamedSize.Subtitle:
+                    return 16;
+                case NamedSize.Caption:
+                    return 12;
+                default:
+                    return 14;
+            }
+        }
+
+        public Color GetNamedColor(string name)
+        {
+            return Color.Default;
+        }
+
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
+        {
+            return http.GetStreamAsync(uri, cancellationToken);
+        }
+
+        public IIsolatedStorageFile GetUserStoreForApplication()
+        {
+            return new FolderStorage();
+        }
+
+        public void OpenUriAction(Uri uri)
+        {
+            Console.WriteLine("OPEN URI: " + uri);
+        }
+
+        public void StartTimer(TimeSpan interval, Func<bool> callback)
+        {
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                bool again;
+                try
+                {
+                    again = callback();
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("Timer callback failed: " + ex);
+                    again = false;
+                }
+                lock (timers)
+                {
+                    if (again && timers.Contains(timer))
+                    {
+                        timer.Change(interval, Timeout.InfiniteTimeSpan);
+                        return;
+                    }
+                    timers.Remove(timer);
+                }
+                timer.Dispose();
+            });
+            lock (timers)
+            {
+                timers.Add(timer);
+            }
+            timer.Change(interval, Timeout.InfiniteTimeSpan);
+        }
+
+        public void QuitApplication()
+        {
+            Console.WriteLine("QUIT requested");
+        }
+
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
+        {
+            return new SizeRequest(new Size(0, 0));
+        }
+
+        class DisabledTicker : Ticker
+        {
+            public override bool SystemEnabled
+            {
+                get { return false; }
+            }
+
+            protected override void EnableTimer()
+            {
+            }
+
+            protected override void DisableTimer()
+            {
+            }
+        }
+    }
+}

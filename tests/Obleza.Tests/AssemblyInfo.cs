@@ -1,0 +1,4 @@
+using Xunit;
+
+// Xamarin.Forms keeps static state (Device, DependencyService, MessagingCenter, Routing).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
