@@ -1,12 +1,8 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Obleza.Contracts.Models;
-using Obleza.Data;
 using Obleza.Services;
 using Obleza.Views;
-using Obleza.Views.Authentication;
-using Obleza.Views.UserPreferences;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
@@ -21,11 +17,21 @@ using SQLite;
 using Syncfusion.Licensing;
 using Xamarin.Forms;
 using Application = Xamarin.Forms.Application;
+using IScheduleService = Shiny.Jobs.IJobManager;
+using MainPage = Obleza.ApplicationShell;
+using SetupPage = Obleza.ApplicationShell;
 
 namespace Obleza
 {
     public partial class App : Application
     {
+        public static SetupManager SetupManager { get; } = new SetupManager();
+        public static bool IsSetupDone => !Helpers.GlobalData.IsWelcomeActive;
+        public static RagsContainer Container => RagsContainer.Default;
+        public static INavigator Navigator { get; } = new XamarinNavigator();
+        public static IScheduleService ScheduleService { get; set; }
+        public static OneDriveConnectionService AuthenticationService => Helpers.GlobalData.OneDriveService;
+
         public App()
         {
             InitializeComponent();
@@ -38,7 +44,7 @@ namespace Obleza
             {
                 Log.Logger.ForCategory(LogCategory.App).Warning("We are starting the Main Page");
                 MainPage = new SplashPage();
-                ((ApplicationShell)Current).Initialize();
+                new ApplicationShell().Initialize();
             }
         }
         
@@ -56,7 +62,7 @@ namespace Obleza
             if (!initialized)
             {
                 MainPage = new SplashPage();
-                ((ApplicationShell)Current).Initialize();
+                new ApplicationShell().Initialize();
             }
 
         }
@@ -79,7 +85,7 @@ namespace Obleza
                 // on every resume.
                 if(!(MainPage is SplashPage))
                     MainPage = new SplashPage();
-                ((ApplicationShell)Current).Initialize();
+                new ApplicationShell().Initialize();
             }else if (MainPage is SplashPage)
             {
                 // Once initialized, a resume that still sits on the splash page continues to setup

@@ -3,7 +3,6 @@ using Obleza.Contracts.Interfaces;
 using Obleza.Converters;
 using Obleza.Helpers;
 using Obleza.Models;
-using Obleza.ViewModels.AccountManagement;
 using Obleza.ViewModels.Base;
 using Obleza.ViewModels.DataDisplay;
 using Obleza.Views.ItemManagement;

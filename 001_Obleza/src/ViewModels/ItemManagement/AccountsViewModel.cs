@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Obleza.Contracts.Messages;
-using Obleza.ViewModels.MessageBox;
 using Obleza.Views;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using Obleza.Abstraction.Contract;
 using Obleza.Contracts.Enums;
 using Obleza.Helpers;
 using Obleza.Helpers.ModelHelpers;

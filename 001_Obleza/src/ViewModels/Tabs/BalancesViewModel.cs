@@ -1,5 +1,4 @@
 using Obleza.Contracts.Enums;
-using Obleza.Contracts.Extensions;
 using Obleza.Contracts.Interfaces;
 using Obleza.Contracts.Interfaces.Helpers;
 using Obleza.Contracts.Interfaces.Services;

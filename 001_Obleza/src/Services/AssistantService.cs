@@ -1,0 +1,10 @@
+namespace Obleza.Services
+{
+    public interface IAssistantService
+    {
+    }
+
+    public class AssistantService : IAssistantService
+    {
+    }
+}

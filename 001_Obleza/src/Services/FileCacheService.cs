@@ -1,0 +1,10 @@
+namespace Obleza.Services
+{
+    public interface IFileCacheService
+    {
+    }
+
+    public class FileCacheService : IFileCacheService
+    {
+    }
+}

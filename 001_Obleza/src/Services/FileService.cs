@@ -1,0 +1,10 @@
+namespace Obleza.Services
+{
+    public interface IFileService
+    {
+    }
+
+    public class FileService : IFileService
+    {
+    }
+}

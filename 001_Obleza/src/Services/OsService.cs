@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace Obleza.Services
+{
+    public static class OsService
+    {
+        public static bool IsAndroid => Device.RuntimePlatform == Device.Android;
+    }
+}

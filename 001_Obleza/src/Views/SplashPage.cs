@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Obleza.Views
+{
+    /// <summary>
+    /// Shown while the app's Shell is built.
+    /// </summary>
+    public class SplashPage : ContentPage
+    {
+    }
+}
