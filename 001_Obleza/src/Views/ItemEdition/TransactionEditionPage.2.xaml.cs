@@ -1,5 +1,7 @@
 using System;
+using Obleza.CustomControls;
 using Obleza.Helpers;
+using Obleza.Resources;
 using Obleza.ViewModels.DataDisplay;
 using Obleza.ViewModels.ItemEdition;
 using Xamarin.Forms;
@@ -10,20 +12,11 @@ namespace Obleza.Views.ItemEdition
 	/// Edits one money movement. Every binding resolves against the inherited
 	/// TransactionEditionViewModel binding context.
 	/// </summary>
-	public class TransactionEditionPage : InitializableContentPage
+	public partial class TransactionEditionPage : InitializableContentPage
 	{
-		public TransactionEditionPage()
-		{
-			BuildLayout();
-		}
-
-		protected override void OnViewModelChanged()
-		{
-		}
-
 		private void BuildLayout()
 		{
-			SetBinding(TitleProperty, nameof(TransactionEditionViewModel.Title));
+			this.SetBinding(TitleProperty, nameof(TransactionEditionViewModel.Title));
 
 			var dateSelector = new DatePicker();
 			dateSelector.SetBinding(DatePicker.DateProperty, nameof(TransactionEditionViewModel.Date), BindingMode.TwoWay);
@@ -39,6 +32,10 @@ namespace Obleza.Views.ItemEdition
 			transactionTypeButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.SelectTransactionTypeCommand));
 			// The command receives the currently selected type as its parameter.
 			transactionTypeButton.SetBinding(Button.CommandParameterProperty, nameof(TransactionEditionViewModel.TransactionType));
+
+			var transactionTypeList = new CollectionView { ItemTemplate = CreateTransactionTypeTemplate() };
+			transactionTypeList.SetBinding(ItemsView.ItemsSourceProperty, nameof(TransactionEditionViewModel.TransactionTypes));
+			transactionTypeList.SetBinding(IsVisibleProperty, nameof(TransactionEditionViewModel.ShowTransactionTypeSelector));
 
 			var transactionTypePanel = new StackLayout
 			{
@@ -121,7 +118,44 @@ namespace Obleza.Views.ItemEdition
 				Children = { destinationAccountImage }
 			};
 			destinationAccountSection.GestureRecognizers.Add(selectDestinationAccountGesture);
+			var destinationAccountErrors = new Label { TextColor = Color.Red };
+			destinationAccountErrors.SetBinding(Label.TextProperty, nameof(TransactionEditionViewModel.DestinationAccountErrors));
+			destinationAccountSection.Children.Add(destinationAccountErrors);
 			destinationAccountSection.SetBinding(IsVisibleProperty, nameof(TransactionEditionViewModel.IsTransfer));
+
+			var loanList = new CollectionView
+			{
+				SelectionMode = SelectionMode.Single,
+				ItemsLayout = LinearItemsLayout.Horizontal,
+				ItemTemplate = new DataTemplate(() => new bw { parentValues = new object[] { this } }.LoadDataTemplate())
+			};
+			loanList.SetBinding(ItemsView.ItemsSourceProperty, nameof(TransactionEditionViewModel.Loans));
+			loanList.SetBinding(SelectableItemsView.SelectedItemProperty, nameof(TransactionEditionViewModel.Recurring), BindingMode.TwoWay);
+			var loanName = new Label();
+			loanName.SetBinding(Label.TextProperty, "Recurring.LoanName");
+			var loanErrors = new Label { TextColor = Color.Red };
+			loanErrors.SetBinding(Label.TextProperty, nameof(TransactionEditionViewModel.RecurringErrors));
+			var loanSection = new StackLayout { Children = { loanName, loanList, loanErrors } };
+			loanSection.SetBinding(IsVisibleProperty, nameof(TransactionEditionViewModel.IsLoan));
+
+			var amountEntry = new CurrencyEntryView();
+			amountEntry.SetBinding(CurrencyEntryView.TextProperty, nameof(TransactionEditionViewModel.AmountString), BindingMode.TwoWay);
+			var amountErrors = new Label { TextColor = Color.Red };
+			amountErrors.SetBinding(Label.TextProperty, nameof(TransactionEditionViewModel.AmountErrors));
+
+			var remarksEntry = new Entry { Placeholder = AppResources.RemarksString };
+			remarksEntry.SetBinding(Entry.TextProperty, nameof(TransactionEditionViewModel.Remarks), BindingMode.TwoWay);
+
+			var saveButton = new Button { Text = AppResources.SaveString };
+			saveButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.SaveCommand));
+			var cancelButton = new Button { Text = AppResources.CancelString };
+			cancelButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.CancelCommand));
+			var buttons = new StackLayout
+			{
+				Orientation = StackOrientation.Horizontal,
+				HorizontalOptions = LayoutOptions.End,
+				Children = { cancelButton, saveButton }
+			};
 
 			var form = new ScrollView
 			{
@@ -132,10 +166,16 @@ namespace Obleza.Views.ItemEdition
 					{
 						dateSelector,
 						transactionTypePanel,
+						transactionTypeList,
 						accountSelection,
 						accountErrors,
 						categorySection,
-						destinationAccountSection
+						destinationAccountSection,
+						loanSection,
+						amountEntry,
+						amountErrors,
+						remarksEntry,
+						buttons
 					}
 				}
 			};
@@ -143,21 +183,7 @@ namespace Obleza.Views.ItemEdition
 			var accountList = new CollectionView
 			{
 				SelectionMode = SelectionMode.Single,
-				ItemTemplate = new DataTemplate(() =>
-				{
-					// Inside the template the binding context is each AccountItemViewModel, not
-					// the page's view model.
-					var image = new Image { WidthRequest = 32, HeightRequest = 32 };
-					image.SetBinding(Image.SourceProperty, nameof(AccountItemViewModel.Image));
-					var name = new Label { VerticalOptions = LayoutOptions.Center };
-					name.SetBinding(Label.TextProperty, nameof(AccountItemViewModel.Name));
-					return new StackLayout
-					{
-						Orientation = StackOrientation.Horizontal,
-						Padding = new Thickness(10),
-						Children = { image, name }
-					};
-				})
+				ItemTemplate = new DataTemplate(CreateAccountItemView)
 			};
 			accountList.SetBinding(ItemsView.ItemsSourceProperty, nameof(TransactionEditionViewModel.Accounts));
 			// TwoWay binding: tapping a row writes the chosen item into Account, which also fills
@@ -187,11 +213,34 @@ namespace Obleza.Views.ItemEdition
 			};
 			accountSelector.SetBinding(IsVisibleProperty, nameof(TransactionEditionViewModel.ShowAccountSelector));
 
-			// Both children share the single grid cell, and the selector is added after the form
-			// so it draws on top of it. It acts as a pop-up over the form while
-			// ShowAccountSelector is true.
-			var grid = new Grid { Children = { form, accountSelector } };
-			grid.SetBinding(MarginProperty, nameof(TransactionEditionViewModel.GridMargin));
+			var destinationAccountList = new CollectionView { ItemTemplate = (DataTemplate)Resources["SourceDataTemplate"] };
+			destinationAccountList.SetBinding(ItemsView.ItemsSourceProperty, nameof(TransactionEditionViewModel.DestinationAccounts));
+			var closeDestinationSelectorButton = new Button { Text = "X" };
+			closeDestinationSelectorButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.CloseSelectAccountCommand));
+			var addDestinationAccountButton = new Button { Text = "+" };
+			addDestinationAccountButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.AddAccountCommand));
+			var destinationAccountSelector = new StackLayout
+			{
+				BackgroundColor = Color.White,
+				Padding = new Thickness(10),
+				Children =
+				{
+					new StackLayout
+					{
+						Orientation = StackOrientation.Horizontal,
+						HorizontalOptions = LayoutOptions.End,
+						Children = { addDestinationAccountButton, closeDestinationSelectorButton }
+					},
+					destinationAccountList
+				}
+			};
+			destinationAccountSelector.SetBinding(IsVisibleProperty, nameof(TransactionEditionViewModel.ShowDestinationAccountSelector));
+
+			// All children share the single grid cell, and the selectors are added after the form
+			// so they draw on top of it. Each acts as a pop-up over the form while its Show...
+			// flag is true.
+			var grid = new Grid { Children = { form, accountSelector, destinationAccountSelector } };
+			grid.SetBinding(View.MarginProperty, nameof(TransactionEditionViewModel.GridMargin));
 
 			Content = grid;
 		}

@@ -2,7 +2,6 @@ using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using Obleza.Contracts.Enums;
 using Obleza.Helpers;
-using Obleza.Resx;
 using Obleza.ViewModels;
 using Obleza.ViewModels.DataDisplay;
 using Obleza.ViewModels.ItemEdition;

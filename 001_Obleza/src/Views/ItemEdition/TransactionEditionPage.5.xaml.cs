@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.ItemEdition
 {
-    [XamlFilePath("Views\\ItemEdition\\TransactionEditionPage.xaml")]
     public partial class TransactionEditionPage : InitializableContentPage
     {
         /// <summary>

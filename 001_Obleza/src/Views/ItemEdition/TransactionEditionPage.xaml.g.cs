@@ -15,6 +15,8 @@ namespace Obleza.Views.ItemEdition
 	{
 		private sealed partial class bw
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var listFrame = new Frame();
