@@ -7,7 +7,6 @@ namespace Obleza.Droid {
     ///  A helper class used to reference assets, must be re-generated if something is added/changed on base xml files (from resources)
     ///  To generate a new file just delete Resource.designer.cs and update resource file (if needed) from windows context menu: Xamarin / Update Resources
     /// </summary>
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "12.2.4.160")]
     public partial class Resource {
         
         public partial class Styleable {

@@ -43,8 +43,30 @@ namespace Xamarin.Forms.Platform.Android
             return new DisabledTicker();
         }
 
+        /// <summary>
+        /// As on the device, the app's assemblies are all loaded: those the loaded ones reference are
+        /// loaded first, so their XAML namespaces and dependencies are found.
+        /// </summary>
         public Assembly[] GetAssemblies()
         {
+            var pending = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            var seen = new HashSet<string>();
+            while (pending.Count > 0)
+            {
+                foreach (var reference in pending.Dequeue().GetReferencedAssemblies())
+                {
+                    if (seen.Add(reference.FullName) && !reference.Name.StartsWith("System") && !reference.Name.StartsWith("Microsoft.") && reference.Name != "netstandard" && reference.Name != "mscorlib")
+                    {
+                        try
+                        {
+                            pending.Enqueue(Assembly.Load(reference));
+                        }
+                        catch (IOException)
+                        {
+                        }
+                    }
+                }
+            }
             return AppDomain.CurrentDomain.GetAssemblies();
         }
 

@@ -2,9 +2,11 @@ using Android.OS;
 using Android.Views;
 using Obleza.Contracts.Interfaces.Helpers;
 using System;
-using System.Drawing;
 using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Obleza.Droid.Helpers.Environment))]
 namespace Obleza.Droid.Helpers
 {
     public class Environment : IEnvironment
@@ -23,8 +25,8 @@ namespace Obleza.Droid.Helpers
             // the translucent status flag is cleared.
             window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
             window.ClearFlags(WindowManagerFlags.TranslucentStatus);
-            window.SetStatusBarColor(color.ToPlatformColor());
-            window.SetNavigationBarColor(color.ToPlatformColor());
+            window.SetStatusBarColor(color.ToAndroid());
+            window.SetNavigationBarColor(color.ToAndroid());
 
             if ((int)Build.VERSION.SdkInt >= 23)
             {

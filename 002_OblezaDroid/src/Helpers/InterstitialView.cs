@@ -4,6 +4,7 @@ using Obleza.Contracts;
 using Obleza.Contracts.Interfaces.Helpers;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Obleza.Droid.Helpers.InterstitialView))]
 namespace Obleza.Droid.Helpers
 {
     public class InterstitialView : IInterstitialView

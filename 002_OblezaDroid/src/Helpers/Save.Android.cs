@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(Obleza.Droid.Helpers.SaveAndroid))]
 namespace Obleza.Droid.Helpers
 {
     public class SaveAndroid : ISave

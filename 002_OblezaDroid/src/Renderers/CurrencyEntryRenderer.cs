@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using EntryRenderer = Xamarin.Forms.Platform.Android.EntryRenderer;
 
+[assembly: ExportRenderer(typeof(CurrencyEntry), typeof(Obleza.Droid.Renderers.CurrencyEntryRenderer))]
 namespace Obleza.Droid.Renderers
 {
     class CurrencyEntryRenderer : EntryRenderer

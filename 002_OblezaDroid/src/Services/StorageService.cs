@@ -7,6 +7,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Obleza.Droid.Services.StorageService))]
 namespace Obleza.Droid.Services
 {
     /// <summary>

@@ -2,6 +2,7 @@ using Android.Content.PM;
 using Obleza.Contracts.Interfaces.Services;
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Obleza.Droid.Services.VersionService))]
 namespace Obleza.Droid.Services
 {
     class VersionService : IVersionService

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace Obleza.Styles
+{
+    public partial class FontSize : ResourceDictionary
+    {
+        public FontSize()
+        {
+            InitializeComponent();
+        }
+    }
+}

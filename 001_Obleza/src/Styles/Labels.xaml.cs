@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace Obleza.Styles
+{
+    public partial class Labels : ResourceDictionary
+    {
+        public Labels()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Obleza.Helpers;
+using Shiny.Jobs;
+using Xamarin.CommunityToolkit.ObjectModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+
+namespace Obleza.Tests
+{
+    /// <summary>
+    /// Starts the app as the launcher does, in a fresh data folder, and drives it as a user would.
+    /// </summary>
+    public sealed class AppHarness : IDisposable
+    {
+        public string DataFolder { get; }
+
+        public AppHarness()
+        {
+            DataFolder = Path.Combine(Path.GetTempPath(), "obleza-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(DataFolder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataFolder);
+            Environment.SetEnvironmentVariable("OBLEZA_ONEDRIVE_DIR", Path.Combine(DataFolder, "drive"));
+            ResetStatics(typeof(GlobalData));
+            NoRendererPlatform.Alerts.Clear();
+            NoRendererPlatform.AlertHandler = NoRendererPlatform.DefaultAlertHandler;
+        }
+
+        public Shell Shell => Shell.Current;
+
+        public Page CurrentPage => Shell.Current?.CurrentPage;
+
+        /// <summary>
+        /// Starts the app the way the launcher does and waits for the first page to show.
+        /// </summary>
+        public async Task<AppHarness> Start()
+        {
+            Android.App.Launcher.Start(typeof(Droid.MainActivity).Assembly);
+            await WaitFor(() => CurrentPage != null);
+            return this;
+        }
+
+        /// <summary>
+        /// Goes to a Shell route and waits until its page's view model has initialised.
+        /// </summary>
+        public async Task<TViewModel> GoTo<TViewModel>(string route) where TViewModel : class
+        {
+            await Shell.Current.GoToAsync(route);
+            return await ViewModel<TViewModel>();
+        }
+
+        public async Task<TViewModel> ViewModel<TViewModel>() where TViewModel : class
+        {
+            await WaitFor(() => CurrentPage?.BindingContext is TViewModel vm && !((dynamic)vm).IsBusy);
+            return (TViewModel)CurrentPage.BindingContext;
+        }
+
+        /// <summary>
+        /// Runs what a tap runs and waits for the task behind the command.
+        /// </summary>
+        public static async Task Run(ICommand command, object parameter = null)
+        {
+            switch (command)
+            {
+                case AsyncCommand asyncCommand:
+                    await asyncCommand.ExecuteAsync();
+                    break;
+                default:
+                    var generic = command.GetType().GetMethod("ExecuteAsync");
+                    if (generic != null)
+                    {
+                        await (Task)generic.Invoke(command, new[] { parameter });
+                    }
+                    else
+                    {
+                        command.Execute(parameter);
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Answers the next alerts with the given choice.
+        /// </summary>
+        public void AnswerAlerts(bool accept)
+        {
+            NoRendererPlatform.AlertHandler = alert => accept;
+        }
+
+        public static async Task WaitFor(Func<bool> condition, int timeoutMs = 10000)
+        {
+            var start = DateTime.UtcNow;
+            while (!condition())
+            {
+                if ((DateTime.UtcNow - start).TotalMilliseconds > timeoutMs)
+                {
+                    throw new TimeoutException("The app did not get there in time.");
+                }
+                await Task.Delay(20);
+            }
+        }
+
+        public void Dispose()
+        {
+            Android.App.Launcher.Stop();
+            GlobalData.DatabaseService?.Close().Wait();
+            GlobalData.ImageDatabaseService?.Close().Wait();
+            (App.ScheduleService as JobManager)?.CancelAll();
+            ResetStatics(typeof(GlobalData));
+        }
+
+        static void ResetStatics(Type type)
+        {
+            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+            {
+                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            }
+        }
+    }
+}
