@@ -323,7 +323,7 @@ namespace Obleza.Helpers
             string productId = GlobalData.InAppPurchaseService.GetProductId(item);
             string itemPrice = string.Empty;
 
-            InAppItemPurchase purchase = InAppPurchases.FirstOrDefault(p => p.Product.ProductId == productId);
+            InAppItemPurchase purchase = InAppPurchases?.FirstOrDefault(p => p.Product.ProductId == productId);
             if (purchase != null)
             {
                 itemPrice = purchase.Product.LocalizedPrice;

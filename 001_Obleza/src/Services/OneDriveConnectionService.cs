@@ -10,6 +10,7 @@ using Obleza.Helpers;
 using Xamarin.Essentials;
 using System.Text;
 using Obleza.Contracts.Enums;
+using Obleza.Contracts.Messages;
 using Obleza.Contracts.Interfaces.Services;
 using Xamarin.Forms;
 using System.Linq;
@@ -551,6 +552,8 @@ namespace Obleza.Services
                 LoggedAccount = _authService.UserEmail;
                 _oneDriveClient = _authService.GraphClient;
             }
+
+            MessagingCenter.Send(this, "Status", new OneDriveLoginMessage { LoggedIn = IsLoggedIn });
         }
     }
 }
