@@ -315,8 +315,8 @@ namespace Obleza.Helpers
         }
 
         /// <summary>
-        /// Returns an empty string when the product is not among the loaded purchases. Expects
-        /// Initialize to have set InAppPurchaseService and InAppPurchases.
+        /// Returns an empty string when the product is not among the loaded purchases, or when none
+        /// were loaded. Expects Initialize to have set InAppPurchaseService.
         /// </summary>
         public static string GetItemPrice(Obleza.Contracts.Enums.InAppPurchaseItem item)
         {
