@@ -1,0 +1,243 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using Obleza.Contracts.Enums;
+using Obleza.Helpers;
+using Obleza.Models;
+using Obleza.ViewModels.DataDisplay;
+using Obleza.ViewModels.ItemEdition;
+using Obleza.ViewModels.Tabs;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Obleza.Tests
+{
+    public class MovementsTests
+    {
+        AppHarness _app;
+        AccountItem _bank;
+        CategoryItem _salary, _food;
+        RecurringItem _loan;
+
+        DateTime Today => DateTime.Today;
+
+        async Task Start()
+        {
+            _app = await new AppHarness().Start();
+            await AppHarness.WaitFor(() => _app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
+            try { await AppHarness.WaitFor(() => GlobalData.DatabaseService != null, 3000); }
+            catch (TimeoutException) { await GlobalData.InitializeCore(); }
+            _bank = await Add(new AccountItem { Name = "Bank", IsDefault = true, InitialBalance = 100 });
+            _salary = await Add(new CategoryItem { Name = "Salary", AccountId = _bank.Id, TransactionType = TransactionType.Income, IsActive = true });
+            _food = await Add(new CategoryItem { Name = "Food", AccountId = _bank.Id, TransactionType = TransactionType.Expense, IsActive = true });
+            _loan = await Add(new RecurringItem { RecurringType = RecurringType.Loan, AccountId = _bank.Id, LoanName = "Car", LoanAmount = 1000, Rate = 5, NumberOfPayments = 10, Frequency = BillFrequency.Monthly, InitialDate = Today.AddMonths(-1), IsActive = true });
+            GlobalData.ActiveAccount = await GlobalData.DatabaseService.GetActiveAccount();
+        }
+
+        Task<MovementsViewModel> Movements() => _app.GoTo<MovementsViewModel>("//MovementsPage");
+
+        static async Task<T> Add<T>(T item) where T : Contracts.Interfaces.IModelBase
+        {
+            await GlobalData.DatabaseService.AddItemAsync(item);
+            return item;
+        }
+
+        static Task<double> Balance(int accountId) => GlobalData.DatabaseService.GetBalanceToDate(DateTime.Today.AddDays(1), accountId);
+
+        /// <summary>
+        /// Goes to a page the form opens (a picker, the add-account page) and comes back with what it hands back.
+        /// </summary>
+        async Task<TransactionEditionViewModel> HandBack(string query)
+        {
+            var route = _app.Shell.CurrentState.Location.OriginalString;
+            Assert.DoesNotContain("TransactionEditionPage", route.Substring(route.LastIndexOf('/')));
+            await _app.Shell.GoToAsync($"..?{query}");
+            return await _app.ViewModel<TransactionEditionViewModel>();
+        }
+
+        static void Open(string route)
+        {
+            if (Routing.GetOrCreateContent(route) == null)
+            {
+                Routing.RegisterRoute(route, typeof(ContentPage));
+            }
+        }
+
+        async Task<MovementsViewModel> Save(TransactionEditionViewModel form, string amount)
+        {
+            form.AmountString = amount;
+            Assert.True(form.SaveCommand.CanExecute(null), form.GetErrors(null).Cast<string>().FirstOrDefault());
+            await AppHarness.Run(form.SaveCommand);
+            return await _app.ViewModel<MovementsViewModel>();
+        }
+
+        [Fact]
+        public async Task J14_AddEditAndDeleteTransactionsOfEachType()
+        {
+            await Start();
+            using var app = _app;
+            Open("CategorySelectionPage");
+            Open("AccountEditionPage");
+            var movements = await Movements();
+
+            // Income from Movements, the category coming back from the picker
+            await AppHarness.Run(movements.AddItemCommand);
+            var form = await app.ViewModel<TransactionEditionViewModel>();
+            await AppHarness.Run(form.SetSelectedTransactionTypeCommand, TransactionType.Income);
+            await AppHarness.Run(form.SelectCategoryCommand);
+            form = await HandBack($"SelectedCategoryId={_salary.Id}");
+            Assert.Equal("Salary", form.Category.Name);
+            movements = await Save(form, "50");
+
+            // Transfer from Balances to an account added from the destination selector
+            await app.Shell.GoToAsync("TransactionEditionPage");
+            form = await app.ViewModel<TransactionEditionViewModel>();
+            await AppHarness.Run(form.SetSelectedTransactionTypeCommand, TransactionType.Transfer);
+            await AppHarness.Run(form.SelectDestinationAccountCommand);
+            await AppHarness.Run(form.AddAccountCommand);
+            Assert.Contains("IsDestinationAccount=true", app.Shell.CurrentState.Location.OriginalString);
+            var cash = await Add(new AccountItem { Name = "Cash" });
+            form = await HandBack($"SelectedAccountId={cash.Id}&IsDestinationAccount=true");
+            Assert.Equal(("Bank", "Cash"), (form.Account.Name, form.DestinationAccount.Name));
+            movements = await Save(form, "20");
+
+            // Loan payment and amortisation from the Calendar's selected day
+            var day = new DateTime(Today.Year, Today.Month, 1);
+            foreach (var type in new[] { TransactionType.Loan, TransactionType.LoanAmortization })
+            {
+                await app.Shell.GoToAsync($"TransactionEditionPage?SelectedDate={day}");
+                form = await app.ViewModel<TransactionEditionViewModel>();
+                Assert.Equal(day, form.Date);
+                await AppHarness.Run(form.SetSelectedTransactionTypeCommand, type);
+                await AppHarness.Run(form.SetSelectedLoanCommand, form.Loans.Single());
+                movements = await Save(form, "10");
+            }
+
+            var rows = await GlobalData.DatabaseService.DB.Table<TransactionItem>().ToListAsync();
+            Assert.Equal(4, rows.Count);
+            Assert.Contains(rows, r => r.SourceAccountId == _bank.Id && r.DestinationAccountId == cash.Id && r.CategoryId == null && r.Amount == 20);
+            Assert.Contains(rows, r => r.RecurringId == _loan.Id && r.IsAmortization && r.Date == day);
+            Assert.Equal(100 + 50 - 20 - 10 - 10, await Balance(_bank.Id));
+            Assert.Equal(20, await Balance(cash.Id));
+
+            // Edit the income, delete the loan payment
+            var all = movements.DateItems.SelectMany(g => g).ToList();
+            await AppHarness.Run(movements.EditCommand, all.Single(t => t.TransactionType == TransactionType.Income));
+            form = await app.ViewModel<TransactionEditionViewModel>();
+            Assert.Equal((TransactionType.Income, "50"), (form.TransactionType, form.AmountString));
+            movements = await Save(form, "60");
+            app.AnswerAlerts(true);
+            await AppHarness.Run(movements.DeleteCommand, movements.DateItems.SelectMany(g => g).Single(t => t.TransactionType == TransactionType.Loan));
+
+            Assert.Equal(3, movements.DateItems.Sum(g => g.Count()));
+            Assert.Equal(100 + 60 - 20 - 10, await Balance(_bank.Id));
+            Assert.Equal(4, await GlobalData.DatabaseService.DB.Table<TransactionItem>().CountAsync());
+        }
+
+        [Fact]
+        public async Task J14_PayFillsTheFormFromTheReminderInTheCurrentCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                await Start();
+                using var app = _app;
+                await Movements();
+                var rent = await Add(new RecurringItem { RecurringType = RecurringType.Reminder, CategoryId = _food.Id, EstimatedAmount = 12.5, Frequency = BillFrequency.Monthly, InitialDate = Today, IsActive = true });
+                var date = Today.AddDays(-3);
+
+                // The route as Calendar and Overdue build it
+                await app.Shell.GoToAsync(string.Format("{0}?RecurringId={1}&SelectedDate={2}&Amount={3}", "TransactionEditionPage", rent.Id, date, rent.EstimatedAmount));
+                var form = await app.ViewModel<TransactionEditionViewModel>();
+                Assert.Equal((date, "12,5", TransactionType.Expense, "Food"), (form.Date, form.AmountString, form.TransactionType, form.Category?.Name));
+                await AppHarness.Run(form.SaveCommand);
+                await app.ViewModel<MovementsViewModel>();
+
+                await app.Shell.GoToAsync($"TransactionEditionPage?RecurringId={_loan.Id}&SelectedDate={date}&Amount={1.5}");
+                form = await app.ViewModel<TransactionEditionViewModel>();
+                Assert.Equal((TransactionType.Loan, _loan.Id), (form.TransactionType, form.Recurring?.Id));
+
+                var paid = await GlobalData.DatabaseService.DB.Table<TransactionItem>().FirstAsync();
+                Assert.Equal((12.5, date, _food.Id, (int?)null), (paid.Amount, paid.Date, paid.CategoryId, paid.RecurringId));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public async Task J15_BrowseTheMonthGroupedByDay()
+        {
+            var month = new DateTime(Today.Year, Today.Month, 1);
+            await Start();
+            using var app = _app;
+            await Add(new TransactionItem { CategoryId = _food.Id, Amount = 5, Date = month });
+            await Add(new TransactionItem { CategoryId = _food.Id, Amount = 6, Date = month });
+            await Add(new TransactionItem { CategoryId = _salary.Id, Amount = 7, Date = month.AddDays(1) });
+            await Add(new TransactionItem { RecurringId = _loan.Id, Amount = 8, Date = month.AddMonths(-1) });
+            await Add(new TransactionItem { CategoryId = _food.Id, Amount = 9, Date = month.AddMonths(-2).AddDays(3) });
+            var movements = await Movements();
+
+            Assert.Equal(new[] { month.AddDays(1), month }, movements.DateItems.Select(g => g.Key));
+            Assert.Equal(new[] { 1, 2 }, movements.DateItems.Select(g => g.Count()));
+            Assert.True(movements.IsAnyIncome && movements.IsAnyExpense && !movements.IsAnyLoan);
+
+            await AppHarness.Run(movements.PrevMonthCommand);
+            Assert.Equal(8, movements.DateItems.Single().Single().Amount);
+            Assert.True(movements.IsAnyLoan && !movements.IsAnyExpense);
+
+            movements.SelectedDate = month.AddMonths(-2);
+            await AppHarness.Run(movements.ChangeDateCommand);
+            Assert.Equal(month.AddMonths(-2).AddDays(3), movements.DateItems.Single().Key);
+
+            await AppHarness.Run(movements.NextMonthCommand);
+            await AppHarness.Run(movements.NextMonthCommand);
+            Assert.Equal(3, movements.DateItems.Sum(g => g.Count()));
+            Assert.Equal(month, GlobalData.SelectedDate);
+        }
+
+        [Fact]
+        public async Task TheFormOnlySavesACompleteTransactionThatFitsItsAccount()
+        {
+            await Start();
+            using var app = _app;
+            var cash = await Add(new AccountItem { Name = "Cash" });
+            var cashFood = await Add(new CategoryItem { Name = "Food", AccountId = cash.Id, TransactionType = TransactionType.Expense });
+            Open("CategorySelectionPage");
+            await Movements();
+            await app.Shell.GoToAsync("TransactionEditionPage");
+            var form = await app.ViewModel<TransactionEditionViewModel>();
+
+            foreach (var amount in new[] { "", "0", "-3", "abc" })
+            {
+                form.AmountString = amount;
+                Assert.False(form.SaveCommand.CanExecute(null));
+            }
+            form.AmountString = "4";
+            Assert.False(form.SaveCommand.CanExecute(null));
+            Assert.NotEmpty(form.CategoryErrors);
+
+            await AppHarness.Run(form.SelectCategoryCommand);
+            form = await HandBack($"SelectedCategoryId={cashFood.Id}");
+            Assert.Equal(("Cash", "Food"), (form.Account.Name, form.Category.Name));
+            Assert.True(form.SaveCommand.CanExecute(null));
+
+            // Another account drops the category; another kind drops an income category
+            await AppHarness.Run(form.SetSelectedAccountCommand, form.Accounts.Single(a => a.Name == "Bank"));
+            Assert.Null(form.Category);
+            await AppHarness.Run(form.SetSelectedTransactionTypeCommand, TransactionType.Transfer);
+            Assert.False(form.SaveCommand.CanExecute(null));
+            Assert.Equal(new[] { "Cash" }, form.DestinationAccounts.Select(a => a.Name));
+            await AppHarness.Run(form.SetSelectedDestinationAccountCommand, form.DestinationAccounts.Single());
+            Assert.True(form.SaveCommand.CanExecute(null));
+            await AppHarness.Run(form.SetSelectedTransactionTypeCommand, TransactionType.LoanAmortization);
+            Assert.False(form.SaveCommand.CanExecute(null));
+            Assert.NotEmpty(form.RecurringErrors);
+            await AppHarness.Run(form.SetSelectedAccountCommand, form.Accounts.Single(a => a.Name == "Cash"));
+            Assert.Empty(form.Loans);
+        }
+    }
+}
