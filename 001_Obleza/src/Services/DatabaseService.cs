@@ -216,6 +216,23 @@ namespace Obleza.Services
         }
 
         /// <summary>
+        /// Delete every item of the local database
+        /// </summary>
+        public async Task DeleteAllData()
+        {
+            await Init();
+
+            await db.DeleteAllAsync<TransactionItem>();
+            await db.DeleteAllAsync<BudgetItem>();
+            await db.DeleteAllAsync<RecurringExclusionItem>();
+            await db.DeleteAllAsync<RecurringItem>();
+            await db.DeleteAllAsync<CategoryItem>();
+            await db.DeleteAllAsync<AccountItem>();
+            await db.DeleteAllAsync<SyncItem>();
+            await db.DeleteAllAsync<LocalToSyncRelationItem>();
+        }
+
+        /// <summary>
         /// Retrieves an item from the database
         /// </summary>
         /// <param name="id">The id of the item to be retrieved</param>

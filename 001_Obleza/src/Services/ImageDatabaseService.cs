@@ -172,6 +172,15 @@ namespace Obleza.Services
             }
         }
 
+        public async Task DeleteAllData()
+        {
+            await Init();
+
+            await db.DeleteAllAsync<ImageItem>();
+            await db.DeleteAllAsync<SyncItem>();
+            await db.DeleteAllAsync<LocalToSyncRelationItem>();
+        }
+
         public async Task<int?> GetMaxImageId()
         {
             await Init();

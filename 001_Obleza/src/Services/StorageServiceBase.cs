@@ -291,7 +291,7 @@ namespace Obleza.Services
             if(!Directory.Exists(_localDatabasePath))
                 Directory.CreateDirectory(_localSyncFolderPath);
 
-            _backupFolderPath = localPath + "\\BackupData\\";
+            _backupFolderPath = Path.Combine(localPath, "BackupData") + Path.DirectorySeparatorChar;
             if (!Directory.Exists(_backupFolderPath))
                 Directory.CreateDirectory(_backupFolderPath);
 
@@ -356,6 +356,10 @@ namespace Obleza.Services
         protected async Task<bool> RestoreBackup(string zipPath)
         {
             var result = false;
+            // The live database files are replaced below, so their connections are closed first.
+            await GlobalData.DatabaseService.Close();
+            await GlobalData.ImageDatabaseService.Close();
+
             await Task.Run(() =>
             {
                 try

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using ClosedXML.Excel;
 using Obleza.Contracts.Enums;
+using Obleza.Contracts.Interfaces.Helpers;
 using Obleza.Contracts.Interfaces.Services;
 using Obleza.Helpers;
 using Obleza.Helpers.CSV;
@@ -234,7 +237,8 @@ namespace Obleza.ViewModels.Tools
                 }
                 else
                 {
-                    fileName = string.Format("{0}-{1}", FromDate.ToShortDateString(), ToDate.ToShortDateString());
+                    // Short dates may hold '/', which a file name cannot.
+                    fileName = string.Format("{0}-{1}", FromDate.ToString("yyyyMMdd"), ToDate.ToString("yyyyMMdd"));
                 }
 
                 // All file names share the "Obleza " prefix.
@@ -287,8 +291,53 @@ namespace Obleza.ViewModels.Tools
             }
         }
 
+        /// <summary>
+        /// Writes the grid's rows to a workbook, with the columns of the CSV export.
+        /// </summary>
         public async Task ExportToExcel(SfDataGrid dataGrid)
         {
+            IsBusy = true;
+            await Task.Delay(20);
+            try
+            {
+                var rows = (dataGrid.ItemsSource as IEnumerable<ExportItem>) ?? Enumerable.Empty<ExportItem>();
+                var account = GlobalData.AccountSelector.Account.Name;
+                var items = rows.Select(item => new ExportTransaction
+                {
+                    Date = item.Transaction.Date,
+                    AccountName = account,
+                    TransactionType = item.TransactionTypeString,
+                    CategoryName = item.ExportDetails,
+                    Amount = item.Transaction.Amount,
+                    Remarks = item.Transaction.Remarks
+                }).ToList();
+
+                var fileName = _periodType == PeriodType.Month
+                    ? FromDate.ToString("MMMM yyyy")
+                    : string.Format("{0}-{1}", FromDate.ToString("yyyyMMdd"), ToDate.ToString("yyyyMMdd"));
+
+                using (var workbook = new XLWorkbook())
+                using (var stream = new MemoryStream())
+                {
+                    var worksheet = workbook.Worksheets.Add(AppResources.ExportDataString);
+                    worksheet.Cell(1, 1).InsertTable(items);
+                    workbook.SaveAs(stream);
+
+                    var path = await DependencyService.Get<ISave>().Save(string.Format("Obleza {0}.xlsx", fileName), "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", stream);
+                    if (!string.IsNullOrEmpty(path))
+                    {
+                        await GlobalData.NotificationManager.Send(AppResources.ExportDataString, string.Format("{0} -> {1}", AppResources.ActionCompletedString, path));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Serilog.Log.Error(ex.Message);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
         #endregion
 

@@ -331,9 +331,7 @@ namespace Obleza.ViewModels.Tools
                 FileTypes = csvfileType
             };
 
-            // The options built above are not passed, so the picker uses its default file types
-            // and title.
-            var result = await FilePicker.PickAsync();
+            var result = await FilePicker.PickAsync(options);
             if (result == null)
             {
                 _isLoadingCSV = false;
@@ -800,8 +798,8 @@ namespace Obleza.ViewModels.Tools
 
                 SampleCSVText = pos < 0 ? csvText : csvText.Substring(0, pos);
 
-                // The parser is always told the file has a header row; ContainsFieldTitle is not
-                // passed on. Each row is a dictionary keyed by header name.
+                // Each row is a dictionary keyed by header name, or by column number when
+                // ContainsFieldTitle says the file has no header row.
                 _parsedData = await ParseData(csvText, _fieldSeparator, _fieldQuote);
 
                 // Update the entries found
@@ -826,7 +824,7 @@ namespace Obleza.ViewModels.Tools
         {
             var parser = new CSVParser
             {
-                HasHeaderRow = true,
+                HasHeaderRow = _containsFieldTitle,
                 Quote = fieldquote,
                 Delimiter = fieldseparator,
                 RawText = data

@@ -1,5 +1,6 @@
 using System;
 using Xamarin.Forms;
+using Obleza.Contracts.Enums;
 using Obleza.Helpers;
 using Obleza.ViewModels.Tabs;
 
@@ -12,6 +13,12 @@ namespace Obleza.Views.Tabs
         /// </summary>
         private Grid MainGrid;
         private FlexLayout PurchasesLayout;
+
+        public MorePage()
+        {
+            InitializeComponent();
+            BindingContext = new MoreViewModel();
+        }
 
         private void InitializeComponent()
         {
@@ -30,16 +37,18 @@ namespace Obleza.Views.Tabs
             itemsLayout.Children.Add(accountIndicator);
             itemsLayout.Children.Add(accountLabel);
 
-            itemsLayout.Children.Add(CreateCommandItem("Management", nameof(MoreViewModel.NavigateToManagementCommand)));
-            itemsLayout.Children.Add(CreateCommandItem("Management", nameof(MoreViewModel.NavigateToManagementCommand)));
-            itemsLayout.Children.Add(CreateCommandItem("Management", nameof(MoreViewModel.NavigateToManagementCommand)));
-            itemsLayout.Children.Add(CreateCommandItem("Management", nameof(MoreViewModel.NavigateToManagementCommand)));
-            itemsLayout.Children.Add(CreateCommandItem("Management", nameof(MoreViewModel.NavigateToManagementCommand)));
-            itemsLayout.Children.Add(CreateCommandItem("Management", nameof(MoreViewModel.NavigateToManagementCommand)));
+            itemsLayout.Children.Add(CreateCommandItem("Accounts", nameof(MoreViewModel.NavigateToManagementCommand), ManagementPage.Accounts));
+            itemsLayout.Children.Add(CreateCommandItem("Categories", nameof(MoreViewModel.NavigateToManagementCommand), ManagementPage.Categories));
+            itemsLayout.Children.Add(CreateCommandItem("Reminders", nameof(MoreViewModel.NavigateToManagementCommand), ManagementPage.Reminders));
+            itemsLayout.Children.Add(CreateCommandItem("Budgets", nameof(MoreViewModel.NavigateToManagementCommand), ManagementPage.Budgets));
+            itemsLayout.Children.Add(CreateCommandItem("Loans", nameof(MoreViewModel.NavigateToManagementCommand), ManagementPage.Loans));
+            itemsLayout.Children.Add(CreateCommandItem("Account images", nameof(MoreViewModel.NavigateToManagementCommand), ManagementPage.AccountImages));
+            itemsLayout.Children.Add(CreateCommandItem("Category images", nameof(MoreViewModel.NavigateToManagementCommand), ManagementPage.CategoryImages));
             itemsLayout.Children.Add(CreateCommandItem("Overdue", nameof(MoreViewModel.NavigateToOverdueCommand)));
             itemsLayout.Children.Add(CreateCommandItem("Reports", nameof(MoreViewModel.NavigateToReportsCommand)));
             itemsLayout.Children.Add(CreateCommandItem("Import", nameof(MoreViewModel.NavigateToImportCommand)));
             itemsLayout.Children.Add(CreateCommandItem("Export", nameof(MoreViewModel.NavigateToExportCommand)));
+            itemsLayout.Children.Add(CreateCommandItem("Settings", nameof(MoreViewModel.NavigateToSettingsCommand)));
             itemsLayout.Children.Add(CreateCommandItem("Create backup", nameof(MoreViewModel.CreateBackupCommand)));
             itemsLayout.Children.Add(CreateCommandItem("Restore backup", nameof(MoreViewModel.RestoreBackupCommand)));
             itemsLayout.Children.Add(CreateCommandItem("Erase all data", nameof(MoreViewModel.EraseAllDataCommand)));
@@ -47,6 +56,7 @@ namespace Obleza.Views.Tabs
 
             PurchasesLayout = new FlexLayout { Wrap = FlexWrap.Wrap };
             PurchasesLayout.SetBinding(BindableLayout.ItemsSourceProperty, nameof(MoreViewModel.InAppPurchases));
+            BindableLayout.SetItemTemplate(PurchasesLayout, new DataTemplate(() => new PurchaseItemTemplate(this).LoadDataTemplate()));
             itemsLayout.Children.Add(PurchasesLayout);
 
             itemsLayout.Children.Add(CreateCommandItem("Contact", nameof(MoreViewModel.MailToCommand)));
@@ -75,9 +85,9 @@ namespace Obleza.Views.Tabs
         /// Buttons bind their command by property name, so a renamed view-model command leaves its
         /// button with no command.
         /// </summary>
-        private static View CreateCommandItem(string text, string commandPath)
+        private static View CreateCommandItem(string text, string commandPath, object commandParameter = null)
         {
-            var button = new Button { Text = text };
+            var button = new Button { Text = text, CommandParameter = commandParameter };
             button.SetBinding(Button.CommandProperty, commandPath);
             return button;
         }

@@ -5,7 +5,6 @@ using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using Obleza.Helpers;
 using Obleza.ViewModels.DataDisplay;
-using Obleza.Views.UserControls;
 using Shiny;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

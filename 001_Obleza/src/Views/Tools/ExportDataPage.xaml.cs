@@ -1,6 +1,5 @@
 using Obleza.Contracts.Enums;
 using Obleza.Helpers;
-using Obleza.Resx;
 using Obleza.ViewModels.Tools;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
@@ -15,7 +14,9 @@ namespace Obleza.Views.Tools
 		/// works once that context exposes the ExportDataViewModel members named here; nameof keeps
 		/// the paths in step when those members are renamed.
 		/// </summary>
-		private void BuildContent()
+		private global::Syncfusion.SfDataGrid.XForms.SfDataGrid dataGrid;
+
+		private void InitializeComponent()
 		{
 			var root = new Grid();
 			root.SetBinding(View.MarginProperty, nameof(ExportDataViewModel.GridMargin));
@@ -90,6 +91,7 @@ namespace Obleza.Views.Tools
 
 			var categoriesView = new CollectionView();
 			categoriesView.SetBinding(ItemsView.ItemsSourceProperty, nameof(ExportDataViewModel.Categories));
+			categoriesView.ItemTemplate = LoadDataTemplate();
 
 			// dataGrid is assigned to a field rather than a local, so code outside this method can
 			// reach the grid after the page is built.
@@ -102,6 +104,9 @@ namespace Obleza.Views.Tools
 
 			var exportButton = new Button();
 			exportButton.SetBinding(Button.CommandProperty, nameof(ExportDataViewModel.ExportToCSVCommand));
+
+			var excelButton = new Button();
+			excelButton.Clicked += Button_Clicked;
 
 			// Children are stacked top to bottom in this order, so reordering the list moves the
 			// controls on screen.
@@ -131,7 +136,8 @@ namespace Obleza.Views.Tools
 					categoriesView,
 					dataGrid,
 					emptyLabel,
-					exportButton
+					exportButton,
+					excelButton
 				}
 			};
 

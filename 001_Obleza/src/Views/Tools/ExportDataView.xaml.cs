@@ -1,7 +1,6 @@
 using System;
 using Obleza.Helpers;
 using Obleza.ViewModels;
-using Obleza.ViewModels.ExcelData;
 using Obleza.ViewModels.Tools;
 using Syncfusion.Data.Extensions;
 using Xamarin.Forms;
@@ -14,6 +13,7 @@ namespace Obleza.Views.Tools
         public ExportDataPage()
         {
             InitializeComponent();
+            BindingContext = new ExportDataViewModel();
         }
 
         /// <summary>

@@ -5,15 +5,12 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using Obleza.Contracts.Services;
 using Obleza.Helpers;
 using Obleza.Helpers.Import;
 using Obleza.ViewModels.Tools;
 using Obleza.ViewModels.DataDisplay;
-using Obleza.Contracts.Models;
 using FFImageLoading.Svg.Forms;
 using Obleza.Contracts.Enums;
-using Styles = Obleza.Helpers.Styles;
 
 namespace Obleza.Views.Tools
 {

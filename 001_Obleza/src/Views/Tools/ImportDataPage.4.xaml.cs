@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.Tools
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ImportDataPage : InitializableContentPage
     {
         private DataTemplate CreateDateGroupHeaderTemplate()

@@ -269,8 +269,7 @@ namespace Obleza.Views.Tools
                 {
                     foreach (var parent in parentValues)
                     {
-                        if (parent is IResourcesProvider provider
-                            && provider.IsResourcesCreated
+                        if (parent is VisualElement provider
                             && provider.Resources.TryGetValue(key, out var value))
                             return value;
                     }

@@ -13,6 +13,15 @@ namespace Obleza.Views.Tools
         {
             // Builds the XAML layout; named elements stay null until this runs.
             InitializeComponent();
+
+            categoryMappingsView.ItemTemplate = new DataTemplate(CreateCategoryMappingView);
+            transactionsView.GroupHeaderTemplate = CreateDateGroupHeaderTemplate();
+            transactionsView.ItemTemplate = new DataTemplate(() => new TransactionItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
+        }
+
+        private sealed partial class TransactionItemTemplate
+        {
+            internal object[] parentValues;
         }
     }
 }
