@@ -1,4 +1,5 @@
 using System;
+using Obleza.Views.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -19,6 +20,11 @@ namespace Obleza
             {
                 tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
             }
+
+            Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
+            Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
+            // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
+            Routing.RegisterRoute("SettingsPage", Type.GetType("Obleza.Views.Tools.SettingsPage") ?? typeof(ContentPage));
         }
 
         /// <summary>

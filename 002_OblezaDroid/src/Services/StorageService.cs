@@ -104,7 +104,7 @@ namespace Obleza.Droid.Services
 
                 var fileData = await FilePicker.PickAsync(new PickOptions
                 {
-                    PickerTitle = "Please select a comic file",
+                    PickerTitle = "Please select a backup file",
                     FileTypes = fileType,
                 });
 

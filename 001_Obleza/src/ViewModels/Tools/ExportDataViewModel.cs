@@ -173,13 +173,14 @@ namespace Obleza.ViewModels.Tools
             // This is a lazy query. Each enumeration below runs TransactionsFilterCondition again
             // against the current selections.
             _filteredTransactions = transactions.Where(TransactionsFilterCondition);
-            ExportItems = new ObservableRangeCollection<ExportItem>(_filteredTransactions.Select(t => new ExportItem(t) { AccountName = accountName }));
-            OnPropertyChanged(nameof(this.IsItemsEmpty));
             // Only Income counts toward TotalIncome. Transfers are counted in neither total.
             TotalIncome = _filteredTransactions.Where(t => t.TransactionType == TransactionType.Income).Sum(f => f.Amount);
             // Loans and loan amortizations count as expense. For example, income 1500 and expense
             // 900 give a TotalBalance of 600.
             TotalExpense = _filteredTransactions.Where(t => t.TransactionType == TransactionType.Expense || t.TransactionType == TransactionType.Loan || t.TransactionType == TransactionType.LoanAmortization).Sum(f => f.Amount);
+            // Built after the totals: each ExportItem negates its transaction's amount for export.
+            ExportItems = new ObservableRangeCollection<ExportItem>(_filteredTransactions.Select(t => new ExportItem(t) { AccountName = accountName }));
+            OnPropertyChanged(nameof(this.IsItemsEmpty));
             // This is set after ExportItems is replaced, so the command refresh that follows sees
             // the new item count.
             IsItemsEmpty = ExportItems == null || ExportItems.Count == 0;
