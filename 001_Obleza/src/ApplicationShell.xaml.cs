@@ -1,5 +1,6 @@
 using System;
 using Obleza.Views.ItemEdition;
+using Obleza.Views.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -22,6 +23,10 @@ namespace Obleza
             }
 
             Routing.RegisterRoute(nameof(TransactionEditionPage), typeof(TransactionEditionPage));
+            Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
+            Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
+            // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
+            Routing.RegisterRoute("SettingsPage", Type.GetType("Obleza.Views.Tools.SettingsPage") ?? typeof(ContentPage));
         }
 
         /// <summary>

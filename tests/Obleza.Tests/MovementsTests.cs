@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Obleza.Contracts.Enums;
+using Obleza.Contracts.Interfaces.Services;
 using Obleza.Helpers;
 using Obleza.Models;
 using Obleza.ViewModels.DataDisplay;
@@ -24,10 +25,17 @@ namespace Obleza.Tests
 
         async Task Start()
         {
-            _app = await new AppHarness().Start();
+            var harness = new AppHarness();
+            // The storage service keeps the paths of the data folder it was made in.
+            DependencyService.Register<IStorageService, Droid.Services.StorageService>();
+            _app = await harness.Start();
             await AppHarness.WaitFor(() => _app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
-            try { await AppHarness.WaitFor(() => GlobalData.DatabaseService != null, 3000); }
-            catch (TimeoutException) { await GlobalData.InitializeCore(); }
+            if (_app.CurrentPage?.GetType() == typeof(ContentPage))
+            {
+                // What the Balances tab's first visit does, where that tab is not in the build.
+                await GlobalData.InitializeCore();
+            }
+            await AppHarness.WaitFor(() => GlobalData.DatabaseService != null);
             _bank = await Add(new AccountItem { Name = "Bank", IsDefault = true, InitialBalance = 100 });
             _salary = await Add(new CategoryItem { Name = "Salary", AccountId = _bank.Id, TransactionType = TransactionType.Income, IsActive = true });
             _food = await Add(new CategoryItem { Name = "Food", AccountId = _bank.Id, TransactionType = TransactionType.Expense, IsActive = true });
