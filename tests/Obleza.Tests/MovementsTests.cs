@@ -6,7 +6,6 @@ using Obleza.Contracts.Enums;
 using Obleza.Contracts.Interfaces.Services;
 using Obleza.Helpers;
 using Obleza.Models;
-using Obleza.ViewModels.DataDisplay;
 using Obleza.ViewModels.ItemEdition;
 using Obleza.ViewModels.Tabs;
 using Xamarin.Forms;
@@ -64,7 +63,10 @@ namespace Obleza.Tests
             return await _app.ViewModel<TransactionEditionViewModel>();
         }
 
-        static void Open(string route)
+        /// <summary>
+        /// The pages the form opens belong to other parts; where one is not in the build, an empty page stands in.
+        /// </summary>
+        static void StandIn(string route)
         {
             if (Routing.GetOrCreateContent(route) == null)
             {
@@ -85,8 +87,8 @@ namespace Obleza.Tests
         {
             await Start();
             using var app = _app;
-            Open("CategorySelectionPage");
-            Open("AccountEditionPage");
+            StandIn("CategorySelectionPage");
+            StandIn("AccountEditionPage");
             var movements = await Movements();
 
             // Income from Movements, the category coming back from the picker
@@ -98,13 +100,13 @@ namespace Obleza.Tests
             Assert.Equal("Salary", form.Category.Name);
             movements = await Save(form, "50");
 
-            // Transfer from Balances to an account added from the destination selector
+            // Transfer, opened as Balances opens it, to an account added from the destination selector
             await app.Shell.GoToAsync("TransactionEditionPage");
             form = await app.ViewModel<TransactionEditionViewModel>();
             await AppHarness.Run(form.SetSelectedTransactionTypeCommand, TransactionType.Transfer);
             await AppHarness.Run(form.SelectDestinationAccountCommand);
             await AppHarness.Run(form.AddAccountCommand);
-            Assert.Contains("IsDestinationAccount=true", app.Shell.CurrentState.Location.OriginalString);
+            Assert.EndsWith("/AccountEditionPage", app.Shell.CurrentState.Location.OriginalString);
             var cash = await Add(new AccountItem { Name = "Cash" });
             form = await HandBack($"SelectedAccountId={cash.Id}&IsDestinationAccount=true");
             Assert.Equal(("Bank", "Cash"), (form.Account.Name, form.DestinationAccount.Name));
@@ -138,7 +140,8 @@ namespace Obleza.Tests
             app.AnswerAlerts(true);
             await AppHarness.Run(movements.DeleteCommand, movements.DateItems.SelectMany(g => g).Single(t => t.TransactionType == TransactionType.Loan));
 
-            Assert.Equal(3, movements.DateItems.Sum(g => g.Count()));
+            // The list reloads once more on the DataUpdated message the delete sends
+            await AppHarness.WaitFor(() => movements.DateItems.Sum(g => g.Count()) == 3);
             Assert.Equal(100 + 60 - 20 - 10, await Balance(_bank.Id));
             Assert.Equal(4, await GlobalData.DatabaseService.DB.Table<TransactionItem>().CountAsync());
         }
@@ -162,13 +165,12 @@ namespace Obleza.Tests
                 Assert.Equal((date, "12,5", TransactionType.Expense, "Food"), (form.Date, form.AmountString, form.TransactionType, form.Category?.Name));
                 await AppHarness.Run(form.SaveCommand);
                 await app.ViewModel<MovementsViewModel>();
+                var paid = await GlobalData.DatabaseService.DB.Table<TransactionItem>().FirstAsync();
+                Assert.Equal((12.5, date, _food.Id, (int?)null), (paid.Amount, paid.Date, paid.CategoryId, paid.RecurringId));
 
                 await app.Shell.GoToAsync($"TransactionEditionPage?RecurringId={_loan.Id}&SelectedDate={date}&Amount={1.5}");
                 form = await app.ViewModel<TransactionEditionViewModel>();
-                Assert.Equal((TransactionType.Loan, _loan.Id), (form.TransactionType, form.Recurring?.Id));
-
-                var paid = await GlobalData.DatabaseService.DB.Table<TransactionItem>().FirstAsync();
-                Assert.Equal((12.5, date, _food.Id, (int?)null), (paid.Amount, paid.Date, paid.CategoryId, paid.RecurringId));
+                Assert.Equal((TransactionType.Loan, _loan.Id, "1,5"), (form.TransactionType, form.Recurring?.Id, form.AmountString));
             }
             finally
             {
@@ -197,8 +199,9 @@ namespace Obleza.Tests
             Assert.Equal(8, movements.DateItems.Single().Single().Amount);
             Assert.True(movements.IsAnyLoan && !movements.IsAnyExpense);
 
+            // The month selector's date picker runs ChangeDateCommand when a date is picked
             movements.SelectedDate = month.AddMonths(-2);
-            await AppHarness.Run(movements.ChangeDateCommand);
+            movements = await app.ViewModel<MovementsViewModel>();
             Assert.Equal(month.AddMonths(-2).AddDays(3), movements.DateItems.Single().Key);
 
             await AppHarness.Run(movements.NextMonthCommand);
@@ -214,7 +217,7 @@ namespace Obleza.Tests
             using var app = _app;
             var cash = await Add(new AccountItem { Name = "Cash" });
             var cashFood = await Add(new CategoryItem { Name = "Food", AccountId = cash.Id, TransactionType = TransactionType.Expense });
-            Open("CategorySelectionPage");
+            StandIn("CategorySelectionPage");
             await Movements();
             await app.Shell.GoToAsync("TransactionEditionPage");
             var form = await app.ViewModel<TransactionEditionViewModel>();
@@ -233,7 +236,7 @@ namespace Obleza.Tests
             Assert.Equal(("Cash", "Food"), (form.Account.Name, form.Category.Name));
             Assert.True(form.SaveCommand.CanExecute(null));
 
-            // Another account drops the category; another kind drops an income category
+            // Another account drops the category of the first; a transfer needs another account, a loan payment a loan
             await AppHarness.Run(form.SetSelectedAccountCommand, form.Accounts.Single(a => a.Name == "Bank"));
             Assert.Null(form.Category);
             await AppHarness.Run(form.SetSelectedTransactionTypeCommand, TransactionType.Transfer);

@@ -84,6 +84,8 @@ namespace Obleza.Views.ItemEdition
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
+            if (Application.Current?.Resources.TryGetValue(key, out value) == true)
+                return value;
             return Application.Current?.Resources[key];
         }
     }

@@ -45,7 +45,7 @@ namespace Obleza.Views.ItemEdition
 				};
 
 				var categoryImage = new SvgCachedImage();
-				categoryImage.Source = (ImageSource)ProvideMarkupValue(new ImageExtension { Source = "Items.loan" }, CachedImage.SourceProperty, nameScope, 373, 63, categoryImage, stackLayout, listFrame);
+				categoryImage.SetValue(CachedImage.SourceProperty, ProvideMarkupValue(new ImageExtension { Source = "Items.loan" }, CachedImage.SourceProperty, nameScope, 373, 63, categoryImage, stackLayout, listFrame));
 				categoryImage.Margin = new Thickness(1d);
 				categoryImage.Style = (Style)ProvideMarkupValue(new StaticResourceExtension { Key = "CategoryImageStyle" }, VisualElement.StyleProperty, nameScope, 373, 113, categoryImage, stackLayout, listFrame);
 				stackLayout.Children.Add(categoryImage);

@@ -133,6 +133,8 @@ namespace Obleza.Views.Tabs
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
+            if (Application.Current.Resources.TryGetValue(key, out value))
+                return value;
             return Application.Current.Resources[key];
         }
     }
