@@ -19,7 +19,7 @@ using Xamarin.Forms;
 
 namespace Obleza.ViewModels.Tools
 {
-    internal class SettingsViewModel : ViewModelBase
+    public class SettingsViewModel : ViewModelBase
     {
         bool _isPasswordSet;
         bool _isSettingPassword;
@@ -419,7 +419,7 @@ namespace Obleza.ViewModels.Tools
             if (IsPasswordSet && string.IsNullOrEmpty(SettingsService.Password))
             {
                 _isSettingPassword = true;
-                string path = $"{nameof(Views.PasswordEditionPage)}";
+                string path = $"{nameof(Views.ItemEdition.PasswordEditionPage)}";
                 await Shell.Current.GoToAsync(path);
             }
             else

@@ -9,6 +9,13 @@ namespace Obleza.Views.ItemEdition
 {
     public partial class PasswordEditionPage : Obleza.Helpers.InitializableContentPage
     {
+        private Grid MainGrid;
+
+        public PasswordEditionPage()
+        {
+            InitializeComponent();
+        }
+
         private void InitializeComponent()
         {
             MainGrid = new Grid { StyleId = "MainGrid" };
