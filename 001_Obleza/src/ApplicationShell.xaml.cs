@@ -1,4 +1,6 @@
 using System;
+using Obleza.Views.ItemEdition;
+using Obleza.Views.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -19,6 +21,9 @@ namespace Obleza
             {
                 tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
             }
+
+            Routing.RegisterRoute(nameof(SettingsPage), typeof(SettingsPage));
+            Routing.RegisterRoute(nameof(PasswordEditionPage), typeof(PasswordEditionPage));
         }
 
         /// <summary>

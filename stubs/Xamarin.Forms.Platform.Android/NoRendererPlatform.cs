@@ -68,10 +68,18 @@ namespace Xamarin.Forms.Platform.Android
                 if (hookedShells.Add(shell))
                 {
                     shell.Navigated += (sender, e) => ShowShell(shell);
+                    var modals = 0;
                     shell.PropertyChanged += (sender, e) =>
                     {
                         if (e.PropertyName == nameof(Shell.CurrentState))
                         {
+                            // As the Android platform does, the page that shows again when a modal
+                            // page closes gets its Appearing.
+                            if (shell.Navigation.ModalStack.Count < modals)
+                            {
+                                ((IPageController)shell.CurrentPage)?.SendAppearing();
+                            }
+                            modals = shell.Navigation.ModalStack.Count;
                             ShowShell(shell);
                         }
                     };

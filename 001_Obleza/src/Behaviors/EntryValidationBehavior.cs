@@ -62,8 +62,9 @@ namespace Obleza.Behaviors
         {
             if (_source != null && _source.GetErrors(PropertyName).Cast<object>().Any())
             {
-                var resources = Application.Current.Resources;
-                _entry.SetOnAppTheme(Entry.TextColorProperty, (Color)resources["ErrorTextColor_Light"], (Color)resources["ErrorTextColor_Dark"]);
+                Application.Current.Resources.TryGetValue("ErrorTextColor_Light", out var light);
+                Application.Current.Resources.TryGetValue("ErrorTextColor_Dark", out var dark);
+                _entry.SetOnAppTheme(Entry.TextColorProperty, (Color)light, (Color)dark);
             }
             else
             {
