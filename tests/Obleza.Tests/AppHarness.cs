@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Obleza.Contracts.Interfaces.Services;
 using Obleza.Helpers;
 using Shiny.Jobs;
 using Xamarin.CommunityToolkit.ObjectModel;
@@ -26,6 +27,11 @@ namespace Obleza.Tests
             Directory.CreateDirectory(DataFolder);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataFolder);
             Environment.SetEnvironmentVariable("OBLEZA_ONEDRIVE_DIR", Path.Combine(DataFolder, "drive"));
+            // On the device MyDocuments is the app's own files folder.
+            Directory.CreateDirectory(Path.Combine(DataFolder, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", DataFolder);
+            // The storage service keeps the paths of the data folder it was made in.
+            DependencyService.Register<IStorageService, Droid.Services.StorageService>();
             ResetStatics(typeof(GlobalData));
             NoRendererPlatform.Alerts.Clear();
             NoRendererPlatform.AlertHandler = NoRendererPlatform.DefaultAlertHandler;
@@ -112,6 +118,8 @@ namespace Obleza.Tests
             GlobalData.ImageDatabaseService?.Close().Wait();
             (App.ScheduleService as JobManager)?.CancelAll();
             ResetStatics(typeof(GlobalData));
+            // The view models of this run stay subscribed to the app's messages: the next run is another app.
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
         }
 
         static void ResetStatics(Type type)
