@@ -20,6 +20,7 @@ namespace Obleza.ViewModels.Tabs
 {
     public class SummaryViewModel : DashboardViewModel
     {
+        private ObservableRangeCollection<Color> _balanceColors;
         private ObservableRangeCollection<ChartDataPoint> _balanceEvolutionSeries;
         private ObservableRangeCollection<BudgetItemViewModel> _budgets;
         private SummaryItem _summaryItem;
@@ -177,7 +178,7 @@ namespace Obleza.ViewModels.Tabs
                 summaryData.YearBalance = summaryData.YearIncome - summaryData.YearExpense;
 
                 var monthEndDate = new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month), 23, 59, 59);
-                var recurringsPendingIncome = monthRecurrings.Where(r => r.RecurringType == RecurringType.Fixed
+                var recurringsPendingIncome = monthRecurrings.Where(r => r.RecurringType == RecurringType.Reminder
                         && r.TransactionType == TransactionType.Income && !r.IsPaid).Sum(r => r.EstimatedAmount);
                 // This adds transactions dated from tomorrow to the end of the month. It is based
                 // on today, not on the selected month. For a past month the start is after the
@@ -187,7 +188,7 @@ namespace Obleza.ViewModels.Tabs
 
                 // The parentheses make every unpaid loan count as pending expense, whatever its
                 // TransactionType. Unpaid non-loan expense recurrings count whether or not they
-                // are Fixed. The income sum above only takes Fixed recurrings.
+                // are reminders. The income sum above only takes reminders.
                 var recurringsPendingExpense = monthRecurrings.Where(r => (r.RecurringType == RecurringType.Loan || r.TransactionType == TransactionType.Expense) && !r.IsPaid).Sum(r => r.EstimatedAmount);
                 var tomorrowReminderDaysExpense = await GlobalData.DatabaseService.GetDateRangeTotalAsync(DateTime.Today.AddDays(1), monthEndDate, TransactionType.Expense, accountId);
                 summaryData.MonthPendingRecurringExpense = recurringsPendingExpense + tomorrowReminderDaysExpense;

@@ -77,7 +77,7 @@ namespace Obleza.Views.Detail
             // Nothing is placed in column 0 or row 0, so their Auto sizes stay at zero. The
             // content starts in column 1 and row 1.
             __detailGrid.SetValue(Grid.ColumnDefinitionsProperty, new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto,Auto,*,Auto"));
-            __detailGrid.SetValue(Layout.PaddingProperty, new Thickness(0));
+            __detailGrid.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             __detailGrid.SetValue(Grid.RowDefinitionsProperty, new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto, *, Auto"));
             __detailGrid.SetValue(Grid.RowSpacingProperty, 0.0);
             __detailGrid.SetValue(Grid.ColumnSpacingProperty, 0.0);

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.Detail
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChartItemsDetailPage : InitializableContentPage
     {
 

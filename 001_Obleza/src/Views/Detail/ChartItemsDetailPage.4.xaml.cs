@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.Detail
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChartItemsDetailPage : InitializableContentPage
     {
         private sealed partial class RecurringItemTemplate

@@ -12,6 +12,11 @@ namespace Obleza.Views.Detail
         {
             // Builds the compiled XAML layout; named elements stay null until this runs.
             InitializeComponent();
+            itemsCollectionView.ItemTemplate = new DateItemDataTemplateSelector
+            {
+                TransactionTemplate = new DataTemplate(LoadDataTemplate),
+                RecurringTemplate = new DataTemplate(() => new RecurringItemTemplate().LoadDataTemplate())
+            };
         }
     }
 }

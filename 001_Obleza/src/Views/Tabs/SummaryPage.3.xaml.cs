@@ -8,11 +8,9 @@ using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.SfChart.XForms;
 using Obleza.Models;
-using static Obleza.ViewModels.Tabs.SummaryPageVM;
 
 namespace Obleza.Views.Tabs
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SummaryPage : InitializableContentPage
     {
         private DataTemplate CreateChartValueTemplate()
@@ -47,19 +45,6 @@ namespace Obleza.Views.Tabs
                 frame.Content = label;
                 return frame;
             });
-        }
-
-        /// <summary>
-        /// Looks up the page's own resources first, then the application's, so a page-level entry
-        /// overrides an app-wide one with the same key. Returns null when neither has the key.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
         }
     }
 }

@@ -13,9 +13,13 @@ namespace Obleza.Views.Tabs
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SummaryPage : InitializableContentPage
 	{
+		private Color _incomeColor;
+		private Color _expenseColor;
+
 		public SummaryPage()
 		{
 			InitializeComponent();
+			BindableLayout.SetItemTemplate(budgetsLayout, CreateBudgetItemTemplate());
 
 			// The dictionary is found by matching the text of its source path.
 			var shellColors = Application.Current.Resources.MergedDictionaries.Where(md => md.Source.OriginalString.Contains("Styles/Colors.xaml")).FirstOrDefault();

@@ -9,17 +9,13 @@ namespace Obleza.Views.Tools
 {
 	public partial class ReportsPage : Helpers.InitializableContentPage
 	{
-		public ReportsPage()
-		{
-			InitializeComponent();
-		}
-
 		/// <summary>
 		/// Bindings use view-model property names, so they stay empty until a BindingContext is
 		/// set.
 		/// </summary>
 		private void InitializeComponent()
 		{
+			BindingContext = new ReportsViewModel();
 			MainGrid = new Grid();
 			MainGrid.SetBinding(View.MarginProperty, nameof(ReportsViewModel.GridMargin));
 
@@ -83,7 +79,7 @@ namespace Obleza.Views.Tools
 			var categoriesSwitch = new Switch();
 			categoriesSwitch.SetBinding(Switch.IsToggledProperty, nameof(ReportsViewModel.IsCategoriesToggled), BindingMode.TwoWay);
 
-			var categoriesView = new CollectionView();
+			var categoriesView = new CollectionView { ItemTemplate = new DataTemplate(() => new ad { parentValues = new object[] { this } }.LoadDataTemplate()) };
 			categoriesView.SetBinding(ItemsView.ItemsSourceProperty, nameof(ReportsViewModel.Categories), BindingMode.TwoWay);
 
 			var incomeTitle = new Label();
@@ -116,10 +112,30 @@ namespace Obleza.Views.Tools
 
 			ExpenseLegend = new ChartLegend();
 			expenseSerie = new PieSeries();
+			expenseSerie.SetBinding(ChartSeries.ItemsSourceProperty, nameof(ReportsViewModel.ExpenseSeries), BindingMode.TwoWay);
 
 			var expensePieChart = new SfChart { Legend = ExpenseLegend };
 			expensePieChart.Series.Add(expenseSerie);
 			expensePieChart.SetBinding(VisualElement.HeightRequestProperty, nameof(ReportsViewModel.ExpenseHeightRequest), BindingMode.TwoWay);
+
+			expenseBaSeries = new BarSeries();
+			expenseBaSeries.SetBinding(ChartSeries.ItemsSourceProperty, nameof(ReportsViewModel.ExpenseSeries), BindingMode.TwoWay);
+
+			var expenseBarChart = new SfChart
+			{
+				PrimaryAxis = new CategoryAxis(),
+				SecondaryAxis = new NumericalAxis()
+			};
+			expenseBarChart.Series.Add(expenseBaSeries);
+			expenseBarChart.SetBinding(VisualElement.HeightRequestProperty, nameof(ReportsViewModel.ExpenseHeightRequest), BindingMode.TwoWay);
+
+			var dataView = new CollectionView
+			{
+				IsGrouped = true,
+				GroupHeaderTemplate = CreateDateGroupHeaderTemplate(),
+				ItemTemplate = TransactionItemTemplate
+			};
+			dataView.SetBinding(ItemsView.ItemsSourceProperty, nameof(ReportsViewModel.DateItems));
 
 			var layout = new StackLayout
 			{
@@ -145,7 +161,9 @@ namespace Obleza.Views.Tools
 					incomeBarChart,
 					incomeEmptyLabel,
 					expenseTitle,
-					expensePieChart
+					expensePieChart,
+					expenseBarChart,
+					dataView
 				}
 			};
 

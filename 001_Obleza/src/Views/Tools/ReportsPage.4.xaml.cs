@@ -9,6 +9,8 @@ namespace Obleza.Views.Tools
     {
         private sealed partial class ad
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds the visual tree for one category row; each call returns a new Frame, so every
             /// row gets its own controls and bindings.

@@ -4,16 +4,13 @@ using FFImageLoading.Svg.Forms;
 using Obleza.Contracts.Enums;
 using Obleza.Helpers;
 using Obleza.Models;
-using Obleza.Renderers;
 using Obleza.ViewModels.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.SfDataGrid.XForms;
-using static Obleza.Application;
 
 namespace Obleza.Views.Tools
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReportsPage : InitializableContentPage
     {
         /// <summary>

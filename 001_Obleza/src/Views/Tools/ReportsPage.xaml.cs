@@ -1,5 +1,6 @@
 using Obleza.Helpers;
 using Obleza.ViewModels.Base;
+using Syncfusion.SfChart.XForms;
 using System.Collections.Generic;
 using Xamarin.Forms;
 
@@ -7,6 +8,14 @@ namespace Obleza.Views.Tools
 {
     public partial class ReportsPage : InitializableContentPage
     {
+        private Grid MainGrid;
+        private ChartLegend IncomeLegend;
+        private ChartLegend ExpenseLegend;
+        private PieSeries incomeSerie;
+        private PieSeries expenseSerie;
+        private BarSeries incomeBarSeries;
+        private BarSeries expenseBaSeries;
+
         #region Constructors
 
         public ReportsPage()
