@@ -1,4 +1,6 @@
 using System;
+using Obleza.Views.Detail;
+using Obleza.Views.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -19,6 +21,9 @@ namespace Obleza
             {
                 tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
             }
+
+            Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
+            Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
         }
 
         /// <summary>

@@ -326,6 +326,7 @@ namespace Obleza.ViewModels.Tools
             int accountId = Obleza.Helpers.GlobalData.AccountSelector.Account.Id;
             var categories = (await Obleza.Helpers.GlobalData.DatabaseService.GetCategories(true, accountId)).GetCategoryViewModels();
             Categories = new ObservableRangeCollection<CategoryItemViewModel>(categories);
+            _loans = await Obleza.Helpers.GlobalData.DatabaseService.GetLoans(accountId);
             // If IsCategoriesToggled was already true, SetProperty raises no change and the
             // handler does not run. The loop below applies the selection to the freshly loaded
             // categories anyway.
