@@ -24,6 +24,10 @@ namespace Obleza
 
             Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
             Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
+            Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
+            Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
+            // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
+            Routing.RegisterRoute("SettingsPage", Type.GetType("Obleza.Views.Tools.SettingsPage") ?? typeof(ContentPage));
         }
 
         /// <summary>

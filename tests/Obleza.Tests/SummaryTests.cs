@@ -134,8 +134,7 @@ namespace Obleza.Tests
 
         static async Task<ReportsViewModel> OpenReports(AppHarness app)
         {
-            await Shell.Current.GoToAsync("//MorePage");
-            await Shell.Current.GoToAsync("ReportsPage");
+            await AppHarness.Run((await app.GoTo<MoreViewModel>("//MorePage")).NavigateToReportsCommand);
             await AppHarness.WaitFor(() => app.CurrentPage?.BindingContext is ReportsViewModel vm && vm.Categories != null && !vm.IsBusy);
             return (ReportsViewModel)app.CurrentPage.BindingContext;
         }
@@ -240,8 +239,7 @@ namespace Obleza.Tests
             Assert.Null(summary.Summary);
             Assert.Empty(summary.Budgets);
 
-            await Shell.Current.GoToAsync("//MorePage");
-            await Shell.Current.GoToAsync("ReportsPage");
+            await AppHarness.Run((await app.GoTo<MoreViewModel>("//MorePage")).NavigateToReportsCommand);
             var reports = await app.ViewModel<ReportsViewModel>();
             await AppHarness.Run(reports.GoToChartsCommand);
             Assert.Null(reports.ExpenseSeries);
