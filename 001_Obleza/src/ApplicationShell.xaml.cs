@@ -1,4 +1,5 @@
 using System;
+using Obleza.Views.Detail;
 using Obleza.Views.ItemEdition;
 using Obleza.Views.Tools;
 using Xamarin.Forms;
@@ -22,6 +23,8 @@ namespace Obleza
                 tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
             }
 
+            Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
+            Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
             Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
             Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
             // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
