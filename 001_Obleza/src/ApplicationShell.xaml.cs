@@ -27,8 +27,7 @@ namespace Obleza
             Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
             Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
             Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
-            // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
-            Routing.RegisterRoute("SettingsPage", Type.GetType("Obleza.Views.Tools.SettingsPage") ?? typeof(ContentPage));
+            Routing.RegisterRoute(nameof(SettingsPage), typeof(SettingsPage));
             Routing.RegisterRoute(nameof(PasswordEditionPage), typeof(PasswordEditionPage));
         }
 

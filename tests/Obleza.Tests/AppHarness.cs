@@ -113,6 +113,8 @@ namespace Obleza.Tests
 
         public void Dispose()
         {
+            // Work a tap started in the background ends before the app closes its databases.
+            Task.Delay(200).Wait();
             Android.App.Launcher.Stop();
             GlobalData.DatabaseService?.Close().Wait();
             GlobalData.ImageDatabaseService?.Close().Wait();
