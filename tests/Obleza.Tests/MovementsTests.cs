@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Obleza.Contracts.Enums;
-using Obleza.Contracts.Interfaces.Services;
 using Obleza.Helpers;
 using Obleza.Models;
 using Obleza.ViewModels.ItemEdition;
@@ -24,10 +23,7 @@ namespace Obleza.Tests
 
         async Task Start()
         {
-            var harness = new AppHarness();
-            // The storage service keeps the paths of the data folder it was made in.
-            DependencyService.Register<IStorageService, Droid.Services.StorageService>();
-            _app = await harness.Start();
+            _app = await new AppHarness().Start();
             await AppHarness.WaitFor(() => _app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
             if (_app.CurrentPage?.GetType() == typeof(ContentPage))
             {
