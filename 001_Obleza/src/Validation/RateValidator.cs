@@ -22,7 +22,7 @@ namespace Obleza.Validation
 
 			return isValid
 				? ValidationResult.Success
-				: new ValidationResult(ErrorMessage, new[] {validationContext.MemberName});
+				: new ValidationResult(ErrorMessageString, new[] {validationContext.MemberName});
 		}
 	}
 }

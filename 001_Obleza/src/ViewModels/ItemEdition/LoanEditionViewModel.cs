@@ -301,9 +301,9 @@ namespace Obleza.ViewModels.ItemEdition
             var amortization = 0d;
             if (numPayments > 0)
             {
-                if (recurring.Id > 0)
+                if (Id > 0)
                 {
-                    amortization = await GlobalData.DatabaseService.GetLoanTotalAmortization(recurring.Id);
+                    amortization = await GlobalData.DatabaseService.GetLoanTotalAmortization(Id);
                 }
                 var amount = await LoansHelper.CalculateLoanAmountAsync(recurring, amortization);
                 this.EstimatedAmount = amount;

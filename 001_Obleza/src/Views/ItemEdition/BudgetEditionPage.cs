@@ -9,10 +9,10 @@ namespace Obleza.Views.ItemEdition
 		/// </summary>
 		private void InitializeComponent()
 		{
-			SetBinding(TitleProperty, "Title");
+			this.SetBinding(TitleProperty, "Title");
 
 			var grid = new Grid();
-			grid.SetBinding(MarginProperty, "GridMargin");
+			grid.SetBinding(View.MarginProperty, "GridMargin");
 
 			var form = new StackLayout();
 

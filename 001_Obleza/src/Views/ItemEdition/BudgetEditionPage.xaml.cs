@@ -2,8 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Obleza.Helpers;
-
-using Microsoft.Extensions.DependencyInjection;
+using Obleza.ViewModels.ItemEdition;
 
 namespace Obleza.Views.ItemEdition
 {
@@ -14,6 +13,7 @@ namespace Obleza.Views.ItemEdition
 		{
 			// Builds the XAML layout; must run before any named element is used.
 			InitializeComponent();
+			BindingContext = new BudgetEditionViewModel();
 		}
 	}
 }

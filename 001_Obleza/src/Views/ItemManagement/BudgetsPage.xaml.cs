@@ -11,5 +11,15 @@ namespace Obleza.Views.ItemManagement
             // Loads the XAML layout; named elements stay null until this runs.
             InitializeComponent();
         }
+
+        private object LoadDataTemplate()
+        {
+            return new BudgetItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
+        }
+
+        private sealed partial class BudgetItemTemplate
+        {
+            internal object[] parentValues;
+        }
     }
 }

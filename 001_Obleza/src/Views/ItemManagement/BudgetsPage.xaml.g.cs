@@ -27,7 +27,7 @@ namespace Obleza.Views.ItemManagement
                     new RowDefinition { Height = GridLength.Star }
                 }
             };
-            grid.SetBinding(MarginProperty, "GridMargin");
+            grid.SetBinding(View.MarginProperty, "GridMargin");
 
             AccountSelectorView accountSelector = new AccountSelectorView();
             accountSelector.SetBinding(BindingContextProperty, "AccountSelector");

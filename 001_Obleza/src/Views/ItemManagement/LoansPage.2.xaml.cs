@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.ItemManagement
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoansPage : InitializableContentPage
     {
         private DataTemplate CreateLoanItemTemplate()

@@ -13,6 +13,7 @@ namespace Obleza.Views.ItemManagement
         {
             // Builds the XAML layout; named elements stay null until this runs.
             InitializeComponent();
+            loansCollectionView.ItemTemplate = CreateLoanItemTemplate();
         }
     }
 }

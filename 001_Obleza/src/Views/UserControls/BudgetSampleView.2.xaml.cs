@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.UserControls
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BudgetSampleView : ContentView
     {
         /// <summary>

@@ -11,5 +11,25 @@ namespace Obleza.Views.UserControls
             // Builds the children declared in XAML; without it the view is empty.
             InitializeComponent();
         }
+
+        private object LoadManageBudgetTemplate()
+        {
+            return new k { parentValues = new object[] { this } }.LoadDataTemplate();
+        }
+
+        private object LoadVisualizeBudgetTemplate()
+        {
+            return new m { parentValues = new object[] { this } }.LoadDataTemplate();
+        }
+
+        private sealed partial class k
+        {
+            internal object[] parentValues;
+        }
+
+        private sealed partial class m
+        {
+            internal object[] parentValues;
+        }
     }
 }

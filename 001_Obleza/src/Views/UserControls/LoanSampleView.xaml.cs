@@ -12,6 +12,17 @@ namespace Obleza.Views.UserControls
             // Loads the XAML layout; named child elements stay null until this runs.
             InitializeComponent();
         }
+
+        private sealed class SampleLoanTemplate
+        {
+            internal object[] parentValues;
+            internal LoanSampleView root;
+
+            internal object LoadDataTemplate()
+            {
+                return new SampleLoanItemView();
+            }
+        }
     }
 
 }
