@@ -1,6 +1,8 @@
 using System;
 using Obleza.Views.ItemEdition;
 using Obleza.Views.ItemManagement;
+using Obleza.Views.Detail;
+using Obleza.Views.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -26,6 +28,12 @@ namespace Obleza
             Routing.RegisterRoute(nameof(LoanEditionPage), typeof(LoanEditionPage));
             Routing.RegisterRoute(nameof(BudgetsPage), typeof(BudgetsPage));
             Routing.RegisterRoute(nameof(BudgetEditionPage), typeof(BudgetEditionPage));
+            Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
+            Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
+            Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
+            Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
+            // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
+            Routing.RegisterRoute("SettingsPage", Type.GetType("Obleza.Views.Tools.SettingsPage") ?? typeof(ContentPage));
         }
 
         /// <summary>

@@ -51,7 +51,8 @@ namespace Obleza.Services
                     if (storageService != null)
                     {
                         var dbPath = storageService.GetDatabasePath(_targetDatabase);
-                        db = new SQLiteAsyncConnection(dbPath);
+                        // Dates are stored as text, which the queries' date() comparisons read.
+                        db = new SQLiteAsyncConnection(dbPath, storeDateTimeAsTicks: false);
 
                         // CreateTableAsync creates a missing table, or adds columns the model has
                         // gained, so it runs on every fresh connection and not only on first
@@ -213,6 +214,23 @@ namespace Obleza.Services
             {
                 Serilog.Log.Error(ex.Message);
             }
+        }
+
+        /// <summary>
+        /// Delete every item of the local database
+        /// </summary>
+        public async Task DeleteAllData()
+        {
+            await Init();
+
+            await db.DeleteAllAsync<TransactionItem>();
+            await db.DeleteAllAsync<BudgetItem>();
+            await db.DeleteAllAsync<RecurringExclusionItem>();
+            await db.DeleteAllAsync<RecurringItem>();
+            await db.DeleteAllAsync<CategoryItem>();
+            await db.DeleteAllAsync<AccountItem>();
+            await db.DeleteAllAsync<SyncItem>();
+            await db.DeleteAllAsync<LocalToSyncRelationItem>();
         }
 
         /// <summary>

@@ -246,10 +246,11 @@ namespace Obleza.Views.ItemManagement
                     }
                 }
 
-                // Falls back to the application dictionary; its indexer throws
-                // KeyNotFoundException when the key exists nowhere, so every key used in this
-                // template must be defined somewhere.
-                return Application.Current.Resources[key];
+                // Falls back to the application dictionary and its merged dictionaries; a key that
+                // exists nowhere gives null, so every key used in this template must be defined
+                // somewhere.
+                Application.Current.Resources.TryGetValue(key, out object applicationValue);
+                return applicationValue;
             }
         }
     }

@@ -11,10 +11,8 @@ namespace Obleza.Views.ItemManagement
     {
         private void InitializeComponent()
         {
-            ResourceDictionary resources = Application.Current.Resources;
-
             Title = GetTranslation("BudgetsString");
-            this.SetAppThemeColor(BackgroundColorProperty, (Color)resources["PageBackground_Light"], (Color)resources["PageBackground_Dark"]);
+            this.SetAppThemeColor(BackgroundColorProperty, (Color)GetResource("PageBackground_Light"), (Color)GetResource("PageBackground_Dark"));
             Shell.SetNavBarIsVisible(this, true);
             Shell.SetTabBarIsVisible(this, false);
             BindingContext = new BudgetsViewModel();
@@ -47,7 +45,7 @@ namespace Obleza.Views.ItemManagement
 
             Frame legendFrame = new Frame
             {
-                Style = (Style)resources["LegendFrameStyle"],
+                Style = (Style)GetResource("LegendFrameStyle"),
                 Margin = new Thickness(8, 8, 8, 0),
                 Padding = new Thickness(2)
             };
@@ -83,13 +81,13 @@ namespace Obleza.Views.ItemManagement
                 HeightRequest = 20,
                 Margin = new Thickness(16, 2, 2, 2)
             };
-            syncColorBox.SetAppThemeColor(BackgroundColorProperty, (Color)resources["SyncColor_Light"], (Color)resources["SyncColor_Dark"]);
+            syncColorBox.SetAppThemeColor(BackgroundColorProperty, (Color)GetResource("SyncColor_Light"), (Color)GetResource("SyncColor_Dark"));
             syncLegend.Children.Add(syncColorBox);
 
             Label syncLabel = new Label
             {
                 Text = GetTranslation("SyncPendingString"),
-                Style = (Style)resources["LegendLabelStyle"]
+                Style = (Style)GetResource("LegendLabelStyle")
             };
             syncLegend.Children.Add(syncLabel);
 
@@ -101,7 +99,7 @@ namespace Obleza.Views.ItemManagement
             Label swipeHint = new Label
             {
                 Text = GetTranslation("SwipeLeftForActionsString"),
-                Style = (Style)resources["SmallInfoLabelStyle"],
+                Style = (Style)GetResource("SmallInfoLabelStyle"),
                 IsVisible = false
             };
             MultiTrigger swipeHintTrigger = new MultiTrigger(typeof(Label));
@@ -130,16 +128,16 @@ namespace Obleza.Views.ItemManagement
             emptyView.Children.Add(new SvgCachedImage
             {
                 Source = GetImage("Items.budget"),
-                Style = (Style)resources["EmptyListImageStyle"]
+                Style = (Style)GetResource("EmptyListImageStyle")
             });
             emptyView.Children.Add(new Label
             {
                 Text = GetTranslation("EmptyBudgetsString"),
-                Style = (Style)resources["InfoLabelStyle"]
+                Style = (Style)GetResource("InfoLabelStyle")
             });
             grid.Children.Add(emptyView);
 
-            Frame addButton = new Frame { Style = (Style)resources["AddItemFrameButtonStyle"] };
+            Frame addButton = new Frame { Style = (Style)GetResource("AddItemFrameButtonStyle") };
             Grid.SetRow(addButton, 1);
             TapGestureRecognizer addButtonTap = new TapGestureRecognizer();
             addButtonTap.SetBinding(TapGestureRecognizer.CommandProperty, "AddItemCommand");
@@ -147,7 +145,7 @@ namespace Obleza.Views.ItemManagement
             addButton.Content = new SvgCachedImage
             {
                 Source = GetImage("Buttons.add"),
-                Style = (Style)resources["RoundButtonImageStyle"]
+                Style = (Style)GetResource("RoundButtonImageStyle")
             };
             grid.Children.Add(addButton);
 
@@ -170,12 +168,12 @@ namespace Obleza.Views.ItemManagement
             accountNotSetView.Children.Add(new SvgCachedImage
             {
                 Source = GetImage("Items.account"),
-                Style = (Style)resources["EmptyListImageStyle"]
+                Style = (Style)GetResource("EmptyListImageStyle")
             });
             accountNotSetView.Children.Add(new Label
             {
                 Text = GetTranslation("AccountNotSetMessageString"),
-                Style = (Style)resources["InfoLabelStyle"]
+                Style = (Style)GetResource("InfoLabelStyle")
             });
             grid.Children.Add(accountNotSetView);
 
@@ -211,9 +209,15 @@ namespace Obleza.Views.ItemManagement
             return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
         }
 
+        private static object GetResource(string key)
+        {
+            Application.Current.Resources.TryGetValue(key, out object value);
+            return value;
+        }
+
         private static ImageSource GetImage(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)new ImageSourceConverter().ConvertFromInvariantString((string)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null));
         }
     }
 }

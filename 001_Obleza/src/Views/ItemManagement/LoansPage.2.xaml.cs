@@ -352,14 +352,15 @@ namespace Obleza.Views.ItemManagement
 
         private object GetStaticResource(string key)
         {
-            // Keys are looked up on the page first, then on the application. The application
-            // indexer throws KeyNotFoundException when neither holds the key, so every key used
-            // below must exist in one of the two dictionaries.
+            // Keys are looked up on the page first, then on the application and its merged
+            // dictionaries. A key that neither holds gives null, so every key used below must
+            // exist in one of the two.
             if (Resources != null && Resources.TryGetValue(key, out var value))
             {
                 return value;
             }
-            return Application.Current.Resources[key];
+            Application.Current.Resources.TryGetValue(key, out value);
+            return value;
         }
 
         private static Binding AncestorBinding(string path, Type ancestorType)
@@ -372,9 +373,9 @@ namespace Obleza.Views.ItemManagement
 
         private static ImageSource LoadImage(string source)
         {
-            // ImageExtension is called outside XAML with no service provider, and its result is
-            // cast to ImageSource.
-            return (ImageSource)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
+            // ImageExtension is called outside XAML with no service provider; its path is turned
+            // into an ImageSource the way XAML does.
+            return (ImageSource)new ImageSourceConverter().ConvertFromInvariantString((string)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null));
         }
     }
 }
