@@ -22,7 +22,7 @@ namespace Obleza.Validation
 
 			return isValid
 				? ValidationResult.Success
-				: new ValidationResult(ErrorMessageString, new[] {validationContext.MemberName});
+				: new ValidationResult(ErrorMessage, new[] {validationContext.MemberName});
 		}
 	}
 }
