@@ -9,7 +9,7 @@ namespace Obleza.Views.UserControls
     {
         public LoanSampleView()
         {
-            // Loads the XAML layout; named child elements stay null until this runs.
+            // Builds the layout in code (LoanSampleView.2); the loan rows are SampleLoanItemView.
             InitializeComponent();
         }
 
