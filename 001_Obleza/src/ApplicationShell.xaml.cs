@@ -1,4 +1,6 @@
 using System;
+using Obleza.Views.ItemEdition;
+using Obleza.Views.ItemManagement;
 using Obleza.Views.Detail;
 using Obleza.Views.ItemEdition;
 using Obleza.Views.Tools;
@@ -24,6 +26,10 @@ namespace Obleza
             }
 
             Routing.RegisterRoute(nameof(TransactionEditionPage), typeof(TransactionEditionPage));
+            Routing.RegisterRoute(nameof(LoansPage), typeof(LoansPage));
+            Routing.RegisterRoute(nameof(LoanEditionPage), typeof(LoanEditionPage));
+            Routing.RegisterRoute(nameof(BudgetsPage), typeof(BudgetsPage));
+            Routing.RegisterRoute(nameof(BudgetEditionPage), typeof(BudgetEditionPage));
             Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
             Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
             Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));

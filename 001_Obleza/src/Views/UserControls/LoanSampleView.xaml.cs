@@ -9,8 +9,19 @@ namespace Obleza.Views.UserControls
     {
         public LoanSampleView()
         {
-            // Loads the XAML layout; named child elements stay null until this runs.
+            // Builds the layout in code (LoanSampleView.2); the loan rows are SampleLoanItemView.
             InitializeComponent();
+        }
+
+        private sealed class SampleLoanTemplate
+        {
+            internal object[] parentValues;
+            internal LoanSampleView root;
+
+            internal object LoadDataTemplate()
+            {
+                return new SampleLoanItemView();
+            }
         }
     }
 
