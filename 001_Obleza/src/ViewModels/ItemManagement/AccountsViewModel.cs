@@ -54,9 +54,9 @@ namespace Obleza.ViewModels.ItemManagement
         protected override async Task LoadData()
         {
             await base.LoadData();
-            // The base load runs first; accounts are then wrapped as view models with markAsSync
-            // set to true.
-            _accounts = await AccountsHelper.GetAccountViewModels(await GlobalData.DatabaseService.GetAccounts(false), markAsSync: true);
+            // The base load runs first; accounts are then wrapped as view models with
+            // populateAmounts set to true.
+            _accounts = await AccountsHelper.GetAccountViewModels(await GlobalData.DatabaseService.GetAccounts(false), populateAmounts: true);
             AccountGroups = await GetAccountGroups(_accounts);
             // Drives the unsynced indicator; a null account list counts as nothing pending.
             IsAnySyncPending = _accounts != null && _accounts.Any(a => !a.IsSynced);

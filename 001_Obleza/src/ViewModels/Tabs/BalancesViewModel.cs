@@ -159,7 +159,7 @@ namespace Obleza.ViewModels.Tabs
 
             //Read order is important
             //Load accounts first
-            _accounts = await AccountsHelper.GetAccountViewModels(await GlobalData.DatabaseService.GetAccounts(), true);
+            _accounts = await AccountsHelper.GetAccountViewModels(await GlobalData.DatabaseService.GetAccounts(false), true);
 
             //Load groups
             AccountGroups = await GetAccountGroups(_accounts);

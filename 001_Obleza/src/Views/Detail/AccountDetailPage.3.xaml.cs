@@ -5,7 +5,6 @@ using Obleza.Helpers;
 
 namespace Obleza.Views.Detail
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountDetailPage : InitializableContentPage
     {
         private DataTemplate CreateChartValueTemplate()

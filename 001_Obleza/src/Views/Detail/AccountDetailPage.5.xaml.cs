@@ -7,14 +7,8 @@ using AndroidSpecific = Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace Obleza.Views.Detail
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountDetailPage : InitializableContentPage
     {
-        private DataTemplate CreateTransactionItemTemplate()
-        {
-            return new DataTemplate(() => new DetailTransactionItemView());
-        }
-
         private DataTemplate CreateRecurringItemTemplate()
         {
             // The factory runs once per row, so every row gets its own SwipeView and SwipeItems

@@ -23,10 +23,6 @@ namespace Obleza.Views.Detail {
             }
         }
         
-        private Xamarin.Forms.DataTemplate CreateRecurringItemTemplate() {
-            return new Xamarin.Forms.DataTemplate(() => new Obleza.Views.UserControls.DetailRecurringItemView());
-        }
-        
         private Xamarin.Forms.DataTemplate CreateDateHeaderTemplate() {
             // A new Grid, label and divider are built for every header, since a template factory
             // must not share views between cells.

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Obleza.Constants;
 using Obleza.Contracts.Enums;
 using Obleza.Contracts.Interfaces;
 using Obleza.Helpers;
@@ -20,6 +19,12 @@ namespace Obleza.Views.Detail
 		public AccountDetailPage()
 		{
 			InitializeComponent();
+			transactionsCollectionView.ItemTemplate = new DateItemDataTemplateSelector
+			{
+				TransactionTemplate = CreateTransactionItemTemplate(),
+				RecurringTemplate = CreateRecurringItemTemplate()
+			};
+			transactionsCollectionView.GroupHeaderTemplate = CreateDateHeaderTemplate();
 		}
 
 		private void OnEvolutionDayChanged(object sender, ChartSelectionEventArgs e)

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Obleza.ViewModels.ItemEdition;
 using Syncfusion.SfDataGrid.XForms;
-using Obleza.Behaviors;
 using Obleza.Helpers;
 
 namespace Obleza.Views.ItemEdition
@@ -52,8 +51,8 @@ namespace Obleza.Views.ItemEdition
             };
             itemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Items");
             // Each group gets its own DataTemplate, so every entry is built by
-            // LoadGroupItemTemplate.
-            BindableLayout.SetItemTemplate(itemsLayout, new DataTemplate(LoadGroupItemTemplate));
+            // CreateCategoryItemTemplate.
+            BindableLayout.SetItemTemplate(itemsLayout, CreateCategoryItemTemplate());
             groupLayout.Children.Add(itemsLayout);
 
             return groupLayout;

@@ -7,14 +7,10 @@ namespace Obleza.Views.ItemEdition {
     using Obleza.Views;
     using Obleza.ViewModels;
     using Obleza.Contracts;
-    using Obleza.Service;
     using Obleza.Contracts.Enums;
     using FFImageLoading.Forms;
     using FFImageLoading.Svg.Forms;
-    using Obleza.Service.UserData;
-    using Obleza.Service.Database;
     using Obleza.Helpers;
-    using Obleza.Helpers.Extensions;
     using Obleza.CustomControls;
     using Obleza.Resources;
     
@@ -23,6 +19,8 @@ namespace Obleza.Views.ItemEdition {
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class AccountEditionPage : InitializableContentPage {
         
+        private CustomControls.CustomCollectionsLayout cclCategorySelector;
+
         /// <summary>
         /// The layout is found by name after loading the XAML; if the name changes in the XAML, the
         /// field ends up null.

@@ -2,7 +2,6 @@ using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Microsoft.Extensions.DependencyInjection;
 
 using FFImageLoading.Svg.Forms;
 
@@ -122,9 +121,9 @@ namespace Obleza.Views.ItemManagement
                 IsGrouped = true,
                 SelectionMode = SelectionMode.None,
                 Footer = new Grid { HeightRequest = 58 },
-                GroupHeaderTemplate = new DataTemplate(LoadGroupHeaderTemplate),
-                GroupFooterTemplate = new DataTemplate(LoadGroupFooterTemplate),
-                ItemTemplate = new DataTemplate(LoadItemTemplate)
+                GroupHeaderTemplate = CreateGroupHeaderTemplate(),
+                GroupFooterTemplate = CreateGroupFooterTemplate(),
+                ItemTemplate = new DataTemplate(() => new bf { parentValues = new object[] { this } }.LoadDataTemplate())
             };
             Grid.SetRow(collectionView, 2);
             collectionView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("AccountGroups"));

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.ItemManagement
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountsPage : InitializableContentPage
     {
         private DataTemplate CreateGroupHeaderTemplate()

@@ -12,6 +12,8 @@ namespace Obleza.Views.ItemManagement {
 
         private sealed partial class bf {
 
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one account row: a SwipeView whose right items edit or delete, wrapping a
             /// framed grid with a sync marker, icon and name, and a default-account button. Every

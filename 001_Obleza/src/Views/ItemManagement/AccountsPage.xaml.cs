@@ -1,8 +1,5 @@
 using Microsoft.AppCenter.Analytics;
 using Obleza.Helpers;
-using Obleza.Model;
-using Obleza.ReferenceData;
-using Obleza.ViewModel;
 
 using Syncfusion.SfDataGrid.XForms;
 

@@ -1,59 +1,17 @@
 using System;
 using System.Threading.Tasks;
-using Obleza.Contracts.Services;
-using Obleza.Effects;
 using Obleza.Helpers;
 using Obleza.ViewModels.Tabs;
-using Obleza.Views.Mini;
 using Obleza.Views.UserControls;
 using Shiny;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
-using Xamarin.Forms;
 using Xamarin.Forms;
 
 namespace Obleza.Views.Tabs
 {
     public partial class BalancesPage : InitializableContentPage
     {
-        private Point _lastTapPoint;
-
-        /// <summary>
-        /// Parameter must be a VisualElement, or the cast throws.
-        /// </summary>
-        private async void ItemsContentViewTapped(object _, TappedEventArgs args) =>
-            await EmbeddedMenuTapped((VisualElement) args.Parameter);
-
-        private async void AddMenuTapped(object _, EventArgs args) =>
-            await EmbeddedMenuTapped(IndicatorSet);
-
-        private async Task EmbeddedMenuTapped(VisualElement element)
-        {
-            // The tap animation runs only while _lastTapPoint still holds its default value; any
-            // other value skips it.
-            if (_lastTapPoint != default) return;
-
-            // The shrink (50 ms) finishes before the 25 ms return to normal scale starts, because
-            // each ScaleTo is awaited in turn.
-            await element.ScaleTo(PlatformConfig.ScaleTapValue, 50, Easing.Linear);
-            await element.ScaleTo(PlatformConfig.ScaleTapDefaultScaleValue, 25, Easing.Linear);
-        }
-
-        private void TapGestureRecognizer_OnTapped(object sender, TappedEventArgs args)
-        {
-            EmbeddableMenuTapGestureRecognizer.OnTapped(sender, args);
-        }
-
-        protected override void SetTime()
-        {
-            
-        }
-
-        protected override void SetUp()
-        {
-            InitializeComponent();
-        }
-
         // Header of an account type group: type name above a thin divider
         private DataTemplate GroupHeaderTemplate => new DataTemplate(() =>
         {

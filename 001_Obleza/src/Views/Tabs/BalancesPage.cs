@@ -1,9 +1,5 @@
-using Obleza.Enums;
 using Obleza.Helpers;
-using Obleza.Helpers.Database;
-using Obleza.Office365.SharePoint;
 using Obleza.Resources;
-using Obleza.Services.Contracts.DataBase;
 using Obleza.ViewModels.DataDisplay;
 
 using System;

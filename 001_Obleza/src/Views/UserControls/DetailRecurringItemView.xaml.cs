@@ -12,6 +12,17 @@ namespace Obleza.Views.UserControls
 {
     public partial class DetailRecurringItemView : ContentView
     {
+        private StackLayout categoryLayout;
+        private StackLayout categoryNameLayout;
+        private Label categoryNameLabel;
+        private StackLayout loanLayout;
+        private Label commentsLabel;
+
+        public DetailRecurringItemView()
+        {
+            InitializeComponent();
+        }
+
         private void InitializeComponent()
         {
             var rootGrid = new Grid { Margin = new Thickness(2) };

@@ -6,6 +6,11 @@ namespace Obleza.Views.UserControls
 
     public partial class DetailTransactionItemView : ContentView
     {
+        public DetailTransactionItemView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Runtime alternative to the generated InitializeComponent: loads the XAML, then wires the
         /// named fields.

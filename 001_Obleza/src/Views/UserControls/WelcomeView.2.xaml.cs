@@ -12,9 +12,6 @@ namespace Obleza.Views.UserControls
     {
         public WelcomeView()
         {
-            this.InitializeComponent();
-            // Assigned after InitializeComponent so this code-built layout replaces whatever the
-            // XAML set as Content.
             this.Content = this.CreateContent();
         }
 
@@ -43,16 +40,16 @@ namespace Obleza.Views.UserControls
             var nextButton = new Button { Text = "Next" };
             nextButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NextStepCommand));
 
-            var firstManagementButton = new Button { Text = "Manage" };
+            var firstManagementButton = new Button { Text = "Manage", CommandParameter = ManagementPage.Accounts };
             firstManagementButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
 
-            var secondManagementButton = new Button { Text = "Manage" };
+            var secondManagementButton = new Button { Text = "Manage", CommandParameter = ManagementPage.Categories };
             secondManagementButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
 
             var calendarButton = new Button { Text = "Calendar" };
             calendarButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToCalendarCommand));
 
-            var thirdManagementButton = new Button { Text = "Manage" };
+            var thirdManagementButton = new Button { Text = "Manage", CommandParameter = ManagementPage.Reminders };
             thirdManagementButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
 
             var skipButton = new Button { Text = "Skip" };

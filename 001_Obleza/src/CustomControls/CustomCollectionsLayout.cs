@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Obleza.CustomControls
+{
+    public class CustomCollectionsLayout : StackLayout
+    {
+    }
+}
