@@ -19,6 +19,10 @@ namespace Obleza
             {
                 tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
             }
+
+            Routing.RegisterRoute(nameof(Views.Detail.AccountDetailPage), typeof(Views.Detail.AccountDetailPage));
+            Routing.RegisterRoute(nameof(Views.ItemManagement.AccountsPage), typeof(Views.ItemManagement.AccountsPage));
+            Routing.RegisterRoute(nameof(Views.ItemEdition.AccountEditionPage), typeof(Views.ItemEdition.AccountEditionPage));
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace Obleza.Services
                     if (storageService != null)
                     {
                         var dbPath = storageService.GetDatabasePath(_targetDatabase);
-                        db = new SQLiteAsyncConnection(dbPath);
+                        db = new SQLiteAsyncConnection(dbPath, false);
 
                         // CreateTableAsync creates a missing table, or adds columns the model has
                         // gained, so it runs on every fresh connection and not only on first

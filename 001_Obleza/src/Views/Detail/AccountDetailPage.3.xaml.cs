@@ -43,9 +43,9 @@ namespace Obleza.Views.Detail
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
-            // A key missing from both the page and application dictionaries makes this indexer
+            // A key missing from both the page and application dictionaries makes this lookup
             // throw, so every key used in the template must exist somewhere.
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Obleza.Views.Detail {
             if (Resources != null && Resources.TryGetValue(key, out var value)) {
                 return value;
             }
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }

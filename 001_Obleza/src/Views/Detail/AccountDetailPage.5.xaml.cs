@@ -70,7 +70,7 @@ namespace Obleza.Views.Detail
                 return value;
             }
 
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }

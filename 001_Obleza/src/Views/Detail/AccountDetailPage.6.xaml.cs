@@ -63,10 +63,10 @@ namespace Obleza.Views.Detail {
             if (Resources != null && Resources.TryGetValue(key, out object value)) {
                 return (Xamarin.Forms.Style)value;
             }
-            // Only reached when the page has no such key; Application.Current.Resources indexer
+            // Only reached when the page has no such key; the lookup in Application.Current.Resources
             // throws KeyNotFoundException if the app lacks it too, and the cast throws if the
             // value is not a Style.
-            return (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources[key];
+            return (Xamarin.Forms.Style)(Xamarin.Forms.Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key));
         }
     }
 }

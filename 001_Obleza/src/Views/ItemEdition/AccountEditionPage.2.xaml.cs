@@ -67,8 +67,8 @@ namespace Obleza.Views.ItemEdition
             }
 
             // Returns null when there is no current Application. If the key is missing there too,
-            // the indexer throws instead of returning null.
-            return Application.Current?.Resources[key];
+            // the lookup throws instead of returning null.
+            return Application.Current == null ? null : Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }

@@ -185,7 +185,7 @@ namespace Obleza.Views.ItemManagement
 
         private static object GetResource(string key)
         {
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out var value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
 
         private static string Translate(string key)
@@ -196,7 +196,7 @@ namespace Obleza.Views.ItemManagement
 
         private static ImageSource LoadImage(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)(string)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
         }
     }
 }

@@ -205,7 +205,7 @@ namespace Obleza.Views.ItemManagement {
             private static ImageSource ProvideImage(string source) {
                 var extension = new ImageExtension();
                 extension.Source = source;
-                return (ImageSource)((IMarkupExtension)extension).ProvideValue(null);
+                return (ImageSource)(string)((IMarkupExtension)extension).ProvideValue(null);
             }
 
             /// <summary>

@@ -58,9 +58,9 @@ namespace Obleza.Views.Tabs
         private object FindResource(string key)
         {
             // Page resources take precedence over application resources. A key found in neither
-            // makes the application dictionary indexer throw.
+            // makes the application dictionary lookup throw.
             if (Resources != null && Resources.TryGetValue(key, out var value)) return value;
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }

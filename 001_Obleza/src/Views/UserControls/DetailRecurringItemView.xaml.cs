@@ -253,13 +253,13 @@ namespace Obleza.Views.UserControls
 
         private static object Resource(string key)
         {
-            // The dictionary indexer throws when the key is missing.
-            return Application.Current.Resources[key];
+            // Throws when the key is missing.
+            return Application.Current.Resources.TryGetValue(key, out var value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
 
         private static ImageSource Image(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)(string)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
         }
 
         private static void SetThemeResource(BindableObject target, BindableProperty property, string lightKey, string darkKey)
