@@ -1,4 +1,6 @@
 using System;
+using Obleza.Views.Detail;
+using Obleza.Views.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -23,6 +25,12 @@ namespace Obleza
             Routing.RegisterRoute(nameof(Views.Detail.AccountDetailPage), typeof(Views.Detail.AccountDetailPage));
             Routing.RegisterRoute(nameof(Views.ItemManagement.AccountsPage), typeof(Views.ItemManagement.AccountsPage));
             Routing.RegisterRoute(nameof(Views.ItemEdition.AccountEditionPage), typeof(Views.ItemEdition.AccountEditionPage));
+            Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
+            Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
+            Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
+            Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
+            // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
+            Routing.RegisterRoute("SettingsPage", Type.GetType("Obleza.Views.Tools.SettingsPage") ?? typeof(ContentPage));
         }
 
         /// <summary>

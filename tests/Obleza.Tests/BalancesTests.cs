@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Obleza.Contracts.Enums;
 using Obleza.Contracts.Interfaces;
-using Obleza.Contracts.Interfaces.Services;
 using Obleza.Helpers;
 using Obleza.Models;
 using Obleza.ViewModels.DataDisplay;
@@ -24,9 +23,6 @@ namespace Obleza.Tests
     {
         static async Task<AppHarness> StartOnBalances()
         {
-            // DependencyService keeps the storage service it made first; a new one takes this
-            // test's data folder, so each test starts on a new database.
-            DependencyService.Register<IStorageService, Droid.Services.StorageService>();
             var app = await new AppHarness().Start();
             await AppHarness.WaitFor(() => app.CurrentPage is BalancesPage);
             return app;
