@@ -24,13 +24,6 @@ namespace Obleza.Tests
         async Task Start()
         {
             _app = await new AppHarness().Start();
-            await AppHarness.WaitFor(() => _app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
-            if (_app.CurrentPage?.GetType() == typeof(ContentPage))
-            {
-                // What the Balances tab's first visit does, where that tab is not in the build.
-                await GlobalData.InitializeCore();
-            }
-            await AppHarness.WaitFor(() => GlobalData.DatabaseService != null);
             _bank = await Add(new AccountItem { Name = "Bank", IsDefault = true, InitialBalance = 100 });
             _salary = await Add(new CategoryItem { Name = "Salary", AccountId = _bank.Id, TransactionType = TransactionType.Income, IsActive = true });
             _food = await Add(new CategoryItem { Name = "Food", AccountId = _bank.Id, TransactionType = TransactionType.Expense, IsActive = true });
@@ -70,12 +63,12 @@ namespace Obleza.Tests
             }
         }
 
-        async Task<MovementsViewModel> Save(TransactionEditionViewModel form, string amount)
+        async Task Save(TransactionEditionViewModel form, string amount)
         {
             form.AmountString = amount;
             Assert.True(form.SaveCommand.CanExecute(null), form.GetErrors(null).Cast<string>().FirstOrDefault());
             await AppHarness.Run(form.SaveCommand);
-            return await _app.ViewModel<MovementsViewModel>();
+            await AppHarness.WaitFor(() => _app.CurrentPage.BindingContext != form);
         }
 
         [Fact]
@@ -84,7 +77,6 @@ namespace Obleza.Tests
             await Start();
             using var app = _app;
             StandIn("CategorySelectionPage");
-            StandIn("AccountEditionPage");
             var movements = await Movements();
 
             // Income from Movements, the category coming back from the picker
@@ -94,19 +86,24 @@ namespace Obleza.Tests
             await AppHarness.Run(form.SelectCategoryCommand);
             form = await HandBack($"SelectedCategoryId={_salary.Id}");
             Assert.Equal("Salary", form.Category.Name);
-            movements = await Save(form, "50");
+            await Save(form, "50");
 
-            // Transfer, opened as Balances opens it, to an account added from the destination selector
-            await app.Shell.GoToAsync("TransactionEditionPage");
+            // Transfer from Balances to an account added from the destination selector
+            var balances = await app.GoTo<BalancesViewModel>("//BalancesPage");
+            await AppHarness.Run(balances.AddTransactionCommand);
             form = await app.ViewModel<TransactionEditionViewModel>();
             await AppHarness.Run(form.SetSelectedTransactionTypeCommand, TransactionType.Transfer);
             await AppHarness.Run(form.SelectDestinationAccountCommand);
             await AppHarness.Run(form.AddAccountCommand);
-            Assert.EndsWith("/AccountEditionPage", app.Shell.CurrentState.Location.OriginalString);
-            var cash = await Add(new AccountItem { Name = "Cash" });
-            form = await HandBack($"SelectedAccountId={cash.Id}&IsDestinationAccount=true");
+            var newAccount = await app.ViewModel<AccountEditionViewModel>();
+            (newAccount.Name, newAccount.ImageIndex, newAccount.InitialBalanceString) = ("Cash", 1, "0");
+            app.AnswerAlerts(true);
+            await AppHarness.Run(newAccount.SaveCommand);
+            form = await app.ViewModel<TransactionEditionViewModel>();
             Assert.Equal(("Bank", "Cash"), (form.Account.Name, form.DestinationAccount.Name));
-            movements = await Save(form, "20");
+            var cash = form.DestinationAccount;
+            await Save(form, "20");
+            await Movements();
 
             // Loan payment and amortisation from the Calendar's selected day
             var day = new DateTime(Today.Year, Today.Month, 1);
@@ -117,7 +114,7 @@ namespace Obleza.Tests
                 Assert.Equal(day, form.Date);
                 await AppHarness.Run(form.SetSelectedTransactionTypeCommand, type);
                 await AppHarness.Run(form.SetSelectedLoanCommand, form.Loans.Single());
-                movements = await Save(form, "10");
+                await Save(form, "10");
             }
 
             var rows = await GlobalData.DatabaseService.DB.Table<TransactionItem>().ToListAsync();
@@ -128,11 +125,13 @@ namespace Obleza.Tests
             Assert.Equal(20, await Balance(cash.Id));
 
             // Edit the income, delete the loan payment
+            movements = await app.ViewModel<MovementsViewModel>();
             var all = movements.DateItems.SelectMany(g => g).ToList();
             await AppHarness.Run(movements.EditCommand, all.Single(t => t.TransactionType == TransactionType.Income));
             form = await app.ViewModel<TransactionEditionViewModel>();
             Assert.Equal((TransactionType.Income, "50"), (form.TransactionType, form.AmountString));
-            movements = await Save(form, "60");
+            await Save(form, "60");
+            movements = await app.ViewModel<MovementsViewModel>();
             app.AnswerAlerts(true);
             await AppHarness.Run(movements.DeleteCommand, movements.DateItems.SelectMany(g => g).Single(t => t.TransactionType == TransactionType.Loan));
 

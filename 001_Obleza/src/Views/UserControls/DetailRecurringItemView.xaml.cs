@@ -12,6 +12,17 @@ namespace Obleza.Views.UserControls
 {
     public partial class DetailRecurringItemView : ContentView
     {
+        private StackLayout categoryLayout;
+        private StackLayout categoryNameLayout;
+        private Label categoryNameLabel;
+        private StackLayout loanLayout;
+        private Label commentsLabel;
+
+        public DetailRecurringItemView()
+        {
+            InitializeComponent();
+        }
+
         private void InitializeComponent()
         {
             var rootGrid = new Grid { Margin = new Thickness(2) };
@@ -242,13 +253,13 @@ namespace Obleza.Views.UserControls
 
         private static object Resource(string key)
         {
-            // The dictionary indexer throws when the key is missing.
-            return Application.Current.Resources[key];
+            // Throws when the key is missing.
+            return Application.Current.Resources.TryGetValue(key, out var value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
 
         private static ImageSource Image(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)(string)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
         }
 
         private static void SetThemeResource(BindableObject target, BindableProperty property, string lightKey, string darkKey)
