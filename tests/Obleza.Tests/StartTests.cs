@@ -1,5 +1,10 @@
+using System.IO;
 using System.Threading.Tasks;
+using Obleza.Contracts;
+using Obleza.Helpers;
+using Obleza.ViewModels.Tabs;
 using Obleza.Views;
+using Obleza.Views.Tabs;
 using Xamarin.Forms;
 using Xunit;
 
@@ -8,13 +13,16 @@ namespace Obleza.Tests
     public class StartTests
     {
         [Fact]
-        public async Task TheAppOpensOnLoginAndWithoutPasswordGoesToBalances()
+        public async Task TheAppOpensOnLoginAndWithoutPasswordGoesOnToBalancesWithItsDataAndTheWelcome()
         {
             using var app = await new AppHarness().Start();
 
-            var login = ((IShellContentController)app.Shell.Items[0].Items[0].Items[0]).Page;
-            Assert.IsType<LoginPage>(login);
-            await AppHarness.WaitFor(() => app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
+            Assert.IsType<LoginPage>(((IShellContentController)app.Shell.Items[0].Items[0].Items[0]).Page);
+            Assert.IsType<BalancesPage>(app.CurrentPage);
+            Assert.True(File.Exists(Path.Combine(app.DataFolder, Constants.LocalDBName)));
+            Assert.True(File.Exists(Path.Combine(app.DataFolder, Constants.LocalImageDBName)));
+            Assert.True(GlobalData.IsWelcomeActive);
+            Assert.True(((BalancesViewModel)app.CurrentPage.BindingContext).IsWelcomeActive);
         }
     }
 }
