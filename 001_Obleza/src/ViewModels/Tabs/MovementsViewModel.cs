@@ -106,7 +106,8 @@ namespace Obleza.ViewModels.Tabs
 
                 _transactions = await TransactionsHelper.GetTransactionViewModels(GlobalData.ActiveAccount.Id, transactionModels, categories, recurringModels, accounts);
 
-                DateItems.AddRange(await GetDateItems(_transactions), NotifyCollectionChangedAction.Add);
+                // Replaced rather than filled, so two loads that overlap do not both add their groups.
+                DateItems = await GetDateItems(_transactions);
             }
             else
                 _transactions = null;
