@@ -20,7 +20,7 @@ namespace Obleza.Validation
                     // A single-month exclusion clashes only with another single month for the same
                     // ExcludedMonth. Entries with Id 0 are always compared, since their Id cannot
                     // tell them apart from the edited one.
-                    if (exclusionViewModel.ExclusionType == Contracts.Enums.TransactionRecurringExclusionTypeItem.SingleMonth)
+                    if (exclusionViewModel.ExclusionType == Contracts.Enums.ExclusionType.Month)
                     {
                         isValid = !exclusionViewModel.Recurring.Exclusions.Any(
                         a => (a.Id == 0 || a.Id != exclusionViewModel.Exclusion.Id) &&
@@ -33,7 +33,7 @@ namespace Obleza.Validation
                         // different non-single-month types with the same range also clash.
                         isValid = !exclusionViewModel.Recurring.Exclusions.Any(
                           a => (a.Id == 0 || a.Id != exclusionViewModel.Exclusion.Id) &&
-                              !a.IsDeleted && (int)a.ExclusionType != (int)Contracts.Enums.TransactionRecurringExclusionTypeItem.SingleMonth &&
+                              !a.IsDeleted && (int)a.ExclusionType != (int)Contracts.Enums.ExclusionType.Month &&
                                   a.ExcludedRangeStart == exclusionViewModel.ExcludedRangeStart &&
                                   a.ExcludedRangeEnd == exclusionViewModel.ExcludedRangeEnd);
                     }

@@ -12,14 +12,14 @@ using Xamarin.Forms;
 
 namespace Obleza.Helpers.ModelHelpers
 {
-    public class RecurringsHelper
+    public static class RecurringsHelper
     {
         /// <summary>
         /// Builds display models for recurring items in parallel; items whose category is not found
         /// in the passed list are left out, and the result order is not the input order because a
         /// ConcurrentBag is returned.
         /// </summary>
-        public static async Task<IEnumerable<RecurringItemViewModel>> GetRecurringViewModels(IEnumerable<RecurringItem> recurrings, IEnumerable<CategoryItem> categories)
+        public static async Task<IEnumerable<RecurringItemViewModel>> GetRecurringViewModels(this IEnumerable<RecurringItem> recurrings, IEnumerable<CategoryItem> categories)
         {
             // ConcurrentBag lets the parallel tasks add items without locking.
             var recurringsList = new ConcurrentBag<RecurringItemViewModel>();

@@ -141,7 +141,7 @@ namespace Obleza.ViewModels.ItemEdition
 
         private void DoOk(object obj)
         {
-            var result = new EditRecurringExclusionPopupResult();
+            var result = new EditRecurringExclusionPopupResult() { Saved = true };
             _exclusion.ExcludedMonth = ExcludedMonth;
             _exclusion.ExcludedRangeEnd = ExcludedRangeEnd;
             _exclusion.ExcludedRangeStart = ExcludedRangeStart;

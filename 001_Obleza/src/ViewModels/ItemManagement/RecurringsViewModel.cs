@@ -128,7 +128,7 @@ namespace Obleza.ViewModels.ItemManagement
             await Task.Run(() =>
             {
                 var sortedList = recurrings
-                                .Where(r => r.RecurringType ==  RecurringType.Transaction)
+                                .Where(r => r.RecurringType ==  RecurringType.Reminder)
                                 .GroupBy(recurring => recurring.Frequency)
                                 .Select(recurringGroup => new Grouping<BillFrequency, RecurringItemViewModel>(recurringGroup.Key, recurringGroup));
 
@@ -163,7 +163,7 @@ namespace Obleza.ViewModels.ItemManagement
             {
                 var categories = await GlobalData.DatabaseService.GetCategories(false, GlobalData.AccountSelector.Account.Id);
                 IEnumerable<RecurringItemViewModel> recurringsVM = await (await GlobalData.DatabaseService.GetRecurrings(GlobalData.AccountSelector.Account.Id))
-                                                                        .Where(r => r.RecurringType == RecurringType.Transaction)
+                                                                        .Where(r => r.RecurringType == RecurringType.Reminder)
                                                                         .GetRecurringViewModels(categories);
                 // Completed reminders are dropped unless ShowCompleted is on; this query is lazy,
                 // so it runs again for each Any and Count below.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Obleza.Helpers;
-using Obleza.Helpers.Services;
 using Obleza.ViewModels.ItemManagement;
 using Obleza.Views.UserControls;
 using Serilog;

@@ -10,7 +10,6 @@ using AndroidSpecific = Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace Obleza.Views.ItemManagement
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class RecurringsPage : InitializableContentPage
 	{
 		/// <summary>

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.ItemManagement
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RecurringsPage : InitializableContentPage
     {
     }

@@ -9,6 +9,8 @@ namespace Obleza.Views.ItemManagement
         {
             // Builds the page from its XAML; named elements stay null until then.
             InitializeComponent();
+            recurringsCollectionView.ItemTemplate = LoadDataTemplate;
+            recurringsCollectionView.GroupHeaderTemplate = CreateGroupHeaderTemplate();
         }
         #endregion
     }

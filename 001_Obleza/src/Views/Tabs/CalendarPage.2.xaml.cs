@@ -1,6 +1,5 @@
 using Obleza.Helpers;
 using Obleza.ViewModels.Tabs;
-using Microsoft.Extensions.DependencyInjection;
 using Shiny;
 using Shiny.Notifications;
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
 using Obleza.Helpers;
-using Obleza.Helpers.Constants;
-using Obleza.Rendering;
 using Obleza.ViewModels;
 using Obleza.ViewModels.DataDisplay;
 using Syncfusion.SfChart.XForms;

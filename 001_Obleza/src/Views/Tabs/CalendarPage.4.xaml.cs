@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.Tabs
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CalendarPage : InitializableContentPage
     {
         private DataTemplate CreateTransactionItemTemplate()

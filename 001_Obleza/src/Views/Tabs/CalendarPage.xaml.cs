@@ -14,6 +14,8 @@ namespace Obleza.Views.Tabs
         public CalendarPage()
         {
             InitializeComponent();
+            transactionsCollectionView.ItemTemplate = CreateTransactionItemTemplate();
+            transactionsCollectionView.GroupHeaderTemplate = CreateDateGroupHeaderTemplate();
         }
 
         protected override void OnAppearing()

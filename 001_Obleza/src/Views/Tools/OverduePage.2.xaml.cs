@@ -239,7 +239,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr;
-            System.IServiceProvider __vp;
+            System.Object __vp;
             System.Object __value;
             targetType = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp = __valueProvider;
@@ -266,7 +266,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider1 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType1;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr1;
-            System.IServiceProvider __vp1;
+            System.Object __vp1;
             System.Object __value1;
             targetType1 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp1 = __valueProvider1;
@@ -294,7 +294,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider2 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType2;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr2;
-            System.IServiceProvider __vp2;
+            System.Object __vp2;
             System.Object __value2;
             targetType2 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp2 = __valueProvider2;
@@ -321,7 +321,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider3 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType3;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr3;
-            System.IServiceProvider __vp3;
+            System.Object __vp3;
             System.Object __value3;
             targetType3 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp3 = __valueProvider3;
@@ -362,7 +362,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider4 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType4;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr4;
-            System.IServiceProvider __vp4;
+            System.Object __vp4;
             System.Object __value4;
             targetType4 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp4 = __valueProvider4;
@@ -391,7 +391,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider5 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType5;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr5;
-            System.IServiceProvider __vp5;
+            System.Object __vp5;
             System.Object __value5;
             targetType5 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp5 = __valueProvider5;
@@ -433,7 +433,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider6 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType6;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr6;
-            System.IServiceProvider __vp6;
+            System.Object __vp6;
             System.Object __value6;
             targetType6 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp6 = __valueProvider6;
@@ -494,7 +494,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider7 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType7;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr7;
-            System.IServiceProvider __vp7;
+            System.Object __vp7;
             System.Object __value7;
             targetType7 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp7 = __valueProvider7;
@@ -528,7 +528,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider8 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType8;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr8;
-            System.IServiceProvider __vp8;
+            System.Object __vp8;
             System.Object __value8;
             targetType8 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp8 = __valueProvider8;
@@ -561,7 +561,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider9 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType9;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr9;
-            System.IServiceProvider __vp9;
+            System.Object __vp9;
             System.Object __value9;
             targetType9 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp9 = __valueProvider9;
@@ -595,7 +595,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider10 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType10;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr10;
-            System.IServiceProvider __vp10;
+            System.Object __vp10;
             System.Object __value10;
             targetType10 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp10 = __valueProvider10;
@@ -628,7 +628,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider11 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType11;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr11;
-            System.IServiceProvider __vp11;
+            System.Object __vp11;
             System.Object __value11;
             targetType11 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp11 = __valueProvider11;
@@ -678,7 +678,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider12 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType12;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr12;
-            System.IServiceProvider __vp12;
+            System.Object __vp12;
             System.Object __value12;
             targetType12 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp12 = __valueProvider12;
@@ -712,7 +712,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider13 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType13;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr13;
-            System.IServiceProvider __vp13;
+            System.Object __vp13;
             System.Object __value13;
             targetType13 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp13 = __valueProvider13;
@@ -745,7 +745,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider14 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType14;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr14;
-            System.IServiceProvider __vp14;
+            System.Object __vp14;
             System.Object __value14;
             targetType14 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp14 = __valueProvider14;
@@ -779,7 +779,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider15 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType15;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr15;
-            System.IServiceProvider __vp15;
+            System.Object __vp15;
             System.Object __value15;
             targetType15 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp15 = __valueProvider15;
@@ -812,7 +812,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider16 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType16;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr16;
-            System.IServiceProvider __vp16;
+            System.Object __vp16;
             System.Object __value16;
             targetType16 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp16 = __valueProvider16;
@@ -862,7 +862,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider17 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType17;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr17;
-            System.IServiceProvider __vp17;
+            System.Object __vp17;
             System.Object __value17;
             targetType17 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp17 = __valueProvider17;
@@ -896,7 +896,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider18 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType18;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr18;
-            System.IServiceProvider __vp18;
+            System.Object __vp18;
             System.Object __value18;
             targetType18 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp18 = __valueProvider18;
@@ -929,7 +929,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider19 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType19;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr19;
-            System.IServiceProvider __vp19;
+            System.Object __vp19;
             System.Object __value19;
             targetType19 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp19 = __valueProvider19;
@@ -963,7 +963,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider20 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType20;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr20;
-            System.IServiceProvider __vp20;
+            System.Object __vp20;
             System.Object __value20;
             targetType20 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp20 = __valueProvider20;
@@ -996,7 +996,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider21 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType21;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr21;
-            System.IServiceProvider __vp21;
+            System.Object __vp21;
             System.Object __value21;
             targetType21 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp21 = __valueProvider21;
@@ -1032,7 +1032,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider22 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType22;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr22;
-            System.IServiceProvider __vp22;
+            System.Object __vp22;
             System.Object __value22;
             targetType22 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp22 = __valueProvider22;
@@ -1063,7 +1063,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider23 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType23;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr23;
-            System.IServiceProvider __vp23;
+            System.Object __vp23;
             System.Object __value23;
             targetType23 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp23 = __valueProvider23;
@@ -1165,7 +1165,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider24 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType24;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr24;
-            System.IServiceProvider __vp24;
+            System.Object __vp24;
             System.Object __value24;
             targetType24 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp24 = __valueProvider24;
@@ -1198,7 +1198,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider25 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType25;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr25;
-            System.IServiceProvider __vp25;
+            System.Object __vp25;
             System.Object __value25;
             targetType25 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp25 = __valueProvider25;
@@ -1228,7 +1228,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider26 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType26;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr26;
-            System.IServiceProvider __vp26;
+            System.Object __vp26;
             System.Object __value26;
             targetType26 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp26 = __valueProvider26;
@@ -1261,7 +1261,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider27 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType27;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr27;
-            System.IServiceProvider __vp27;
+            System.Object __vp27;
             System.Object __value27;
             targetType27 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp27 = __valueProvider27;
@@ -1291,7 +1291,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider28 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType28;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr28;
-            System.IServiceProvider __vp28;
+            System.Object __vp28;
             System.Object __value28;
             targetType28 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp28 = __valueProvider28;
@@ -1321,7 +1321,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider29 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType29;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr29;
-            System.IServiceProvider __vp29;
+            System.Object __vp29;
             System.Object __value29;
             targetType29 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp29 = __valueProvider29;
@@ -1350,7 +1350,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider30 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType30;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr30;
-            System.IServiceProvider __vp30;
+            System.Object __vp30;
             System.Object __value30;
             targetType30 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp30 = __valueProvider30;
@@ -1392,7 +1392,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider31 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType31;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr31;
-            System.IServiceProvider __vp31;
+            System.Object __vp31;
             System.Object __value31;
             targetType31 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp31 = __valueProvider31;
@@ -1425,7 +1425,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider32 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType32;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr32;
-            System.IServiceProvider __vp32;
+            System.Object __vp32;
             System.Object __value32;
             targetType32 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp32 = __valueProvider32;
@@ -1458,7 +1458,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider33 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType33;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr33;
-            System.IServiceProvider __vp33;
+            System.Object __vp33;
             System.Object __value33;
             targetType33 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp33 = __valueProvider33;
@@ -1502,7 +1502,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider34 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType34;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr34;
-            System.IServiceProvider __vp34;
+            System.Object __vp34;
             System.Object __value34;
             targetType34 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp34 = __valueProvider34;
@@ -1533,7 +1533,7 @@ namespace Obleza.Views.Tools
             global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider __serviceProvider35 = new global::Xamarin.Forms.Xaml.Internals.XamlServiceProvider();
             System.Type targetType35;
             global::Xamarin.Forms.Xaml.Internals.SimpleValueTargetProvider __vtpr35;
-            System.IServiceProvider __vp35;
+            System.Object __vp35;
             System.Object __value35;
             targetType35 = typeof(global::Xamarin.Forms.Xaml.IProvideValueTarget);
             __vp35 = __valueProvider35;

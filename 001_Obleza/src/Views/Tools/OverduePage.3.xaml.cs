@@ -11,14 +11,8 @@ using AndroidSpecific = Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace Obleza.Views.Tools
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OverduePage : Helpers.InitializableContentPage
     {
-        public OverduePage ()
-		{
-			InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the card for one overdue item. Its binding context is the item itself, while the
         /// pay and exclude commands come from the page's OverdueViewModel. Returns the SwipeView as

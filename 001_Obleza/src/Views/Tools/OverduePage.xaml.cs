@@ -1,7 +1,5 @@
 using Xamarin.Essentials;
-using Obleza.Controls;
 using Obleza.Helpers;
-using Obleza.Interfaces;
 using Obleza.Resources;
 using Obleza.ViewModels;
 using Shiny;
@@ -12,10 +10,33 @@ namespace Obleza.Views.Tools
 {
     public partial class OverduePage : InitializableContentPage
     {
+        private CollectionView transactionsCollectionView;
+
         public OverduePage()
         {
-            // Loads the XAML layout; named elements stay null until this runs.
+            // Builds the layout (the generated code in OverduePage.2); named elements stay null until this runs.
             InitializeComponent();
+        }
+
+        private void __InitComponentRuntime()
+        {
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(OverduePage));
+        }
+
+        private sealed class ItemTemplateClosure
+        {
+            internal object[] parentValues;
+            internal OverduePage root;
+
+            internal object LoadDataTemplate() => root.CreateOverdueItemView();
+        }
+
+        private sealed class GroupHeaderTemplateClosure
+        {
+            internal object[] parentValues;
+            internal OverduePage root;
+
+            internal object LoadDataTemplate() => root.LoadDataTemplate();
         }
     }
 }

@@ -73,7 +73,7 @@ namespace Obleza.Views.UserControls
             wrap.SetBinding(WrapLayoutView.ItemsSourceProperty, "Reminders");
             wrap.SetValue(WrapLayoutView.SpacingProperty, 1d);
             Grid.SetColumnSpan(wrap, 2);
-            wrap.SetValue(WrapLayoutView.ItemTemplateProperty, new DataTemplate(LoadReminderTemplate));
+            wrap.SetValue(WrapLayoutView.ItemTemplateProperty, new DataTemplate(LoadDataTemplate));
             dayGrid.Children.Add(wrap);
 
             var dayNumberLabel = new Label
