@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.CommunityToolkit: ShowPopupAsync. Nothing draws the popup: it is parented to
-// the page on top (so it inherits its binding context and resources), opened, and its Result is
-// returned.
+// the page on top (so it inherits its binding context and resources), opened, announced to the
+// platform with the message "Xamarin.CommunityToolkit.ShowPopup" (as Xamarin.Forms announces
+// alerts), and its Result is returned.
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.CommunityToolkit.UI.Views;
@@ -14,6 +15,7 @@ namespace Xamarin.CommunityToolkit.Extensions
         {
             popup.Parent = navigation.ModalStack.LastOrDefault() ?? navigation.NavigationStack.LastOrDefault() ?? Application.Current.MainPage;
             popup.OnOpened();
+            MessagingCenter.Send<BasePopup>(popup, "Xamarin.CommunityToolkit.ShowPopup");
             return popup.Result;
         }
     }
