@@ -1,0 +1,40 @@
+using System;
+using Obleza.Views.ItemEdition;
+using Obleza.Views.ItemManagement;
+using Obleza.Views.Tools;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+namespace Obleza
+{
+    /// <summary>
+    /// The app's Shell: the login page first, then the tabs; the pages the code navigates to by a
+    /// relative route are registered here.
+    /// </summary>
+    public partial class ApplicationShell : Shell
+    {
+        public ApplicationShell()
+        {
+            InitializeComponent();
+
+            foreach (var tab in new[] { BalancesTab, MovementsTab, CalendarTab, SummaryTab, MoreTab })
+            {
+                tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
+            }
+
+            Routing.RegisterRoute(nameof(RecurringsPage), typeof(RecurringsPage));
+            Routing.RegisterRoute(nameof(RecurringEditionPage), typeof(RecurringEditionPage));
+            Routing.RegisterRoute(nameof(OverduePage), typeof(OverduePage));
+        }
+
+        /// <summary>
+        /// Shows the Shell as the app's main page.
+        /// </summary>
+        public void Initialize()
+        {
+            Application.Current.MainPage = this;
+            App.SetupManager.IsInitialize = true;
+        }
+    }
+}
