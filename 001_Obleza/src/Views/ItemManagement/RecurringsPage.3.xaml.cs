@@ -29,13 +29,13 @@ namespace Obleza.Views.ItemManagement
 					// The swipe view gets the page background so that nothing behind the row shows
 					// through the margin of mainGrid while it is dragged.
 					swipeView.SetAppThemeColor(VisualElement.BackgroundColorProperty,
-						(Color)Application.Current.Resources["PageBackground_Light"],
-						(Color)Application.Current.Resources["PageBackground_Dark"]);
+						(Color)GetResource("PageBackground_Light"),
+						(Color)GetResource("PageBackground_Dark"));
 
 					var editItem = new SwipeItem()
 					{
 						Text = "",
-						BackgroundColor = (Color)Application.Current.Resources["EditColor"],
+						BackgroundColor = (Color)GetResource("EditColor"),
 						IconImageSource = "edit_light.png"
 					};
 					// The row's BindingContext is the item itself, so the command is found on the
@@ -48,7 +48,7 @@ namespace Obleza.Views.ItemManagement
 					var deleteItem = new SwipeItem()
 					{
 						Text = "",
-						BackgroundColor = (Color)Application.Current.Resources["DeleteColor"],
+						BackgroundColor = (Color)GetResource("DeleteColor"),
 						IsDestructive = true,
 						IconImageSource = "delete_light.png"
 					};
@@ -67,7 +67,7 @@ namespace Obleza.Views.ItemManagement
 
 					var editImage = new SvgCachedImage()
 					{
-						Style = (Style)Application.Current.Resources["RoundButtonImageStyle"]
+						Style = (Style)GetResource("RoundButtonImageStyle")
 					};
 					// The markup extension is evaluated by hand because no XAML service provider
 					// exists here, which is why null is passed.
@@ -85,7 +85,7 @@ namespace Obleza.Views.ItemManagement
 
 					var editFrame = new Frame()
 					{
-						Style = (Style)Application.Current.Resources["ListFrameButtonStyle"],
+						Style = (Style)GetResource("ListFrameButtonStyle"),
 						Content = editImage,
 						GestureRecognizers =
 						{
@@ -95,7 +95,7 @@ namespace Obleza.Views.ItemManagement
 
 					var deleteImage = new SvgCachedImage()
 					{
-						Style = (Style)Application.Current.Resources["RoundButtonImageStyle"]
+						Style = (Style)GetResource("RoundButtonImageStyle")
 					};
 					deleteImage.SetOnAppTheme(CachedImage.SourceProperty,
 						((IMarkupExtension)new ImageExtension() { Source = "Buttons.delete_light" }).ProvideValue(null),
@@ -108,7 +108,7 @@ namespace Obleza.Views.ItemManagement
 
 					var deleteFrame = new Frame()
 					{
-						Style = (Style)Application.Current.Resources["ListFrameButtonStyle"],
+						Style = (Style)GetResource("ListFrameButtonStyle"),
 						Content = deleteImage,
 						GestureRecognizers =
 						{
@@ -134,7 +134,7 @@ namespace Obleza.Views.ItemManagement
 
 					var mainFrame = new Frame()
 					{
-						Style = (Style)Application.Current.Resources["ListFrameStyle"],
+						Style = (Style)GetResource("ListFrameStyle"),
 						Content = new Grid()
 						{
 							ColumnDefinitions = (ColumnDefinitionCollection)new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("*,Auto"),
@@ -161,6 +161,15 @@ namespace Obleza.Views.ItemManagement
 
 				return dataTemplate;
 			}
+		}
+
+		/// <summary>
+		/// The indexer of the application's resources does not look into dictionaries merged by
+		/// Source (the colours and styles), so the lookup goes through TryGetValue first.
+		/// </summary>
+		private static object GetResource(string key)
+		{
+			return Application.Current.Resources.TryGetValue(key, out var value) ? value : Application.Current.Resources[key];
 		}
 	}
 }

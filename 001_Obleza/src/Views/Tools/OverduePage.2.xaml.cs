@@ -1189,7 +1189,7 @@ namespace Obleza.Views.Tools
             __serviceProvider24.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(__typeArgs24, typeof(global::Obleza.Views.Tools.OverduePage).GetTypeInfo().Assembly));
             __serviceProvider24.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(213, 32)));
             __value24 = __valueProvider24.ProvideValue(__serviceProvider24);
-            __SvgCachedImage1.Source = (global::Xamarin.Forms.ImageSource)(__value24);
+            __SvgCachedImage1.Source = (global::Xamarin.Forms.ImageSource)(string)(__value24);
             __SvgCachedImage1.SetValue(global::Xamarin.Forms.VisualElement.HeightRequestProperty, (double)(48));
             __SvgCachedImage1.SetValue(global::Xamarin.Forms.VisualElement.WidthRequestProperty, (double)(48));
             __StackLayout5.Children.Add(__SvgCachedImage1);

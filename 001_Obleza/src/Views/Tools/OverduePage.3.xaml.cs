@@ -263,7 +263,7 @@ namespace Obleza.Views.Tools
             // Page resources are checked before application resources. A key missing from both
             // makes the application indexer throw, so every key used here must exist in one of the
             // two dictionaries.
-            if (Resources.TryGetValue(key, out var value))
+            if (Resources.TryGetValue(key, out var value) || Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             return Application.Current.Resources[key];
         }

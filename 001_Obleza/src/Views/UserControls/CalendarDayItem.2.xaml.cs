@@ -142,7 +142,7 @@ namespace Obleza.Views.UserControls
         {
             // Reads app-level resources only, so every key used here must exist in
             // Application.Current.Resources.
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out var value) ? value : Application.Current.Resources[key];
         }
 
         private static Setter ThemeSetter(BindableProperty property, string darkKey, string lightKey)

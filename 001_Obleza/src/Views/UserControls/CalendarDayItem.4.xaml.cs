@@ -15,7 +15,7 @@ namespace Obleza.Views.UserControls
         /// </summary>
         private object GetStaticResource(string key)
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
+            if (Resources != null && Resources.TryGetValue(key, out var value) || Application.Current.Resources.TryGetValue(key, out value))
             {
                 return value;
             }
