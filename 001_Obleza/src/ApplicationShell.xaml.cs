@@ -26,6 +26,10 @@ namespace Obleza
             Routing.RegisterRoute(nameof(RecurringsPage), typeof(RecurringsPage));
             Routing.RegisterRoute(nameof(RecurringEditionPage), typeof(RecurringEditionPage));
             Routing.RegisterRoute(nameof(OverduePage), typeof(OverduePage));
+            Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
+            Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
+            // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
+            Routing.RegisterRoute("SettingsPage", Type.GetType("Obleza.Views.Tools.SettingsPage") ?? typeof(ContentPage));
         }
 
         /// <summary>
