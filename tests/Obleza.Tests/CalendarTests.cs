@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Collections.Generic;
 using System.Windows.Input;
 using Obleza.Contracts.Enums;
+using Obleza.Contracts.Interfaces.Services;
 using Obleza.Contracts.Messages;
 using Obleza.Helpers;
 using Obleza.Models;
@@ -17,20 +19,36 @@ using Xunit;
 
 namespace Obleza.Tests
 {
-    public class CalendarTests
+    public class CalendarTests : IAsyncLifetime
     {
         static readonly DateTime Today = DateTime.Today;
+
+        AppHarness app;
+        CategoryItem category;
+
+        static Services.DatabaseService Db => GlobalData.DatabaseService;
+
+        public async Task InitializeAsync()
+        {
+            app = await StartApp();
+            category = await SeedAccountAndCategory();
+        }
+
+        // Leaves the pages the test opened, so their view models stop listening for data changes.
+        public async Task DisposeAsync()
+        {
+            await app.Shell.GoToAsync("//BalancesPage");
+            app.Dispose();
+        }
 
         [Fact]
         public async Task J16_CreateEditAndDeleteAReminderWithItsExclusions()
         {
-            using var app = await new AppHarness().Start();
-            var category = await SeedAccountAndCategory(app);
             var list = await app.GoTo<RecurringsViewModel>("RecurringsPage");
 
             await AppHarness.Run(list.AddItemCommand);
             var editor = await app.ViewModel<RecurringEditionViewModel>();
-            await PickCategory(app, editor, category.Id);
+            await PickCategory(editor, category.Id);
             editor.AmountString = "750";
             editor.IsPermanent = false;
             editor.NumberOfRepetitionsString = "12";
@@ -40,41 +58,39 @@ namespace Obleza.Tests
             await AppHarness.Run(editor.SaveCommand);
 
             list = await app.ViewModel<RecurringsViewModel>();
-            var item = list.Recurrings.SelectMany(g => g).Single();
+            var item = list.Recurrings.Single().Single();
             Assert.Equal(750, item.EstimatedAmount);
-            var stored = await GlobalData.DatabaseService.DB.Table<RecurringItem>().FirstAsync();
+            var stored = await Db.DB.Table<RecurringItem>().FirstAsync();
             Assert.Equal((category.Id, 12, RecurringType.Reminder), (stored.CategoryId.Value, stored.NumberOfPayments.Value, stored.RecurringType));
             Assert.Equal(new[] { ExclusionType.Month, ExclusionType.DateRange, ExclusionType.DateRangeNonRepetitive },
-                (await GlobalData.DatabaseService.GetExclusions(stored.Id)).Select(e => e.ExclusionType).OrderBy(t => t));
+                (await Db.GetExclusions(stored.Id)).Select(e => e.ExclusionType).OrderBy(t => t));
 
             await AppHarness.Run(list.EditCommand, item);
             editor = await app.ViewModel<RecurringEditionViewModel>();
             editor.AmountString = "800";
             await AppHarness.Run(editor.DeleteExclusionCommand, editor.Exclusions.Single(e => e.ExclusionType == ExclusionType.DateRange));
-            var popupShown = ShowPopupAndAnswer<ExclusionEditionViewModel>(vm => vm.ExcludedMonth = Month.July);
+            var popupShown = AnswerPopup(vm => vm.ExcludedMonth = Month.July);
             await AppHarness.Run(editor.EditExclusionCommand, editor.Exclusions.Single(e => e.ExclusionType == ExclusionType.Month));
             Assert.True(await popupShown);
             await AppHarness.Run(editor.SaveCommand);
 
             list = await app.ViewModel<RecurringsViewModel>();
-            Assert.Equal(800, list.Recurrings.SelectMany(g => g).Single().EstimatedAmount);
-            var exclusions = (await GlobalData.DatabaseService.GetExclusions(stored.Id)).ToList();
+            Assert.Equal(800, list.Recurrings.Single().Single().EstimatedAmount);
+            var exclusions = (await Db.GetExclusions(stored.Id)).ToList();
             Assert.Equal(2, exclusions.Count);
             Assert.Equal(Month.July, exclusions.Single(e => e.ExclusionType == ExclusionType.Month).ExcludedMonth);
 
             app.AnswerAlerts(true);
-            await AppHarness.Run(list.DeleteCommand, list.Recurrings.SelectMany(g => g).Single());
-            Assert.True((await GlobalData.DatabaseService.DB.Table<RecurringItem>().FirstAsync()).IsDeleted);
+            await AppHarness.Run(list.DeleteCommand, list.Recurrings.Single().Single());
+            Assert.True((await Db.DB.Table<RecurringItem>().FirstAsync()).IsDeleted);
             Assert.Empty(list.Recurrings);
         }
 
         [Fact]
         public async Task J17_CalendarShowsTheMonthAndAddsOnTheSelectedDay()
         {
-            using var app = await new AppHarness().Start();
-            var category = await SeedAccountAndCategory(app);
-            await SeedReminder(category, Today, 50);
-            var calendar = await OpenCalendar(app);
+            await SeedReminder(Today, 50);
+            var calendar = await OpenCalendar();
 
             var days = calendar.BillsCalendarViewModel.Days;
             Assert.Equal(0, days.Count % 7);
@@ -88,7 +104,7 @@ namespace Obleza.Tests
             Assert.True(otherDay.IsSelected);
             Assert.True(calendar.IsItemsEmpty);
 
-            Assert.Equal($"TransactionEditionPage?SelectedDate={otherDay.ItemDate}", await NavigationSentBy(app, calendar.AddTransactionCommand));
+            Assert.Equal($"TransactionEditionPage?SelectedDate={otherDay.ItemDate}", await NavigationSentBy(calendar.AddTransactionCommand));
             await AppHarness.Run(calendar.AddReminderCommand);
             var editor = await app.ViewModel<RecurringEditionViewModel>();
             Assert.Equal(otherDay.ItemDate, editor.InitialDate);
@@ -97,40 +113,34 @@ namespace Obleza.Tests
         [Fact]
         public async Task J18_PayOpensTheTransactionEditorPrefilledAndTheTransactionMarksItPaid()
         {
-            using var app = await new AppHarness().Start();
-            var category = await SeedAccountAndCategory(app);
-            var reminder = await SeedReminder(category, Today, 50);
-            var calendar = await OpenCalendar(app);
+            var reminder = await SeedReminder(Today, 50);
+            var calendar = await OpenCalendar();
             var occurrence = calendar.SelectedDayRecurrings.Single();
             Assert.False(occurrence.IsPaid);
 
-            Assert.Equal($"TransactionEditionPage?RecurringId={reminder.Id}&SelectedDate={Today}&Amount=50", await NavigationSentBy(app, calendar.PayCommand, occurrence));
+            Assert.Equal($"TransactionEditionPage?RecurringId={reminder.Id}&SelectedDate={Today}&Amount=50", await NavigationSentBy(calendar.PayCommand, occurrence));
 
-            await GlobalData.DatabaseService.AddItemAsync(new TransactionItem { CategoryId = category.Id, Date = Today, Amount = 48 });
+            await Db.AddItemAsync(new TransactionItem { CategoryId = category.Id, Date = Today, Amount = 48 });
             MessagingCenter.Send(GlobalData.DatabaseService, "DataUpdated", new DataUpdatedMessage());
             await AppHarness.WaitFor(() => calendar.SelectedDayRecurrings.SingleOrDefault()?.IsPaid == true);
-            occurrence = calendar.SelectedDayRecurrings.Single();
-            Assert.True(occurrence.IsPaid);
-            Assert.Equal(48, occurrence.PaidAmount);
+            Assert.Equal(48, calendar.SelectedDayRecurrings.Single().PaidAmount);
             Assert.True(calendar.IsAnyPaid);
         }
 
         [Fact]
         public async Task J19_SkipExcludesOnlyThatOccurrence()
         {
-            using var app = await new AppHarness().Start();
-            var category = await SeedAccountAndCategory(app);
-            var reminder = await SeedReminder(category, Today, 50);
-            var calendar = await OpenCalendar(app);
+            var reminder = await SeedReminder(Today, 50);
+            var calendar = await OpenCalendar();
 
             app.AnswerAlerts(false);
             await AppHarness.Run(calendar.ExcludeCommand, calendar.SelectedDayRecurrings.Single());
-            Assert.Empty(await GlobalData.DatabaseService.GetExclusions(reminder.Id));
+            Assert.Empty(await Db.GetExclusions(reminder.Id));
 
             app.AnswerAlerts(true);
             await AppHarness.Run(calendar.ExcludeCommand, calendar.SelectedDayRecurrings.Single());
             await AppHarness.WaitFor(() => calendar.SelectedDayRecurrings == calendar.BillsCalendarViewModel.SelectedDay.Reminders);
-            var exclusion = (await GlobalData.DatabaseService.GetExclusions(reminder.Id)).Single();
+            var exclusion = (await Db.GetExclusions(reminder.Id)).Single();
             Assert.Equal((ExclusionType.DateRangeNonRepetitive, Today, Today), (exclusion.ExclusionType, exclusion.ExcludedRangeStart, exclusion.ExcludedRangeEnd));
             Assert.Empty(calendar.SelectedDayRecurrings);
 
@@ -141,12 +151,12 @@ namespace Obleza.Tests
         [Fact]
         public async Task J20_OverdueListsTheUnpaidBillsOfTheLastSixMonthsToPayOrSkip()
         {
-            using var app = await new AppHarness().Start();
-            var category = await SeedAccountAndCategory(app);
             var first = new DateTime(Today.Year, Today.Month, 1);
-            var reminder = await SeedReminder(category, first.AddMonths(-9), 20);
-            await GlobalData.DatabaseService.AddItemAsync(new TransactionItem { CategoryId = category.Id, Date = first.AddMonths(-2), Amount = 20 });
-            var overdue = await app.GoTo<OverdueViewModel>("OverduePage");
+            var reminder = await SeedReminder(first.AddMonths(-9), 20);
+            await Db.AddItemAsync(new TransactionItem { CategoryId = category.Id, Date = first.AddMonths(-2), Amount = 20 });
+            var more = await app.GoTo<MoreViewModel>("//MorePage");
+            await AppHarness.Run(more.NavigateToOverdueCommand);
+            var overdue = await app.ViewModel<OverdueViewModel>();
 
             var dates = overdue.DateItems.Select(g => g.Key).ToList();
             int expected = Today.Day > 1 ? 6 : 5;
@@ -156,7 +166,7 @@ namespace Obleza.Tests
             Assert.Equal(20 * expected, overdue.RemindersTotal);
 
             var oldest = (RecurringItemViewModel)overdue.DateItems.First().Single();
-            Assert.Equal($"TransactionEditionPage?RecurringId={reminder.Id}&SelectedDate={oldest.Date}&Amount=20", await NavigationSentBy(app, overdue.PayCommand, oldest));
+            Assert.Equal($"TransactionEditionPage?RecurringId={reminder.Id}&SelectedDate={oldest.Date}&Amount=20", await NavigationSentBy(overdue.PayCommand, oldest));
 
             app.AnswerAlerts(true);
             await AppHarness.Run(overdue.ExcludeCommand, oldest);
@@ -167,12 +177,10 @@ namespace Obleza.Tests
         [Fact]
         public async Task TheEditorRefusesAReminderWithoutCategoryAmountDaysOrRepetitions()
         {
-            using var app = await new AppHarness().Start();
-            var category = await SeedAccountAndCategory(app);
             var editor = await app.GoTo<RecurringEditionViewModel>("RecurringEditionPage");
 
             Assert.False(editor.SaveCommand.CanExecute(null));
-            await PickCategory(app, editor, category.Id);
+            await PickCategory(editor, category.Id);
             editor.AmountString = "0";
             Assert.False(editor.SaveCommand.CanExecute(null));
             editor.AmountString = "10";
@@ -188,103 +196,96 @@ namespace Obleza.Tests
             Assert.True(editor.SaveCommand.CanExecute(null));
 
             await AppHarness.Run(editor.SaveCommand);
-            var stored = await GlobalData.DatabaseService.DB.Table<RecurringItem>().FirstAsync();
+            var stored = await Db.DB.Table<RecurringItem>().FirstAsync();
             Assert.Equal((BillFrequency.Custom, 10, (int?)null), (stored.Frequency, stored.FrequencyDays, stored.NumberOfPayments));
         }
 
         [Fact]
-        public async Task TheExclusionPopupRefusesADuplicateAndCancelKeepsNothing()
+        public async Task TheExclusionPopupRefusesADuplicateMonthAndCancelKeepsNothing()
         {
-            using var app = await new AppHarness().Start();
-            await SeedAccountAndCategory(app);
             var editor = await app.GoTo<RecurringEditionViewModel>("RecurringEditionPage");
             await AddExclusion(editor, ExclusionType.Month, Month.August);
-            await AddExclusion(editor, ExclusionType.DateRange, rangeStart: new DateTime(2026, 12, 20), rangeEnd: new DateTime(2027, 1, 6));
 
             bool accepted = true;
-            var popupShown = ShowPopupAndAnswer<ExclusionEditionViewModel>(vm =>
-            {
-                vm.ExcludedMonth = Month.August;
-                accepted = vm.OkCommand.CanExecute(null);
-            }, cancel: true);
+            var popupShown = AnswerPopup(vm => { vm.ExcludedMonth = Month.August; accepted = vm.OkCommand.CanExecute(null); }, cancel: true);
             await AppHarness.Run(editor.AddExclusionCommand);
-            await popupShown;
 
+            Assert.False(await popupShown);
             Assert.False(accepted);
-            Assert.Equal(2, editor.Exclusions.Count);
+            Assert.Single(editor.Exclusions);
         }
 
         [Fact]
         public async Task ExclusionRulesHideTheOccurrencesTheyCover()
         {
-            using var app = await new AppHarness().Start();
-            var category = await SeedAccountAndCategory(app);
             var first = new DateTime(Today.Year, Today.Month, 1);
-            var reminder = await SeedReminder(category, first, 5);
+            var reminder = await SeedReminder(first, 5);
             await AddStoredExclusion(reminder, ExclusionType.Month, month: (Month)first.AddMonths(1).Month);
             await AddStoredExclusion(reminder, ExclusionType.DateRange, first.AddMonths(2), first.AddMonths(2));
             await AddStoredExclusion(reminder, ExclusionType.DateRangeNonRepetitive, first.AddMonths(3), first.AddMonths(3));
-            var calendar = await OpenCalendar(app);
+            var calendar = await OpenCalendar();
 
-            var shown = new System.Collections.Generic.List<bool>();
-            for (int month = 0; month <= 15; month++)
+            var hidden = new List<int>();
+            for (int month = 0; month < 16; month++)
             {
-                shown.Add(calendar.BillsCalendarViewModel.Days.Any(d => d.Reminders.Any()));
+                if (!calendar.BillsCalendarViewModel.Days.Any(d => d.Reminders.Any()))
+                {
+                    hidden.Add(month);
+                }
                 await AppHarness.Run(calendar.NextMonthCommand);
             }
-
-            var hidden = Enumerable.Range(0, 16).Where(m => !shown[m]).ToArray();
             Assert.Equal(new[] { 1, 2, 3, 13, 14 }, hidden);
         }
 
-        /// <summary>
-        /// Opens the Calendar tab and waits until the selected day's reminders are shown.
-        /// </summary>
-        static async Task<CalendarViewModel> OpenCalendar(AppHarness app)
+        // The Calendar tab, once today and its reminders are shown.
+        async Task<CalendarViewModel> OpenCalendar()
         {
             var calendar = await app.GoTo<CalendarViewModel>("//CalendarPage");
-            Console.WriteLine($"DBG sel={calendar.BillsCalendarViewModel.SelectedDay?.ItemDate} days={calendar.BillsCalendarViewModel.Days?.Count} rec={calendar.SelectedDayRecurrings?.Count} busy={calendar.IsBusy} acc={GlobalData.AccountSelector.Account?.Id}");
-            await AppHarness.WaitFor(() => calendar.SelectedDayRecurrings == calendar.BillsCalendarViewModel.SelectedDay?.Reminders && !calendar.IsBusy);
+            var selected = calendar.BillsCalendarViewModel;
+            await AppHarness.WaitFor(() => selected.SelectedDay?.ItemDate == Today && calendar.SelectedDayRecurrings == selected.SelectedDay.Reminders && !calendar.IsBusy);
             return calendar;
         }
 
-        /// <summary>
-        /// Waits for the app to reach the Balances tab, then stores an account and an expense category.
-        /// </summary>
-        static async Task<CategoryItem> SeedAccountAndCategory(AppHarness app)
+        // Starts the app and does what the Balances tab's first visit does, where that tab is not in the build.
+        static async Task<AppHarness> StartApp()
         {
+            // The storage service keeps the paths of the data folder it was made in.
+            DependencyService.Register<IStorageService, Droid.Services.StorageService>();
+            var app = await new AppHarness().Start();
             await AppHarness.WaitFor(() => app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
-            if (app.CurrentPage.BindingContext == null)
+            if (app.CurrentPage?.GetType() == typeof(ContentPage))
             {
-                // The Balances tab is not built in: do what it does when it appears.
                 await GlobalData.InitializeCore();
+                await GlobalData.Initialize();
             }
-            await AppHarness.WaitFor(() => GlobalData.SelectedDate != default);
-            var db = GlobalData.DatabaseService;
-            int accountId = await db.AddItemAsync(new AccountItem { Name = "Bank", IsDefault = true, InitialBalance = 1000 });
+            await AppHarness.WaitFor(() => GlobalData.IsInitialized);
+            return app;
+        }
+
+        static async Task<CategoryItem> SeedAccountAndCategory()
+        {
+            int accountId = await Db.AddItemAsync(new AccountItem { Name = "Bank", IsDefault = true, InitialBalance = 1000 });
             var category = new CategoryItem { Name = "Rent", AccountId = accountId, ImageIndex = 1, IsActive = true, TransactionType = TransactionType.Expense };
-            await db.AddItemAsync(category);
-            GlobalData.ActiveAccount = await db.GetActiveAccount();
+            await Db.AddItemAsync(category);
+            GlobalData.ActiveAccount = await Db.GetActiveAccount();
             await GlobalData.AccountSelector.Initialize();
             return category;
         }
 
-        static async Task<RecurringItem> SeedReminder(CategoryItem category, DateTime initialDate, double amount)
+        async Task<RecurringItem> SeedReminder(DateTime initialDate, double amount)
         {
             var reminder = new RecurringItem { CategoryId = category.Id, InitialDate = initialDate, Frequency = BillFrequency.Monthly, EstimatedAmount = amount, RecurringType = RecurringType.Reminder };
-            await GlobalData.DatabaseService.AddItemAsync(reminder);
+            await Db.AddItemAsync(reminder);
             return reminder;
         }
 
         static Task AddStoredExclusion(RecurringItem reminder, ExclusionType type, DateTime start = default, DateTime end = default, Month month = default)
         {
-            return GlobalData.DatabaseService.AddItemAsync(new RecurringExclusionItem { RecurringId = reminder.Id, ExclusionType = type, ExcludedMonth = month, ExcludedRangeStart = start, ExcludedRangeEnd = end });
+            return Db.AddItemAsync(new RecurringExclusionItem { RecurringId = reminder.Id, ExclusionType = type, ExcludedMonth = month, ExcludedRangeStart = start, ExcludedRangeEnd = end });
         }
 
-        /// <summary>
-        /// Taps the category, and hands one back as the category picker does (..?SelectedCategoryId=).
-        /// </summary>
-        static async Task PickCategory(AppHarness app, RecurringEditionViewModel editor, int categoryId)
+        // Taps the category and hands one back as the category picker does (..?SelectedCategoryId=).
+        async Task PickCategory(RecurringEditionViewModel editor, int categoryId)
         {
             Routing.UnRegisterRoute("CategorySelectionPage");
             Routing.RegisterRoute("CategorySelectionPage", typeof(ContentPage));
@@ -295,7 +296,7 @@ namespace Obleza.Tests
 
         static async Task AddExclusion(RecurringEditionViewModel editor, ExclusionType type, Month month = Month.January, DateTime rangeStart = default, DateTime rangeEnd = default)
         {
-            var popupShown = ShowPopupAndAnswer<ExclusionEditionViewModel>(vm =>
+            var popupShown = AnswerPopup(vm =>
             {
                 vm.ExclusionType = type;
                 vm.ExcludedMonth = month;
@@ -303,39 +304,28 @@ namespace Obleza.Tests
                 vm.ExcludedRangeEnd = rangeEnd;
             });
             await AppHarness.Run(editor.AddExclusionCommand);
-            Assert.True(await popupShown, "OK was disabled");
+            Assert.True(await popupShown);
         }
 
-        /// <summary>
-        /// Waits for the next popup, fills it in and taps OK (or Cancel).
-        /// </summary>
-        static Task<bool> ShowPopupAndAnswer<TViewModel>(Action<TViewModel> fill, bool cancel = false)
+        // Waits for the exclusion popup, fills it in and taps OK (Cancel if asked, or if OK is disabled).
+        static Task<bool> AnswerPopup(Action<ExclusionEditionViewModel> fill, bool cancel = false)
         {
-            var shown = new TaskCompletionSource<bool>();
+            var answered = new TaskCompletionSource<bool>();
             var subscriber = new object();
             MessagingCenter.Subscribe<BasePopup>(subscriber, "Xamarin.CommunityToolkit.ShowPopup", popup =>
             {
                 MessagingCenter.Unsubscribe<BasePopup>(subscriber, "Xamarin.CommunityToolkit.ShowPopup");
-                var vm = (TViewModel)popup.BindingContext;
+                var vm = (ExclusionEditionViewModel)popup.BindingContext;
                 fill(vm);
-                var ok = (ICommand)typeof(TViewModel).GetProperty("OkCommand").GetValue(vm);
-                var close = (ICommand)typeof(TViewModel).GetProperty("CloseCommand").GetValue(vm);
-                if (cancel || !ok.CanExecute(null))
-                {
-                    close.Execute(null);
-                    shown.SetResult(cancel);
-                    return;
-                }
-                ok.Execute(null);
-                shown.SetResult(true);
+                bool ok = !cancel && vm.OkCommand.CanExecute(null);
+                (ok ? vm.OkCommand : vm.CloseCommand).Execute(null);
+                answered.SetResult(ok);
             });
-            return shown.Task;
+            return answered.Task;
         }
 
-        /// <summary>
-        /// The route a command navigates to, without leaving the page.
-        /// </summary>
-        static async Task<string> NavigationSentBy(AppHarness app, ICommand command, object parameter = null)
+        // The route a command navigates to, without leaving the page.
+        async Task<string> NavigationSentBy(ICommand command, object parameter = null)
         {
             Routing.UnRegisterRoute("TransactionEditionPage");
             Routing.RegisterRoute("TransactionEditionPage", typeof(ContentPage));

@@ -271,7 +271,7 @@ namespace Obleza.Views.Tools
         private static ImageSource GetImage(string source)
         {
             // ProvideValue is called here with no service provider.
-            return (ImageSource)((IMarkupExtension)new Helpers.ImageExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)(string)((IMarkupExtension)new Helpers.ImageExtension { Source = source }).ProvideValue(null);
         }
 
         private static Binding AncestorBinding(string path)

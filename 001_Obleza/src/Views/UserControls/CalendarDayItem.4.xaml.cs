@@ -145,7 +145,7 @@ namespace Obleza.Views.UserControls
                 Margin = new Thickness(2),
                 HorizontalOptions = LayoutOptions.End,
                 VerticalOptions = LayoutOptions.End,
-                Source = (ImageSource)((IMarkupExtension)new ImageExtension { Source = "Tools.overdue" }).ProvideValue(null),
+                Source = (ImageSource)(string)((IMarkupExtension)new ImageExtension { Source = "Tools.overdue" }).ProvideValue(null),
                 IsVisible = false,
                 Triggers =
                 {
