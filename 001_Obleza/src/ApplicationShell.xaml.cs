@@ -1,4 +1,5 @@
 using System;
+using Obleza.Views.Detail;
 using Obleza.Views.ItemEdition;
 using Obleza.Views.ItemManagement;
 using Obleza.Views.Tools;
@@ -26,6 +27,8 @@ namespace Obleza
             Routing.RegisterRoute(nameof(RecurringsPage), typeof(RecurringsPage));
             Routing.RegisterRoute(nameof(RecurringEditionPage), typeof(RecurringEditionPage));
             Routing.RegisterRoute(nameof(OverduePage), typeof(OverduePage));
+            Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
+            Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
             Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
             Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
             // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
