@@ -33,6 +33,7 @@ namespace Obleza
             Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
             // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
             Routing.RegisterRoute("SettingsPage", Type.GetType("Obleza.Views.Tools.SettingsPage") ?? typeof(ContentPage));
+            Routing.RegisterRoute(nameof(PasswordEditionPage), typeof(PasswordEditionPage));
         }
 
         /// <summary>

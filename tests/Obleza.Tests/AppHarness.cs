@@ -33,6 +33,8 @@ namespace Obleza.Tests
             // The storage service keeps the paths of the data folder it was made in.
             DependencyService.Register<IStorageService, Droid.Services.StorageService>();
             ResetStatics(typeof(GlobalData));
+            // The pages of an earlier app stay subscribed to the app's messages: drop them.
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             NoRendererPlatform.Alerts.Clear();
             NoRendererPlatform.AlertHandler = NoRendererPlatform.DefaultAlertHandler;
         }

@@ -81,7 +81,11 @@ namespace Obleza.Tests
             Assert.Equal(Month.July, exclusions.Single(e => e.ExclusionType == ExclusionType.Month).ExcludedMonth);
 
             app.AnswerAlerts(true);
+            int loads = 0;
+            list.PropertyChanged += (sender, e) => loads += e.PropertyName == nameof(list.Recurrings) ? 1 : 0;
             await AppHarness.Run(list.DeleteCommand, list.Recurrings.Single().Single());
+            // The delete reloads the list, then again on the DataUpdated message it sends.
+            await AppHarness.WaitFor(() => loads == 2);
             Assert.True((await Db.DB.Table<RecurringItem>().FirstAsync()).IsDeleted);
             Assert.Empty(list.Recurrings);
         }
@@ -122,9 +126,8 @@ namespace Obleza.Tests
 
             await Db.AddItemAsync(new TransactionItem { CategoryId = category.Id, Date = Today, Amount = 48 });
             MessagingCenter.Send(GlobalData.DatabaseService, "DataUpdated", new DataUpdatedMessage());
-            await AppHarness.WaitFor(() => calendar.SelectedDayRecurrings.SingleOrDefault()?.IsPaid == true);
+            await AppHarness.WaitFor(() => calendar.SelectedDayRecurrings.SingleOrDefault()?.IsPaid == true && calendar.IsAnyPaid);
             Assert.Equal(48, calendar.SelectedDayRecurrings.Single().PaidAmount);
-            Assert.True(calendar.IsAnyPaid);
         }
 
         [Fact]
