@@ -27,12 +27,15 @@ namespace Obleza
             Routing.RegisterRoute(nameof(RecurringsPage), typeof(RecurringsPage));
             Routing.RegisterRoute(nameof(RecurringEditionPage), typeof(RecurringEditionPage));
             Routing.RegisterRoute(nameof(OverduePage), typeof(OverduePage));
+            Routing.RegisterRoute(nameof(LoansPage), typeof(LoansPage));
+            Routing.RegisterRoute(nameof(LoanEditionPage), typeof(LoanEditionPage));
+            Routing.RegisterRoute(nameof(BudgetsPage), typeof(BudgetsPage));
+            Routing.RegisterRoute(nameof(BudgetEditionPage), typeof(BudgetEditionPage));
             Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
             Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
             Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
             Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
-            // SettingsPage comes into the build with the settings part; until then the route shows an empty page.
-            Routing.RegisterRoute("SettingsPage", Type.GetType("Obleza.Views.Tools.SettingsPage") ?? typeof(ContentPage));
+            Routing.RegisterRoute(nameof(SettingsPage), typeof(SettingsPage));
             Routing.RegisterRoute(nameof(PasswordEditionPage), typeof(PasswordEditionPage));
         }
 
