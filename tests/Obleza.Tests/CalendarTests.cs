@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Windows.Input;
 using Obleza.Contracts.Enums;
-using Obleza.Contracts.Interfaces.Services;
 using Obleza.Contracts.Messages;
 using Obleza.Helpers;
 using Obleza.Models;
@@ -42,7 +41,7 @@ namespace Obleza.Tests
         }
 
         [Fact]
-        public async Task J16_CreateEditAndDeleteAReminderWithItsExclusions()
+        public async Task J16_CreateEditAndDeleteAReminderWithExclusions()
         {
             var list = await app.GoTo<RecurringsViewModel>("RecurringsPage");
 
@@ -53,6 +52,11 @@ namespace Obleza.Tests
             editor.IsPermanent = false;
             editor.NumberOfRepetitionsString = "12";
             await AddExclusion(editor, ExclusionType.Month, Month.August);
+            bool duplicateAccepted = true;
+            var popupShown = AnswerPopup(vm => { vm.ExcludedMonth = Month.August; duplicateAccepted = vm.OkCommand.CanExecute(null); }, cancel: true);
+            await AppHarness.Run(editor.AddExclusionCommand);
+            Assert.False(await popupShown || duplicateAccepted);
+            Assert.Single(editor.Exclusions);
             await AddExclusion(editor, ExclusionType.DateRange, rangeStart: new DateTime(2026, 12, 20), rangeEnd: new DateTime(2027, 1, 6));
             await AddExclusion(editor, ExclusionType.DateRangeNonRepetitive, rangeStart: new DateTime(2027, 3, 1), rangeEnd: new DateTime(2027, 3, 31));
             await AppHarness.Run(editor.SaveCommand);
@@ -69,7 +73,7 @@ namespace Obleza.Tests
             editor = await app.ViewModel<RecurringEditionViewModel>();
             editor.AmountString = "800";
             await AppHarness.Run(editor.DeleteExclusionCommand, editor.Exclusions.Single(e => e.ExclusionType == ExclusionType.DateRange));
-            var popupShown = AnswerPopup(vm => vm.ExcludedMonth = Month.July);
+            popupShown = AnswerPopup(vm => vm.ExcludedMonth = Month.July);
             await AppHarness.Run(editor.EditExclusionCommand, editor.Exclusions.Single(e => e.ExclusionType == ExclusionType.Month));
             Assert.True(await popupShown);
             await AppHarness.Run(editor.SaveCommand);
@@ -204,21 +208,6 @@ namespace Obleza.Tests
         }
 
         [Fact]
-        public async Task TheExclusionPopupRefusesADuplicateMonthAndCancelKeepsNothing()
-        {
-            var editor = await app.GoTo<RecurringEditionViewModel>("RecurringEditionPage");
-            await AddExclusion(editor, ExclusionType.Month, Month.August);
-
-            bool accepted = true;
-            var popupShown = AnswerPopup(vm => { vm.ExcludedMonth = Month.August; accepted = vm.OkCommand.CanExecute(null); }, cancel: true);
-            await AppHarness.Run(editor.AddExclusionCommand);
-
-            Assert.False(await popupShown);
-            Assert.False(accepted);
-            Assert.Single(editor.Exclusions);
-        }
-
-        [Fact]
         public async Task ExclusionRulesHideTheOccurrencesTheyCover()
         {
             var first = new DateTime(Today.Year, Today.Month, 1);
@@ -252,8 +241,6 @@ namespace Obleza.Tests
         // Starts the app and does what the Balances tab's first visit does, where that tab is not in the build.
         static async Task<AppHarness> StartApp()
         {
-            // The storage service keeps the paths of the data folder it was made in.
-            DependencyService.Register<IStorageService, Droid.Services.StorageService>();
             var app = await new AppHarness().Start();
             await AppHarness.WaitFor(() => app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
             if (app.CurrentPage?.GetType() == typeof(ContentPage))
@@ -287,13 +274,14 @@ namespace Obleza.Tests
             return Db.AddItemAsync(new RecurringExclusionItem { RecurringId = reminder.Id, ExclusionType = type, ExcludedMonth = month, ExcludedRangeStart = start, ExcludedRangeEnd = end });
         }
 
-        // Taps the category and hands one back as the category picker does (..?SelectedCategoryId=).
+        // Taps the category and hands one back as the category picker does (..?SelectedCategoryId=), through a stand-in page.
         async Task PickCategory(RecurringEditionViewModel editor, int categoryId)
         {
             Routing.UnRegisterRoute("CategorySelectionPage");
             Routing.RegisterRoute("CategorySelectionPage", typeof(ContentPage));
             await AppHarness.Run(editor.SelectCategoryCommand);
             await app.Shell.GoToAsync($"..?SelectedCategoryId={categoryId}");
+            Routing.UnRegisterRoute("CategorySelectionPage");
             await AppHarness.WaitFor(() => editor.Category?.Id == categoryId);
         }
 
@@ -327,7 +315,7 @@ namespace Obleza.Tests
             return answered.Task;
         }
 
-        // The route a command navigates to, without leaving the page.
+        // The route a command navigates to (a stand-in page is registered under it), without leaving the page.
         async Task<string> NavigationSentBy(ICommand command, object parameter = null)
         {
             Routing.UnRegisterRoute("TransactionEditionPage");
@@ -337,6 +325,7 @@ namespace Obleza.Tests
             app.Shell.Navigating += record;
             await AppHarness.Run(command, parameter);
             app.Shell.Navigating -= record;
+            Routing.UnRegisterRoute("TransactionEditionPage");
             return target;
         }
     }
