@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Obleza.Contracts.Interfaces;
 using Obleza.Contracts.Interfaces.Services;
 using Obleza.Helpers;
 using Shiny.Jobs;
@@ -50,6 +51,10 @@ namespace Obleza.Tests
         {
             Android.App.Launcher.Start(typeof(Droid.MainActivity).Assembly);
             await WaitFor(() => CurrentPage != null);
+            // With a password the app stays on the login page; else it opens on the balances tab,
+            // which sets up the app's data on its first showing. The test goes on once it has loaded.
+            var onLogin = Services.SettingsService.IsPasswordSet;
+            await WaitFor(() => (onLogin || GlobalData.IsInitialized) && !(CurrentPage.BindingContext is IInitializableViewModel vm && vm.IsBusy));
             return this;
         }
 

@@ -7,14 +7,8 @@ using AndroidSpecific = Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace Obleza.Views.Detail
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountDetailPage : InitializableContentPage
     {
-        private DataTemplate CreateTransactionItemTemplate()
-        {
-            return new DataTemplate(() => new DetailTransactionItemView());
-        }
-
         private DataTemplate CreateRecurringItemTemplate()
         {
             // The factory runs once per row, so every row gets its own SwipeView and SwipeItems
@@ -76,7 +70,7 @@ namespace Obleza.Views.Detail
                 return value;
             }
 
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }
