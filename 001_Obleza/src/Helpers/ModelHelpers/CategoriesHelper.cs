@@ -10,7 +10,7 @@ namespace Obleza.Helpers.ModelHelpers
     /// <summary>
     /// Turns stored categories into display items with image and parent name.
     /// </summary>
-    public class CategoriesHelper
+    public static class CategoriesHelper
     {
         private static CategoryImageIndexToImageSourceConverter _imageConverter;
         public static CategoryImageIndexToImageSourceConverter ImageConverter
@@ -19,7 +19,7 @@ namespace Obleza.Helpers.ModelHelpers
             get => _imageConverter ?? new CategoryImageIndexToImageSourceConverter();
         }
 
-        public static IEnumerable<CategoryItemViewModel> GetCategoryViewModels(IEnumerable<CategoryItem> categories)
+        public static IEnumerable<CategoryItemViewModel> GetCategoryViewModels(this IEnumerable<CategoryItem> categories)
         {
             // Parent lookup searches the whole list for each category, so cost grows with the
             // square of the count. A category without a parent, or whose parent is absent, gets an

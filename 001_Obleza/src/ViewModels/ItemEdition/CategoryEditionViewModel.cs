@@ -23,7 +23,7 @@ namespace Obleza.ViewModels.ItemEdition
     [QueryProperty(nameof(SelectedTransactionType), nameof(SelectedTransactionType))]
     [QueryProperty(nameof(SelectedImageIndex), nameof(SelectedImageIndex))]
     [QueryProperty(nameof(SelectedAccountId), nameof(SelectedAccountId))]
-    [QueryProperty(nameof(IsBudgetString), nameof(IsBudgetString))]
+    [QueryProperty(nameof(IsBudgetString), "IsBudget")]
     public class CategoryEditionViewModel : ItemEditionViewModel
     {
         public string SelectedTransactionType { get; set; }
@@ -395,7 +395,7 @@ namespace Obleza.ViewModels.ItemEdition
 
         private async Task DoSelectImage()
         {
-            string navigationLine = nameof(Pages.ItemEdition.ImageSelectionPage);
+            string navigationLine = nameof(Views.Selection.ImageSelectionPage);
             await Shell.Current.GoToAsync(navigationLine);
         }
 

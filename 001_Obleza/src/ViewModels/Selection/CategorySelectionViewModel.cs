@@ -157,6 +157,16 @@ namespace Obleza.ViewModels.Selection
             Categories = null;
         }
 
+        protected override async Task DoAddItem()
+        {
+            IsBusy = true;
+            await Task.Delay(20);
+
+            // The editor takes this page's place, so the category it saves goes back to the page
+            // that asked; the budget flag goes along under the same name.
+            await Shell.Current.GoToAsync($"../CategoryEditionPage?SelectedAccountId={_accountId}&IsBudget={IsBudget}");
+        }
+
         private string _filterText;
         public string FilterText
         {

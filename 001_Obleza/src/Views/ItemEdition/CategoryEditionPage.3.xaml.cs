@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.ItemEdition {
-    [XamlFilePath("Views\\ItemEdition\\CategoryEditionPage.xaml")]
     public partial class CategoryEditionPage : global::Obleza.Helpers.InitializableContentPage {
 
         /// <summary>
@@ -62,17 +61,6 @@ namespace Obleza.Views.ItemEdition {
 
             frame.Content = stack;
             return frame;
-        }
-
-        /// <summary>
-        /// Page resources win over application resources; if neither holds the key, the application
-        /// dictionary lookup throws rather than returning null.
-        /// </summary>
-        private object FindStaticResource(string key) {
-            if (Resources != null && Resources.TryGetValue(key, out var value)) {
-                return value;
-            }
-            return Application.Current.Resources[key];
         }
     }
 }

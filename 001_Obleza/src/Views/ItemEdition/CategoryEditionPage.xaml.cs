@@ -11,6 +11,9 @@ namespace Obleza.Views.ItemEdition
         {
             // Loads the XAML layout; named elements stay null until this runs.
             InitializeComponent();
+
+            transactionTypesView.ItemTemplate = CreateTransactionTypeTemplate();
+            parentCategoriesView.ItemTemplate = new DataTemplate(CreateParentCategoryItem);
         }
     }
 }

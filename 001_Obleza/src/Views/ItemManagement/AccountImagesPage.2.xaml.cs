@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 using AndroidSpecific = Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace Obleza.Views.ItemManagement {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountImagesPage : InitializableContentPage {
 
         private View CreateImageItemView() {
@@ -139,9 +138,9 @@ namespace Obleza.Views.ItemManagement {
             // resolve the source from the name alone, without needing any XAML context.
             object dark = ((IMarkupExtension)new ImageExtension { Source = darkImage }).ProvideValue(null);
             object light = ((IMarkupExtension)new ImageExtension { Source = lightImage }).ProvideValue(null);
-            // SetAppTheme takes the light value first, then the dark one. The light theme gets the
+            // SetOnAppTheme takes the light value first, then the dark one. The light theme gets the
             // dark icon, which keeps it in contrast with the background.
-            buttonImage.SetAppTheme<object>(CachedImage.SourceProperty, light, dark);
+            buttonImage.SetOnAppTheme<object>(CachedImage.SourceProperty, light, dark);
             buttonImage.Style = (Style)GetResource("RoundButtonImageStyle");
 
             buttonFrame.Content = buttonImage;

@@ -150,12 +150,7 @@ namespace Obleza.Views.ItemManagement
 
             itemsView.Footer = new Grid { HeightRequest = 58 };
 
-            var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new AccountImagesPage.bc();
-            itemTemplateLoader.parentValues = new object[] { itemTemplate, itemsView, rootGrid, this };
-            itemTemplateLoader.root = this;
-            ((IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;
-            itemsView.ItemTemplate = itemTemplate;
+            itemsView.ItemTemplate = new DataTemplate(CreateImageItemView);
             rootGrid.Children.Add(itemsView);
 
             // Placeholder shown when there are no images

@@ -3,7 +3,6 @@ namespace Obleza.Views.ItemManagement {
     using Xamarin.Forms.Xaml;
     
     
-    [XamlFilePathAttribute("Views\\ItemManagement\\CategoriesPage.xaml")]
     public partial class CategoriesPage : Obleza.Helpers.InitializableContentPage {
         
         private object LoadDataTemplate() {

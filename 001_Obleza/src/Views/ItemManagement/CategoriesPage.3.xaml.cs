@@ -216,18 +216,6 @@ namespace Obleza.Views.ItemManagement
         }
 
         /// <summary>
-        /// Page resources take precedence over application resources. A key found in neither throws
-        /// from the application dictionary rather than returning null, so a misspelt key fails when
-        /// the template is built.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
-
-        /// <summary>
         /// Resolves against the nearest ancestor whose BindingContext is of the given type, letting
         /// a row reach page-level commands while its own context stays the category item.
         /// </summary>

@@ -8,8 +8,14 @@ namespace Obleza.Views.ItemManagement
 
     public partial class CategoriesPage : InitializableContentPage
     {
-        [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::Xamarin.Forms.Entry FilterEntry;
+        public CategoriesPage()
+        {
+            InitializeComponent();
+
+            transactionTypesView.ItemTemplate = CreateTransactionTypeTemplate();
+            categoriesView.GroupHeaderTemplate = new DataTemplate(LoadDataTemplate);
+            categoriesView.ItemTemplate = new DataTemplate(LoadCategoryItemTemplate);
+        }
 
         private void __InitComponentRuntime() {
             global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(CategoriesPage));
@@ -59,15 +65,6 @@ namespace Obleza.Views.ItemManagement
                 frame.Content = label;
                 return frame;
             });
-        }
-
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
         }
     }
 }

@@ -152,7 +152,7 @@ namespace Obleza.Views.ItemManagement
                 SelectionMode = SelectionMode.None,
                 Header = headerGrid,
                 Footer = new Grid { HeightRequest = 58 },
-                ItemTemplate = new DataTemplate(LoadItemTemplate)
+                ItemTemplate = new DataTemplate(() => new ImageItemTemplate().LoadDataTemplate())
             };
             itemsView.SetBinding(ItemsView.ItemsSourceProperty, "Items");
             var itemsTrigger = new DataTrigger(typeof(CollectionView))

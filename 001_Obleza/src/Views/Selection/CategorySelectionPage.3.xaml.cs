@@ -9,11 +9,6 @@ namespace Obleza.Views.Selection
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CategorySelectionPage : InitializableContentPage
     {
-        public CategorySelectionPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateTransactionTypeTemplate()
         {
             // Each card is built fresh per item; colours and text all derive from the same bound

@@ -10,6 +10,8 @@ using Xamarin.Forms.Xaml;
 namespace Obleza.Views.Selection {
     public partial class CategorySelectionPage : InitializableContentPage {
         private sealed partial class ax {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate() {
                 // Two auto-sized rows put the group name above the thin bar.
                 Grid grid = new Grid { RowDefinitions = { new RowDefinition { Height = GridLength.Auto }, new RowDefinition { Height = GridLength.Auto } }, Padding = new Thickness( 2d ), Margin = new Thickness( 4d ) };

@@ -11,6 +11,8 @@ public partial class CategorySelectionPage : Obleza.Helpers.InitializableContent
 {
 	private sealed partial class CategoryItemTemplate
 	{
+		internal object[] parentValues;
+
 		/// <summary>
 		/// Builds one category row in code: a frame holding a colour bar, the icon and the name. A
 		/// tap on the frame runs the selection command with the row's category.

@@ -1,10 +1,6 @@
-using Obleza.Contracts.Models.Models;
-using Obleza.Exceptions;
 using Obleza.Helpers;
 using Obleza.Models;
 using Obleza.Resources;
-using Obleza.Services.Interfaces;
-using Obleza.Utility;
 using Obleza.ViewModels.DataDisplay;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -9,7 +9,6 @@ namespace Obleza.Views.Selection
 using XF = Xamarin.Forms;
 
   /// <summary>Page to display a bindable picker.</summary>
-  [XamlFilePath("Views\\Selection\\CategorySelectionPage.xaml")]
   #pragma warning disable CA1724 // Type name conflicts with namespace name
   public partial class CategorySelectionPage : InitializableContentPage
   #pragma warning restore CA1724 // Type name conflicts with namespace name
@@ -18,6 +17,10 @@ using XF = Xamarin.Forms;
     public CategorySelectionPage()
     {
       this.InitializeComponent();
+
+      this.transactionTypesView.ItemTemplate = this.CreateTransactionTypeTemplate();
+      this.categoriesView.GroupHeaderTemplate = new XF::DataTemplate(() => new ax { parentValues = new object[] { this } }.LoadDataTemplate());
+      this.categoriesView.ItemTemplate = new XF::DataTemplate(() => new CategoryItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
     }
 
     /// <inheritdoc />
