@@ -19,6 +19,13 @@ namespace Obleza
             {
                 tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
             }
+
+            Routing.RegisterRoute(nameof(Views.ItemManagement.CategoriesPage), typeof(Views.ItemManagement.CategoriesPage));
+            Routing.RegisterRoute(nameof(Views.ItemEdition.CategoryEditionPage), typeof(Views.ItemEdition.CategoryEditionPage));
+            Routing.RegisterRoute(nameof(Views.Selection.CategorySelectionPage), typeof(Views.Selection.CategorySelectionPage));
+            Routing.RegisterRoute(nameof(Views.Selection.ImageSelectionPage), typeof(Views.Selection.ImageSelectionPage));
+            Routing.RegisterRoute(nameof(Views.ItemManagement.AccountImagesPage), typeof(Views.ItemManagement.AccountImagesPage));
+            Routing.RegisterRoute(nameof(Views.ItemManagement.CategoryImagesPage), typeof(Views.ItemManagement.CategoryImagesPage));
         }
 
         /// <summary>
