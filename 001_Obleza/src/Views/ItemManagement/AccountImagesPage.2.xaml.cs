@@ -149,14 +149,14 @@ namespace Obleza.Views.ItemManagement {
 
         /// <summary>
         /// Looks in the page's own resources first, then falls back to the application-wide
-        /// dictionary. The fallback indexer throws when the key is absent from both, so every key
+        /// dictionary and its merged dictionaries. A key absent from both throws, so every key
         /// used here must exist in one of them.
         /// </summary>
         private object GetResource(string key) {
             if (Resources != null && Resources.TryGetValue(key, out object value)) {
                 return value;
             }
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }

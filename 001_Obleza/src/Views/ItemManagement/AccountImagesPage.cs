@@ -232,14 +232,14 @@ namespace Obleza.Views.ItemManagement
 
         private static ImageSource ProvideImage(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)(string)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
         }
 
         private static T FindAppResource<T>(string key)
         {
-            // A missing key throws from the dictionary indexer, and a resource of another type
-            // throws InvalidCastException.
-            return (T)Application.Current.Resources[key];
+            // The lookup reaches the merged dictionaries; a missing key throws
+            // KeyNotFoundException, and a resource of another type throws InvalidCastException.
+            return Application.Current.Resources.TryGetValue(key, out var value) ? (T)value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }

@@ -246,7 +246,7 @@ namespace Obleza.Views.ItemManagement
 
         private static ImageSource Image(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)(string)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
         }
 
         private static T Resource<T>(string key)

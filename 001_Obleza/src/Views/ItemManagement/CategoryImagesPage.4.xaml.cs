@@ -166,8 +166,9 @@ namespace Obleza.Views.ItemManagement
 
             private static object Resource(string key)
             {
-                // Throws KeyNotFoundException if the key is absent from the application resources.
-                return Application.Current.Resources[key];
+                // Throws KeyNotFoundException if the key is absent from the application resources,
+                // merged dictionaries included.
+                return Application.Current.Resources.TryGetValue(key, out var value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
             }
         }
     }

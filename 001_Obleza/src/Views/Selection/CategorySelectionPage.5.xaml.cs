@@ -105,7 +105,7 @@ public partial class CategorySelectionPage : Obleza.Helpers.InitializableContent
 
 		/// <summary>
 		/// Checks each element's own resources in parentValues order before falling back to
-		/// application resources; the indexer there throws for a key not found.
+		/// application resources and their merged dictionaries; a key found nowhere throws.
 		/// </summary>
 		private object FindResource(string key)
 		{
@@ -119,7 +119,7 @@ public partial class CategorySelectionPage : Obleza.Helpers.InitializableContent
 					}
 				}
 			}
-			return Application.Current.Resources[key];
+			return Application.Current.Resources.TryGetValue(key, out var appValue) ? appValue : throw new System.Collections.Generic.KeyNotFoundException(key);
 		}
 	}
 }
