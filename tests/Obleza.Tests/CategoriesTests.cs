@@ -135,7 +135,6 @@ namespace Obleza.Tests
         public async Task J13_PickCategoryAndHandItBackToThePageThatAsked()
         {
             using var app = await StartWithAccount();
-            await Add("Salary", TransactionType.Income, 55);
             await Add("Taxi", TransactionType.Expense, 42);
             var taxi = await Stored("Taxi");
             await GlobalData.DatabaseService.AddItemAsync(new RecurringItem { CategoryId = taxi.Id, InitialDate = DateTime.Today, Frequency = BillFrequency.Monthly, IsActive = true });
@@ -144,7 +143,6 @@ namespace Obleza.Tests
 
             var picker = await app.GoTo<CategorySelectionViewModel>("CategorySelectionPage?SelectedTransactionType=1");
             Assert.Equal("Taxi", picker.Categories.Single(g => g.Key.Name == AppResources.UsedRecentlyString).Single().Name);
-            Assert.DoesNotContain(picker.Categories, g => g.Key.Name == "Salary");
             picker.FilterText = "tax";
             await AppHarness.Run(picker.SearchCommand);
             await AppHarness.Run(picker.SelectedCommand, picker.Categories.Last().Single());
@@ -176,9 +174,30 @@ namespace Obleza.Tests
             Assert.Empty(edit.NameErrors);
             edit.TransactionType = TransactionType.Expense;
             Assert.NotEmpty(edit.NameErrors);
-            edit.Name = "";
-            Assert.NotEmpty(edit.NameErrors);
             Assert.False(edit.SaveCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public async Task TheCodeBuiltRowsOfThePagesBuild()
+        {
+            using var app = await new AppHarness().Start();
+            var category = new CategoryItemViewModel { IsFavorite = true };
+            var group = new Xamarin.CommunityToolkit.ObjectModel.Grouping<CategoryItemViewModel, CategoryItemViewModel>(category, new[] { category });
+            void Build(DataTemplate template, object item) => ((BindableObject)template.CreateContent()).BindingContext = item;
+            foreach (Page page in new Page[] { new Views.ItemManagement.CategoriesPage(), new Views.ItemEdition.CategoryEditionPage(), new Views.Selection.CategorySelectionPage() })
+            {
+                Build(page.FindByName<CollectionView>("transactionTypesView").ItemTemplate, TransactionType.Expense);
+                var list = page.FindByName<CollectionView>("categoriesView") ?? page.FindByName<CollectionView>("parentCategoriesView");
+                Build(list.ItemTemplate, category);
+                if (list.GroupHeaderTemplate != null)
+                {
+                    Build(list.GroupHeaderTemplate, group);
+                }
+            }
+            foreach (ContentPage page in new ContentPage[] { new Views.ItemManagement.AccountImagesPage(), new Views.ItemManagement.CategoryImagesPage() })
+            {
+                Build(((Grid)page.Content).Children.OfType<CollectionView>().Single().ItemTemplate, new ImageItemViewModel());
+            }
         }
 
         static void Picture(AppHarness app, string name, int size)

@@ -197,7 +197,7 @@ namespace Obleza.Views.ItemManagement
             var favoriteImage = new SvgCachedImage();
             // Sets the non-favourite icon up front, so a null IsFavorite, which matches neither
             // trigger, still shows an image.
-            favoriteImage.Source = (ImageSource)LoadImage("Buttons.default_inverse");
+            favoriteImage.Source = (ImageSource)(string)LoadImage("Buttons.default_inverse");
             favoriteImage.Style = (Style)FindStaticResource("RoundButtonImageStyle");
             var favoriteTrigger = new DataTrigger(typeof(SvgCachedImage)) { Binding = new Binding("IsFavorite"), Value = "True" };
             favoriteTrigger.Setters.Add(new Setter { Property = CachedImage.SourceProperty, Value = LoadImage("Buttons.default") });
