@@ -1,4 +1,9 @@
 using System;
+using Obleza.Views.Detail;
+using Obleza.Views.ItemEdition;
+using Obleza.Views.ItemManagement;
+using Obleza.Views.Selection;
+using Obleza.Views.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -20,12 +25,18 @@ namespace Obleza
                 tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
             }
 
-            Routing.RegisterRoute(nameof(Views.ItemManagement.CategoriesPage), typeof(Views.ItemManagement.CategoriesPage));
-            Routing.RegisterRoute(nameof(Views.ItemEdition.CategoryEditionPage), typeof(Views.ItemEdition.CategoryEditionPage));
-            Routing.RegisterRoute(nameof(Views.Selection.CategorySelectionPage), typeof(Views.Selection.CategorySelectionPage));
-            Routing.RegisterRoute(nameof(Views.Selection.ImageSelectionPage), typeof(Views.Selection.ImageSelectionPage));
-            Routing.RegisterRoute(nameof(Views.ItemManagement.AccountImagesPage), typeof(Views.ItemManagement.AccountImagesPage));
-            Routing.RegisterRoute(nameof(Views.ItemManagement.CategoryImagesPage), typeof(Views.ItemManagement.CategoryImagesPage));
+            Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
+            Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
+            Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
+            Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
+            Routing.RegisterRoute(nameof(SettingsPage), typeof(SettingsPage));
+            Routing.RegisterRoute(nameof(PasswordEditionPage), typeof(PasswordEditionPage));
+            Routing.RegisterRoute(nameof(CategoriesPage), typeof(CategoriesPage));
+            Routing.RegisterRoute(nameof(CategoryEditionPage), typeof(CategoryEditionPage));
+            Routing.RegisterRoute(nameof(CategorySelectionPage), typeof(CategorySelectionPage));
+            Routing.RegisterRoute(nameof(ImageSelectionPage), typeof(ImageSelectionPage));
+            Routing.RegisterRoute(nameof(AccountImagesPage), typeof(AccountImagesPage));
+            Routing.RegisterRoute(nameof(CategoryImagesPage), typeof(CategoryImagesPage));
         }
 
         /// <summary>
