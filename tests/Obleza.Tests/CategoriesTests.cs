@@ -20,10 +20,7 @@ namespace Obleza.Tests
     {
         static async Task<AppHarness> StartWithAccount()
         {
-            var app = new AppHarness();
-            // The storage service is kept once made; give this run's data folder its own.
-            DependencyService.RegisterSingleton<Contracts.Interfaces.Services.IStorageService>(new Droid.Services.StorageService());
-            await app.Start();
+            var app = await new AppHarness().Start();
             await AppHarness.WaitFor(() => app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
             // The Balances tab sets up the app's data when it first shows; without that tab in the build, do what it does.
             if (app.CurrentPage.BindingContext == null)
