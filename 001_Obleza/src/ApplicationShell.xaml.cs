@@ -1,4 +1,6 @@
 using System;
+using Obleza.Views.ItemEdition;
+using Obleza.Views.ItemManagement;
 using Obleza.Views.Detail;
 using Obleza.Views.ItemEdition;
 using Obleza.Views.ItemManagement;
@@ -25,6 +27,10 @@ namespace Obleza
                 tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
             }
 
+            Routing.RegisterRoute(nameof(LoansPage), typeof(LoansPage));
+            Routing.RegisterRoute(nameof(LoanEditionPage), typeof(LoanEditionPage));
+            Routing.RegisterRoute(nameof(BudgetsPage), typeof(BudgetsPage));
+            Routing.RegisterRoute(nameof(BudgetEditionPage), typeof(BudgetEditionPage));
             Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
             Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
             Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.UserControls
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BudgetSampleView : ContentView
     {
         /// <summary>
@@ -201,16 +200,17 @@ namespace Obleza.Views.UserControls
 
         private static ImageSource LoadImage(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)new ImageSourceConverter().ConvertFromInvariantString((string)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null));
         }
 
         /// <summary>
-        /// Throws KeyNotFoundException when the key is missing and InvalidCastException when the
-        /// resource has another type.
+        /// Looks in the application dictionary and its merged dictionaries. Throws
+        /// InvalidCastException when the resource has another type.
         /// </summary>
         private static T GetResource<T>(string key)
         {
-            return (T)Application.Current.Resources[key];
+            Application.Current.Resources.TryGetValue(key, out object value);
+            return (T)value;
         }
     }
 }

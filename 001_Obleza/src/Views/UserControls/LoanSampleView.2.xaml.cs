@@ -14,13 +14,13 @@ namespace Obleza.Views.UserControls
         /// </summary>
         private void InitializeComponent()
         {
-            T GetResource<T>(string key) => (T)Application.Current.Resources[key];
+            T GetResource<T>(string key) => Application.Current.Resources.TryGetValue(key, out var value) ? (T)value : default;
 
             string Translate(string key) =>
                 (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
 
             ImageSource GetImage(string source) =>
-                (ImageSource)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null);
+                (ImageSource)new ImageSourceConverter().ConvertFromInvariantString((string)((IMarkupExtension)new ImageExtension { Source = source }).ProvideValue(null));
 
             StackLayout CreateMessageRow(string key)
             {
