@@ -23,7 +23,7 @@ namespace Obleza.ViewModels.ItemEdition
     [QueryProperty(nameof(SelectedTransactionType), nameof(SelectedTransactionType))]
     [QueryProperty(nameof(SelectedImageIndex), nameof(SelectedImageIndex))]
     [QueryProperty(nameof(SelectedAccountId), nameof(SelectedAccountId))]
-    [QueryProperty(nameof(IsBudgetString), "IsBudget")]
+    [QueryProperty(nameof(IsBudgetString), nameof(IsBudgetString))]
     public class CategoryEditionViewModel : ItemEditionViewModel
     {
         public string SelectedTransactionType { get; set; }

@@ -163,8 +163,8 @@ namespace Obleza.ViewModels.Selection
             await Task.Delay(20);
 
             // The editor takes this page's place, so the category it saves goes back to the page
-            // that asked; the budget flag goes along under the same name.
-            await Shell.Current.GoToAsync($"../CategoryEditionPage?SelectedAccountId={_accountId}&IsBudget={IsBudget}");
+            // that asked; the budget flag goes along under the name the editor reads.
+            await Shell.Current.GoToAsync($"../CategoryEditionPage?SelectedAccountId={_accountId}&IsBudgetString={IsBudget}");
         }
 
         private string _filterText;
