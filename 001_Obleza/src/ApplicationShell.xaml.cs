@@ -31,6 +31,9 @@ namespace Obleza
             Routing.RegisterRoute(nameof(LoanEditionPage), typeof(LoanEditionPage));
             Routing.RegisterRoute(nameof(BudgetsPage), typeof(BudgetsPage));
             Routing.RegisterRoute(nameof(BudgetEditionPage), typeof(BudgetEditionPage));
+            Routing.RegisterRoute(nameof(Views.Detail.AccountDetailPage), typeof(Views.Detail.AccountDetailPage));
+            Routing.RegisterRoute(nameof(Views.ItemManagement.AccountsPage), typeof(Views.ItemManagement.AccountsPage));
+            Routing.RegisterRoute(nameof(Views.ItemEdition.AccountEditionPage), typeof(Views.ItemEdition.AccountEditionPage));
             Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
             Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
             Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));
