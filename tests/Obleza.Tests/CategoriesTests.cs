@@ -21,14 +21,6 @@ namespace Obleza.Tests
         static async Task<AppHarness> StartWithAccount()
         {
             var app = await new AppHarness().Start();
-            await AppHarness.WaitFor(() => app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
-            // The Balances tab sets up the app's data when it first shows; without that tab in the build, do what it does.
-            if (app.CurrentPage.BindingContext == null)
-            {
-                await GlobalData.InitializeCore();
-                await GlobalData.Initialize();
-            }
-            await AppHarness.WaitFor(() => GlobalData.IsInitialized);
             await GlobalData.DatabaseService.AddItemAsync(new AccountItem { Name = "Bank", ImageIndex = 2, IsDefault = true });
             GlobalData.ActiveAccount = await GlobalData.DatabaseService.GetActiveAccount();
             await GlobalData.AccountSelector.Initialize();
