@@ -2,6 +2,7 @@ using System;
 using Obleza.Views.Detail;
 using Obleza.Views.ItemEdition;
 using Obleza.Views.ItemManagement;
+using Obleza.Views.Selection;
 using Obleza.Views.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -40,6 +41,12 @@ namespace Obleza
             Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
             Routing.RegisterRoute(nameof(SettingsPage), typeof(SettingsPage));
             Routing.RegisterRoute(nameof(PasswordEditionPage), typeof(PasswordEditionPage));
+            Routing.RegisterRoute(nameof(CategoriesPage), typeof(CategoriesPage));
+            Routing.RegisterRoute(nameof(CategoryEditionPage), typeof(CategoryEditionPage));
+            Routing.RegisterRoute(nameof(CategorySelectionPage), typeof(CategorySelectionPage));
+            Routing.RegisterRoute(nameof(ImageSelectionPage), typeof(ImageSelectionPage));
+            Routing.RegisterRoute(nameof(AccountImagesPage), typeof(AccountImagesPage));
+            Routing.RegisterRoute(nameof(CategoryImagesPage), typeof(CategoryImagesPage));
         }
 
         /// <summary>

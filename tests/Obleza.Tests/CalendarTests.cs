@@ -10,6 +10,7 @@ using Obleza.Models;
 using Obleza.ViewModels.DataDisplay;
 using Obleza.ViewModels.ItemEdition;
 using Obleza.ViewModels.ItemManagement;
+using Obleza.ViewModels.Selection;
 using Obleza.ViewModels.Tabs;
 using Obleza.ViewModels.Tools;
 using Xamarin.CommunityToolkit.UI.Views;
@@ -29,7 +30,7 @@ namespace Obleza.Tests
 
         public async Task InitializeAsync()
         {
-            app = await StartApp();
+            app = await new AppHarness().Start();
             category = await SeedAccountAndCategory();
         }
 
@@ -238,20 +239,6 @@ namespace Obleza.Tests
             return calendar;
         }
 
-        // Starts the app and does what the Balances tab's first visit does, where that tab is not in the build.
-        static async Task<AppHarness> StartApp()
-        {
-            var app = await new AppHarness().Start();
-            await AppHarness.WaitFor(() => app.Shell.CurrentState.Location.OriginalString.Contains("BalancesPage"));
-            if (app.CurrentPage?.GetType() == typeof(ContentPage))
-            {
-                await GlobalData.InitializeCore();
-                await GlobalData.Initialize();
-            }
-            await AppHarness.WaitFor(() => GlobalData.IsInitialized);
-            return app;
-        }
-
         static async Task<CategoryItem> SeedAccountAndCategory()
         {
             int accountId = await Db.AddItemAsync(new AccountItem { Name = "Bank", IsDefault = true, InitialBalance = 1000 });
@@ -274,14 +261,12 @@ namespace Obleza.Tests
             return Db.AddItemAsync(new RecurringExclusionItem { RecurringId = reminder.Id, ExclusionType = type, ExcludedMonth = month, ExcludedRangeStart = start, ExcludedRangeEnd = end });
         }
 
-        // Taps the category and hands one back as the category picker does (..?SelectedCategoryId=), through a stand-in page.
+        // Taps the category and picks it on the category selection page.
         async Task PickCategory(RecurringEditionViewModel editor, int categoryId)
         {
-            Routing.UnRegisterRoute("CategorySelectionPage");
-            Routing.RegisterRoute("CategorySelectionPage", typeof(ContentPage));
             await AppHarness.Run(editor.SelectCategoryCommand);
-            await app.Shell.GoToAsync($"..?SelectedCategoryId={categoryId}");
-            Routing.UnRegisterRoute("CategorySelectionPage");
+            var selection = await app.ViewModel<CategorySelectionViewModel>();
+            await AppHarness.Run(selection.SelectedCommand, selection.Categories.SelectMany(g => g).First(c => c.Id == categoryId));
             await AppHarness.WaitFor(() => editor.Category?.Id == categoryId);
         }
 

@@ -395,7 +395,7 @@ namespace Obleza.ViewModels.ItemEdition
 
         private async Task DoSelectImage()
         {
-            string navigationLine = nameof(Pages.ItemEdition.ImageSelectionPage);
+            string navigationLine = nameof(Views.Selection.ImageSelectionPage);
             await Shell.Current.GoToAsync(navigationLine);
         }
 

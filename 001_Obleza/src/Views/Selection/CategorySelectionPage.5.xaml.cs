@@ -11,6 +11,8 @@ public partial class CategorySelectionPage : Obleza.Helpers.InitializableContent
 {
 	private sealed partial class CategoryItemTemplate
 	{
+		internal object[] parentValues;
+
 		/// <summary>
 		/// Builds one category row in code: a frame holding a colour bar, the icon and the name. A
 		/// tap on the frame runs the selection command with the row's category.
@@ -103,7 +105,7 @@ public partial class CategorySelectionPage : Obleza.Helpers.InitializableContent
 
 		/// <summary>
 		/// Checks each element's own resources in parentValues order before falling back to
-		/// application resources; the indexer there throws for a key not found.
+		/// application resources and their merged dictionaries; a key found nowhere throws.
 		/// </summary>
 		private object FindResource(string key)
 		{
@@ -117,7 +119,7 @@ public partial class CategorySelectionPage : Obleza.Helpers.InitializableContent
 					}
 				}
 			}
-			return Application.Current.Resources[key];
+			return Application.Current.Resources.TryGetValue(key, out var appValue) ? appValue : throw new System.Collections.Generic.KeyNotFoundException(key);
 		}
 	}
 }
