@@ -52,7 +52,7 @@ namespace Obleza.Tests
             // With a password the app stays on the login page; else it opens on the balances tab,
             // which sets up the app's data on its first showing. The test goes on once it has loaded.
             var onLogin = Services.SettingsService.IsPasswordSet;
-            await WaitFor(() => (onLogin || GlobalData.IsInitialized) && !(CurrentPage.BindingContext is IInitializableViewModel vm && vm.IsBusy));
+            await WaitFor(() => (onLogin || GlobalData.IsInitialized) && !(CurrentPage?.BindingContext is IInitializableViewModel vm && vm.IsBusy));
             return this;
         }
 
