@@ -22,12 +22,15 @@ namespace Obleza.Tests
     {
         public string DataFolder { get; }
 
-        public AppHarness()
+        /// <summary>
+        /// A new install, or the install that kept its data in the given folder.
+        /// </summary>
+        public AppHarness(string dataFolder = null, string drive = null)
         {
-            DataFolder = Path.Combine(Path.GetTempPath(), "obleza-tests", Guid.NewGuid().ToString("N"));
+            DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "obleza-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataFolder);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataFolder);
-            Environment.SetEnvironmentVariable("OBLEZA_ONEDRIVE_DIR", Path.Combine(DataFolder, "drive"));
+            Environment.SetEnvironmentVariable("OBLEZA_ONEDRIVE_DIR", drive ?? Path.Combine(DataFolder, "drive"));
             // On the device MyDocuments is the app's own files folder.
             Directory.CreateDirectory(Path.Combine(DataFolder, "Documents"));
             Environment.SetEnvironmentVariable("HOME", DataFolder);
