@@ -1,8 +1,8 @@
 using System;
-using Obleza.Views.ItemEdition;
-using Obleza.Views.ItemManagement;
 using Obleza.Views.Detail;
 using Obleza.Views.ItemEdition;
+using Obleza.Views.ItemManagement;
+using Obleza.Views.Selection;
 using Obleza.Views.Tools;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -26,6 +26,9 @@ namespace Obleza
             }
 
             Routing.RegisterRoute(nameof(TransactionEditionPage), typeof(TransactionEditionPage));
+            Routing.RegisterRoute(nameof(RecurringsPage), typeof(RecurringsPage));
+            Routing.RegisterRoute(nameof(RecurringEditionPage), typeof(RecurringEditionPage));
+            Routing.RegisterRoute(nameof(OverduePage), typeof(OverduePage));
             Routing.RegisterRoute(nameof(LoansPage), typeof(LoansPage));
             Routing.RegisterRoute(nameof(LoanEditionPage), typeof(LoanEditionPage));
             Routing.RegisterRoute(nameof(BudgetsPage), typeof(BudgetsPage));
@@ -39,6 +42,12 @@ namespace Obleza
             Routing.RegisterRoute(nameof(ImportDataPage), typeof(ImportDataPage));
             Routing.RegisterRoute(nameof(SettingsPage), typeof(SettingsPage));
             Routing.RegisterRoute(nameof(PasswordEditionPage), typeof(PasswordEditionPage));
+            Routing.RegisterRoute(nameof(CategoriesPage), typeof(CategoriesPage));
+            Routing.RegisterRoute(nameof(CategoryEditionPage), typeof(CategoryEditionPage));
+            Routing.RegisterRoute(nameof(CategorySelectionPage), typeof(CategorySelectionPage));
+            Routing.RegisterRoute(nameof(ImageSelectionPage), typeof(ImageSelectionPage));
+            Routing.RegisterRoute(nameof(AccountImagesPage), typeof(AccountImagesPage));
+            Routing.RegisterRoute(nameof(CategoryImagesPage), typeof(CategoryImagesPage));
         }
 
         /// <summary>

@@ -22,18 +22,23 @@ namespace Obleza.Tests
     {
         public string DataFolder { get; }
 
-        public AppHarness()
+        /// <summary>
+        /// A new install, or the install that kept its data in the given folder.
+        /// </summary>
+        public AppHarness(string dataFolder = null, string drive = null)
         {
-            DataFolder = Path.Combine(Path.GetTempPath(), "obleza-tests", Guid.NewGuid().ToString("N"));
+            DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "obleza-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataFolder);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataFolder);
-            Environment.SetEnvironmentVariable("OBLEZA_ONEDRIVE_DIR", Path.Combine(DataFolder, "drive"));
+            Environment.SetEnvironmentVariable("OBLEZA_ONEDRIVE_DIR", drive ?? Path.Combine(DataFolder, "drive"));
             // On the device MyDocuments is the app's own files folder.
             Directory.CreateDirectory(Path.Combine(DataFolder, "Documents"));
             Environment.SetEnvironmentVariable("HOME", DataFolder);
             // The storage service keeps the paths of the data folder it was made in.
             DependencyService.Register<IStorageService, Droid.Services.StorageService>();
             ResetStatics(typeof(GlobalData));
+            // The pages of an earlier app stay subscribed to the app's messages: drop them.
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             NoRendererPlatform.Alerts.Clear();
             NoRendererPlatform.AlertHandler = NoRendererPlatform.DefaultAlertHandler;
         }
@@ -52,7 +57,7 @@ namespace Obleza.Tests
             // With a password the app stays on the login page; else it opens on the balances tab,
             // which sets up the app's data on its first showing. The test goes on once it has loaded.
             var onLogin = Services.SettingsService.IsPasswordSet;
-            await WaitFor(() => (onLogin || GlobalData.IsInitialized) && !(CurrentPage.BindingContext is IInitializableViewModel vm && vm.IsBusy));
+            await WaitFor(() => (onLogin || GlobalData.IsInitialized) && !(CurrentPage?.BindingContext is IInitializableViewModel vm && vm.IsBusy));
             return this;
         }
 

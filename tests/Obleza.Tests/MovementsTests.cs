@@ -6,7 +6,10 @@ using Obleza.Contracts.Enums;
 using Obleza.Helpers;
 using Obleza.Models;
 using Obleza.ViewModels.ItemEdition;
+using Obleza.ViewModels.Selection;
 using Obleza.ViewModels.Tabs;
+using Obleza.ViewModels.Tools;
+using Obleza.ViewModels.DataDisplay;
 using Xamarin.Forms;
 using Xunit;
 
@@ -42,25 +45,13 @@ namespace Obleza.Tests
         static Task<double> Balance(int accountId) => GlobalData.DatabaseService.GetBalanceToDate(DateTime.Today.AddDays(1), accountId);
 
         /// <summary>
-        /// Goes to a page the form opens (a picker, the add-account page) and comes back with what it hands back.
+        /// Picks a category on the category selection page the form opened, which hands it back to the form.
         /// </summary>
-        async Task<TransactionEditionViewModel> HandBack(string query)
+        async Task<TransactionEditionViewModel> Pick(int categoryId)
         {
-            var route = _app.Shell.CurrentState.Location.OriginalString;
-            Assert.DoesNotContain("TransactionEditionPage", route.Substring(route.LastIndexOf('/')));
-            await _app.Shell.GoToAsync($"..?{query}");
+            var picker = await _app.ViewModel<CategorySelectionViewModel>();
+            await AppHarness.Run(picker.SelectedCommand, picker.Categories.SelectMany(g => g.Prepend(g.Key)).First(c => c.Id == categoryId));
             return await _app.ViewModel<TransactionEditionViewModel>();
-        }
-
-        /// <summary>
-        /// The pages the form opens belong to other parts; where one is not in the build, an empty page stands in.
-        /// </summary>
-        static void StandIn(string route)
-        {
-            if (Routing.GetOrCreateContent(route) == null)
-            {
-                Routing.RegisterRoute(route, typeof(ContentPage));
-            }
         }
 
         async Task Save(TransactionEditionViewModel form, string amount)
@@ -76,7 +67,6 @@ namespace Obleza.Tests
         {
             await Start();
             using var app = _app;
-            StandIn("CategorySelectionPage");
             var movements = await Movements();
 
             // Income from Movements, the category coming back from the picker
@@ -84,7 +74,7 @@ namespace Obleza.Tests
             var form = await app.ViewModel<TransactionEditionViewModel>();
             await AppHarness.Run(form.SetSelectedTransactionTypeCommand, TransactionType.Income);
             await AppHarness.Run(form.SelectCategoryCommand);
-            form = await HandBack($"SelectedCategoryId={_salary.Id}");
+            form = await Pick(_salary.Id);
             Assert.Equal("Salary", form.Category.Name);
             await Save(form, "50");
 
@@ -150,19 +140,21 @@ namespace Obleza.Tests
             {
                 await Start();
                 using var app = _app;
-                await Movements();
-                var rent = await Add(new RecurringItem { RecurringType = RecurringType.Reminder, CategoryId = _food.Id, EstimatedAmount = 12.5, Frequency = BillFrequency.Monthly, InitialDate = Today, IsActive = true });
                 var date = Today.AddDays(-3);
+                await Add(new RecurringItem { RecurringType = RecurringType.Reminder, CategoryId = _food.Id, EstimatedAmount = 12.5, Frequency = BillFrequency.Monthly, InitialDate = date, IsActive = true });
 
-                // The route as Calendar and Overdue build it
-                await app.Shell.GoToAsync(string.Format("{0}?RecurringId={1}&SelectedDate={2}&Amount={3}", "TransactionEditionPage", rent.Id, date, rent.EstimatedAmount));
+                // Pay on the overdue bills sends the date and the amount formatted in the current culture
+                var overdue = await app.GoTo<OverdueViewModel>("OverduePage");
+                var bill = overdue.DateItems.SelectMany(g => g).OfType<RecurringItemViewModel>().Single(r => r.RecurringType == RecurringType.Reminder);
+                await AppHarness.Run(overdue.PayCommand, bill);
                 var form = await app.ViewModel<TransactionEditionViewModel>();
                 Assert.Equal((date, "12,5", TransactionType.Expense, "Food"), (form.Date, form.AmountString, form.TransactionType, form.Category?.Name));
                 await AppHarness.Run(form.SaveCommand);
-                await app.ViewModel<MovementsViewModel>();
+                await AppHarness.WaitFor(() => app.CurrentPage.BindingContext != form);
                 var paid = await GlobalData.DatabaseService.DB.Table<TransactionItem>().FirstAsync();
                 Assert.Equal((12.5, date, _food.Id, (int?)null), (paid.Amount, paid.Date, paid.CategoryId, paid.RecurringId));
 
+                // A loan's instalment is paid through the loan
                 await app.Shell.GoToAsync($"TransactionEditionPage?RecurringId={_loan.Id}&SelectedDate={date}&Amount={1.5}");
                 form = await app.ViewModel<TransactionEditionViewModel>();
                 Assert.Equal((TransactionType.Loan, _loan.Id, "1,5"), (form.TransactionType, form.Recurring?.Id, form.AmountString));
@@ -210,9 +202,7 @@ namespace Obleza.Tests
         {
             await Start();
             using var app = _app;
-            var cash = await Add(new AccountItem { Name = "Cash" });
-            var cashFood = await Add(new CategoryItem { Name = "Food", AccountId = cash.Id, TransactionType = TransactionType.Expense });
-            StandIn("CategorySelectionPage");
+            await Add(new AccountItem { Name = "Cash" });
             await Movements();
             await app.Shell.GoToAsync("TransactionEditionPage");
             var form = await app.ViewModel<TransactionEditionViewModel>();
@@ -227,13 +217,15 @@ namespace Obleza.Tests
             Assert.NotEmpty(form.CategoryErrors);
 
             await AppHarness.Run(form.SelectCategoryCommand);
-            form = await HandBack($"SelectedCategoryId={cashFood.Id}");
-            Assert.Equal(("Cash", "Food"), (form.Account.Name, form.Category.Name));
+            form = await Pick(_food.Id);
+            Assert.Equal(("Bank", "Food"), (form.Account.Name, form.Category.Name));
             Assert.True(form.SaveCommand.CanExecute(null));
 
             // Another account drops the category of the first; a transfer needs another account, a loan payment a loan
-            await AppHarness.Run(form.SetSelectedAccountCommand, form.Accounts.Single(a => a.Name == "Bank"));
+            await AppHarness.Run(form.SetSelectedAccountCommand, form.Accounts.Single(a => a.Name == "Cash"));
             Assert.Null(form.Category);
+            Assert.False(form.SaveCommand.CanExecute(null));
+            await AppHarness.Run(form.SetSelectedAccountCommand, form.Accounts.Single(a => a.Name == "Bank"));
             await AppHarness.Run(form.SetSelectedTransactionTypeCommand, TransactionType.Transfer);
             Assert.False(form.SaveCommand.CanExecute(null));
             Assert.Equal(new[] { "Cash" }, form.DestinationAccounts.Select(a => a.Name));

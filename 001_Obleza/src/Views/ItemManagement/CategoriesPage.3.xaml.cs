@@ -197,7 +197,7 @@ namespace Obleza.Views.ItemManagement
             var favoriteImage = new SvgCachedImage();
             // Sets the non-favourite icon up front, so a null IsFavorite, which matches neither
             // trigger, still shows an image.
-            favoriteImage.Source = (ImageSource)LoadImage("Buttons.default_inverse");
+            favoriteImage.Source = (ImageSource)(string)LoadImage("Buttons.default_inverse");
             favoriteImage.Style = (Style)FindStaticResource("RoundButtonImageStyle");
             var favoriteTrigger = new DataTrigger(typeof(SvgCachedImage)) { Binding = new Binding("IsFavorite"), Value = "True" };
             favoriteTrigger.Setters.Add(new Setter { Property = CachedImage.SourceProperty, Value = LoadImage("Buttons.default") });
@@ -213,18 +213,6 @@ namespace Obleza.Views.ItemManagement
             outerGrid.Children.Add(itemFrame);
             swipeView.Content = outerGrid;
             return swipeView;
-        }
-
-        /// <summary>
-        /// Page resources take precedence over application resources. A key found in neither throws
-        /// from the application dictionary rather than returning null, so a misspelt key fails when
-        /// the template is built.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
         }
 
         /// <summary>

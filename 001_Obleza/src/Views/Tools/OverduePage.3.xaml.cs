@@ -11,14 +11,8 @@ using AndroidSpecific = Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace Obleza.Views.Tools
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OverduePage : Helpers.InitializableContentPage
     {
-        public OverduePage ()
-		{
-			InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the card for one overdue item. Its binding context is the item itself, while the
         /// pay and exclude commands come from the page's OverdueViewModel. Returns the SwipeView as
@@ -269,7 +263,7 @@ namespace Obleza.Views.Tools
             // Page resources are checked before application resources. A key missing from both
             // makes the application indexer throw, so every key used here must exist in one of the
             // two dictionaries.
-            if (Resources.TryGetValue(key, out var value))
+            if (Resources.TryGetValue(key, out var value) || Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             return Application.Current.Resources[key];
         }
@@ -277,7 +271,7 @@ namespace Obleza.Views.Tools
         private static ImageSource GetImage(string source)
         {
             // ProvideValue is called here with no service provider.
-            return (ImageSource)((IMarkupExtension)new Helpers.ImageExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)(string)((IMarkupExtension)new Helpers.ImageExtension { Source = source }).ProvideValue(null);
         }
 
         private static Binding AncestorBinding(string path)
