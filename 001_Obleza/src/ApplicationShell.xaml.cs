@@ -1,4 +1,3 @@
-using System;
 using Obleza.Views.Detail;
 using Obleza.Views.ItemEdition;
 using Obleza.Views.ItemManagement;
@@ -20,11 +19,6 @@ namespace Obleza
         {
             InitializeComponent();
 
-            foreach (var tab in new[] { BalancesTab, MovementsTab, CalendarTab, SummaryTab, MoreTab })
-            {
-                tab.ContentTemplate = new DataTemplate(Type.GetType($"Obleza.Views.Tabs.{tab.Route}") ?? typeof(ContentPage));
-            }
-
             Routing.RegisterRoute(nameof(TransactionEditionPage), typeof(TransactionEditionPage));
             Routing.RegisterRoute(nameof(RecurringsPage), typeof(RecurringsPage));
             Routing.RegisterRoute(nameof(RecurringEditionPage), typeof(RecurringEditionPage));
@@ -33,9 +27,9 @@ namespace Obleza
             Routing.RegisterRoute(nameof(LoanEditionPage), typeof(LoanEditionPage));
             Routing.RegisterRoute(nameof(BudgetsPage), typeof(BudgetsPage));
             Routing.RegisterRoute(nameof(BudgetEditionPage), typeof(BudgetEditionPage));
-            Routing.RegisterRoute(nameof(Views.Detail.AccountDetailPage), typeof(Views.Detail.AccountDetailPage));
-            Routing.RegisterRoute(nameof(Views.ItemManagement.AccountsPage), typeof(Views.ItemManagement.AccountsPage));
-            Routing.RegisterRoute(nameof(Views.ItemEdition.AccountEditionPage), typeof(Views.ItemEdition.AccountEditionPage));
+            Routing.RegisterRoute(nameof(AccountDetailPage), typeof(AccountDetailPage));
+            Routing.RegisterRoute(nameof(AccountsPage), typeof(AccountsPage));
+            Routing.RegisterRoute(nameof(AccountEditionPage), typeof(AccountEditionPage));
             Routing.RegisterRoute(nameof(ChartItemsDetailPage), typeof(ChartItemsDetailPage));
             Routing.RegisterRoute(nameof(ReportsPage), typeof(ReportsPage));
             Routing.RegisterRoute(nameof(ExportDataPage), typeof(ExportDataPage));

@@ -52,6 +52,7 @@ namespace Obleza.Tests
 
             var accounts = await app.GoTo<AccountsViewModel>("AccountsPage");
             await AppHarness.Run(accounts.AddItemCommand);
+            await AppHarness.WaitFor(() => app.CurrentPage is Views.ItemEdition.AccountEditionPage);
             Assert.Contains("interstitial requested", Log(app));
 
             try
@@ -61,6 +62,7 @@ namespace Obleza.Tests
                 var before = Log(app).Length;
                 accounts = await app.GoTo<AccountsViewModel>("//BalancesPage/AccountsPage");
                 await AppHarness.Run(accounts.AddItemCommand);
+                await AppHarness.WaitFor(() => app.CurrentPage is Views.ItemEdition.AccountEditionPage);
                 Assert.DoesNotContain("interstitial requested", Log(app).Substring(before));
             }
             finally
