@@ -1,5 +1,6 @@
-// Stand-in for Xamarin.Forms.Platform.Android (the Android platform services): no main thread
-// (actions run at once), no animation ticks, timers on the thread pool, platform Android.
+// Stand-in for Xamarin.Forms.Platform.Android (the Android platform services): the main thread is
+// the synchronization context the app was started on, if any (else actions run at once); timers
+// call back on it; no animation ticks; platform Android.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,10 +18,11 @@ namespace Xamarin.Forms.Platform.Android
     {
         static readonly HttpClient http = new HttpClient();
         static readonly HashSet<Timer> timers = new HashSet<Timer>();
+        readonly SynchronizationContext main = SynchronizationContext.Current;
 
         public bool IsInvokeRequired
         {
-            get { return false; }
+            get { return main != null && SynchronizationContext.Current != main; }
         }
 
         public OSAppTheme RequestedTheme
@@ -35,7 +37,14 @@ namespace Xamarin.Forms.Platform.Android
 
         public void BeginInvokeOnMainThread(Action action)
         {
-            action();
+            if (IsInvokeRequired)
+            {
+                main.Post(_ => action(), null);
+            }
+            else
+            {
+                action();
+            }
         }
 
         public Ticker CreateTicker()
@@ -130,7 +139,7 @@ namespace Xamarin.Forms.Platform.Android
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ =>
+            timer = new Timer(_ => BeginInvokeOnMainThread(() =>
             {
                 bool again;
                 try
@@ -152,7 +161,7 @@ namespace Xamarin.Forms.Platform.Android
                     timers.Remove(timer);
                 }
                 timer.Dispose();
-            });
+            }));
             lock (timers)
             {
                 timers.Add(timer);

@@ -18,7 +18,7 @@ namespace Obleza.Tests
     /// <summary>
     /// Starts the app as the launcher does, in a fresh data folder, and drives it as a user would.
     /// </summary>
-    public sealed class AppHarness : IDisposable
+    public sealed class AppHarness : IAsyncDisposable
     {
         public string DataFolder { get; }
 
@@ -121,13 +121,19 @@ namespace Obleza.Tests
             }
         }
 
-        public void Dispose()
+        public async ValueTask DisposeAsync()
         {
             // Work a tap started in the background ends before the app closes its databases.
-            Task.Delay(200).Wait();
+            await Task.Delay(200);
             Android.App.Launcher.Stop();
-            GlobalData.DatabaseService?.Close().Wait();
-            GlobalData.ImageDatabaseService?.Close().Wait();
+            if (GlobalData.DatabaseService != null)
+            {
+                await GlobalData.DatabaseService.Close();
+            }
+            if (GlobalData.ImageDatabaseService != null)
+            {
+                await GlobalData.ImageDatabaseService.Close();
+            }
             (App.ScheduleService as JobManager)?.CancelAll();
             ResetStatics(typeof(GlobalData));
             // The view models of this run stay subscribed to the app's messages: the next run is another app.

@@ -66,7 +66,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J5_WalkthroughStepsManagesOpensCalendarAndSkips()
         {
-            using var app = await StartOnBalances();
+            await using var app = await StartOnBalances();
             var vm = await app.ViewModel<BalancesViewModel>();
             Assert.True(vm.IsWelcomeActive);
 
@@ -102,7 +102,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J6_BalancesGroupAccountsByTypeWithTotals()
         {
-            using var app = await StartOnBalances();
+            await using var app = await StartOnBalances();
             await AddAccount(app, "Savings bank", AccountType.Bank, "100");
             await AddAccount(app, "Card", AccountType.CreditCard, "-30", "500");
             await AddAccount(app, "Cash", AccountType.Wallet, "20");
@@ -122,7 +122,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J8_CreateEditAndSoftDeleteAnAccount()
         {
-            using var app = await StartOnBalances();
+            await using var app = await StartOnBalances();
             var created = await AddAccount(app, "Bank", AccountType.Bank, "100", categoryGroups: 2);
 
             var stored = await StoredAccount(created.Id);
@@ -165,7 +165,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J8_AccountFormRefusesDuplicatedNamesAndNegativeCreditLimits()
         {
-            using var app = await StartOnBalances();
+            await using var app = await StartOnBalances();
             await AddAccount(app, "Bank", AccountType.Bank, "100");
 
             var vm = await app.GoTo<AccountEditionViewModel>("AccountEditionPage");
@@ -187,7 +187,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J9_MakeAnAccountTheDefault()
         {
-            using var app = await StartOnBalances();
+            await using var app = await StartOnBalances();
             var first = await AddAccount(app, "First", AccountType.Bank, "1");
             var second = await AddAccount(app, "Second", AccountType.Bank, "2");
 
@@ -205,7 +205,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J10_SwitchTheActiveAccountAndAddOneFromTheSelector()
         {
-            using var app = await StartOnBalances();
+            await using var app = await StartOnBalances();
             await AddAccount(app, "First", AccountType.Bank, "1");
             var second = await AddAccount(app, "Second", AccountType.Wallet, "2");
 
@@ -225,7 +225,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J7_AccountDetailShowsTheMonthAndActsOnItsItems()
         {
-            using var app = await StartOnBalances();
+            await using var app = await StartOnBalances();
             var account = await AddAccount(app, "Bank", AccountType.Bank, "100", categoryGroups: 4);
             var categories = (await GlobalData.DatabaseService.GetCategories(false, account.Id)).Where(c => c.TransactionType == TransactionType.Expense).ToList();
             var today = DateTime.Today;

@@ -21,7 +21,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task BudgetIsAddedEditedAndDeletedAndTheSummaryFollowsWhatIsSpentAndLeft()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             var account = await Packs.StartWithAccount(app, "budgetspack");
             var db = GlobalData.DatabaseService;
             var food = new CategoryItem { AccountId = account.Id, Name = "Food", TransactionType = TransactionType.Expense, IsActive = true };
@@ -67,7 +67,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task WhileUnpaidTheSamplesShowAndTheFormRejectsBadBudgets()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             await Packs.StartWithAccount(app);
 
             var budgets = await app.GoTo<BudgetsViewModel>("BudgetsPage");

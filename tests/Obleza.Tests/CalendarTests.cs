@@ -38,7 +38,7 @@ namespace Obleza.Tests
         public async Task DisposeAsync()
         {
             await app.Shell.GoToAsync("//BalancesPage");
-            app.Dispose();
+            await app.DisposeAsync();
         }
 
         [Fact]

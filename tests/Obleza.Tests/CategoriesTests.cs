@@ -65,7 +65,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J11_CreateEditDeleteSearchAndFilterCategories()
         {
-            using var app = await StartWithAccount();
+            await using var app = await StartWithAccount();
             var list = await app.GoTo<CategoriesViewModel>("CategoriesPage");
             await AppHarness.Run(list.AddItemCommand);
             await SaveCategory(app, "Food", 6, TransactionType.Expense);
@@ -107,7 +107,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J12_MarkCategoryAsFavourite()
         {
-            using var app = await StartWithAccount();
+            await using var app = await StartWithAccount();
             await Add("Rent", TransactionType.Expense, 26);
             var list = await app.GoTo<CategoriesViewModel>("CategoriesPage");
 
@@ -123,7 +123,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J13_PickCategoryAndHandItBackToThePageThatAsked()
         {
-            using var app = await StartWithAccount();
+            await using var app = await StartWithAccount();
             await Add("Taxi", TransactionType.Expense, 42);
             var taxi = await Stored("Taxi");
             await GlobalData.DatabaseService.AddItemAsync(new RecurringItem { CategoryId = taxi.Id, InitialDate = DateTime.Today, Frequency = BillFrequency.Monthly, IsActive = true });
@@ -153,7 +153,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task DuplicateNamesAreRefusedOnlyUnderTheSameTypeAndParent()
         {
-            using var app = await StartWithAccount();
+            await using var app = await StartWithAccount();
             await Add("Gifts", TransactionType.Expense, 59);
             var edit = await app.GoTo<CategoryEditionViewModel>("CategoryEditionPage?SelectedTransactionType=1");
 
@@ -169,7 +169,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task TheCodeBuiltRowsOfThePagesBuild()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             var category = new CategoryItemViewModel { IsFavorite = true };
             var group = new Xamarin.CommunityToolkit.ObjectModel.Grouping<CategoryItemViewModel, CategoryItemViewModel>(category, new[] { category });
             void Build(DataTemplate template, object item) => ((BindableObject)template.CreateContent()).BindingContext = item;
@@ -202,7 +202,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J25_ChooseBuiltInPackOrCustomImageForACategory()
         {
-            using var app = await StartWithAccount();
+            await using var app = await StartWithAccount();
             try
             {
                 var edit = await app.GoTo<CategoryEditionViewModel>("CategoryEditionPage");
@@ -242,7 +242,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J26_AddReplaceAndDeleteCustomImages()
         {
-            using var app = await StartWithAccount();
+            await using var app = await StartWithAccount();
             try
             {
                 var accountImages = await app.GoTo<AccountImagesViewModel>("AccountImagesPage");

@@ -21,7 +21,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task LoanIsAddedEditedAndDeletedWithItsInstalmentEstimatedAndShownWhenCompleted()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             var account = await Packs.StartWithAccount(app, "loans_pack");
             var db = GlobalData.DatabaseService;
 
@@ -70,7 +70,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task WhileUnpaidTheSamplesShowAndTheFormRejectsBadLoans()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             var account = await Packs.StartWithAccount(app);
             var loan = new RecurringItem { RecurringType = RecurringType.Loan, AccountId = account.Id, LoanName = "Car", LoanAmount = 1200, NumberOfPayments = 12, Frequency = BillFrequency.Monthly, InitialDate = DateTime.Today };
             await GlobalData.DatabaseService.AddItemAsync(loan);

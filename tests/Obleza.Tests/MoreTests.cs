@@ -71,7 +71,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task MoreTabShowsVersionAccountItemsAndLinks()
         {
-            using var app = await StartApp();
+            await using var app = await StartApp();
             var vm = await app.GoTo<MoreViewModel>("//MorePage");
             await AppHarness.WaitFor(() => !vm.IsLoadingAccount && vm.LoggedAccount != null);
 
@@ -124,7 +124,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task ExportWritesCsvWithSeparatorAndQuoteAndAWorkbook()
         {
-            using var app = await StartApp();
+            await using var app = await StartApp();
             await AddAccount();
             var vm = await app.GoTo<ExportDataViewModel>("ExportDataPage");
 
@@ -151,7 +151,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task ImportReadsAPickedCsvAndAddsItsTransactions()
         {
-            using var app = await StartApp();
+            await using var app = await StartApp();
             var accountId = await AddAccount();
             var file = Path.Combine(app.DataFolder, "bank.csv");
             File.WriteAllText(file, $"Date,Amount,Category,Remarks\n{Day.AddDays(1):dd/MM/yyyy},-12.30,Food,'Bread, milk'\n{Day.AddDays(2):dd/MM/yyyy},-40,Food,Dinner\n");
@@ -186,7 +186,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task BackupIsRestoredOverLaterChanges()
         {
-            using var app = await StartApp();
+            await using var app = await StartApp();
             var accountId = await AddAccount();
             // The device's documents folder, where the head keeps backups.
             var home = Environment.GetEnvironmentVariable("HOME");
@@ -216,7 +216,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task EraseAllDataAsksFirstAndThenEmptiesBothDatabases()
         {
-            using var app = await StartApp();
+            await using var app = await StartApp();
             var accountId = await AddAccount();
             await GlobalData.ImageDatabaseService.AddItemAsync(new ImageItem { IsAccountImage = true, ImageIndex = 1, ImageData = new byte[] { 1 }, ImageFormat = "png" });
             var vm = await app.GoTo<MoreViewModel>("//MorePage");
@@ -238,7 +238,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task ImportReadsTheFirstLineAsDataWhenTheFileHasNoHeaderRow()
         {
-            using var app = await StartApp();
+            await using var app = await StartApp();
             await AddAccount();
             var file = Path.Combine(app.DataFolder, "noheader.csv");
             File.WriteAllText(file, $"{Day:dd/MM/yyyy},-12.30,Food\n{Day:dd/MM/yyyy},-40,Food\n");
@@ -263,7 +263,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task ARangeExportIsNamedByItsDates()
         {
-            using var app = await StartApp();
+            await using var app = await StartApp();
             await AddAccount();
             var vm = await app.GoTo<ExportDataViewModel>("ExportDataPage");
             vm.PeriodType = PeriodType.Range;
@@ -280,7 +280,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task RestoreKeepsTheDataWhenThePickIsCancelledOrTheFileIsNoBackup()
         {
-            using var app = await StartApp();
+            await using var app = await StartApp();
             var accountId = await AddAccount();
             var vm = await app.GoTo<MoreViewModel>("//MorePage");
 

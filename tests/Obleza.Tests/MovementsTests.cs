@@ -66,7 +66,7 @@ namespace Obleza.Tests
         public async Task J14_AddEditAndDeleteTransactionsOfEachType()
         {
             await Start();
-            using var app = _app;
+            await using var app = _app;
             var movements = await Movements();
 
             // Income from Movements, the category coming back from the picker
@@ -139,7 +139,7 @@ namespace Obleza.Tests
             try
             {
                 await Start();
-                using var app = _app;
+                await using var app = _app;
                 var date = Today.AddDays(-3);
                 await Add(new RecurringItem { RecurringType = RecurringType.Reminder, CategoryId = _food.Id, EstimatedAmount = 12.5, Frequency = BillFrequency.Monthly, InitialDate = date, IsActive = true });
 
@@ -170,7 +170,7 @@ namespace Obleza.Tests
         {
             var month = new DateTime(Today.Year, Today.Month, 1);
             await Start();
-            using var app = _app;
+            await using var app = _app;
             await Add(new TransactionItem { CategoryId = _food.Id, Amount = 5, Date = month });
             await Add(new TransactionItem { CategoryId = _food.Id, Amount = 6, Date = month });
             await Add(new TransactionItem { CategoryId = _salary.Id, Amount = 7, Date = month.AddDays(1) });
@@ -201,7 +201,7 @@ namespace Obleza.Tests
         public async Task TheFormOnlySavesACompleteTransactionThatFitsItsAccount()
         {
             await Start();
-            using var app = _app;
+            await using var app = _app;
             await Add(new AccountItem { Name = "Cash" });
             await Movements();
             await app.Shell.GoToAsync("TransactionEditionPage");

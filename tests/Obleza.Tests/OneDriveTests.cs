@@ -45,7 +45,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J31_SignInAndOutFromSettingsShowsTheAccountInSettingsAndMore()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             var settings = await app.GoTo<SettingsViewModel>("SettingsPage");
 
             await AppHarness.Run(settings.LoginCommand);
@@ -64,7 +64,7 @@ namespace Obleza.Tests
         {
             var drive = NewDrive();
             string folderA;
-            using (var a = await new AppHarness(drive: drive).Start())
+            await using (var a = await new AppHarness(drive: drive).Start())
             {
                 folderA = a.DataFolder;
                 await AddAccount("From A");
@@ -80,7 +80,7 @@ namespace Obleza.Tests
                 Assert.True(File.Exists(Path.Combine(DriveFolder(drive), "oblezasync.zip")));
             }
 
-            using (var b = await new AppHarness(drive: drive).Start())
+            await using (var b = await new AppHarness(drive: drive).Start())
             {
                 var balances = await Sync(b);
                 await AppHarness.WaitFor(() => balances.AccountGroups?.SelectMany(g => g).Any(x => x.Name == "From A") == true);
@@ -91,7 +91,7 @@ namespace Obleza.Tests
                 await Sync(b);
             }
 
-            using (var a = await new AppHarness(folderA, drive).Start())
+            await using (var a = await new AppHarness(folderA, drive).Start())
             {
                 await Sync(a);
                 var transactions = await GlobalData.DatabaseService.DB.Table<TransactionItem>().ToListAsync();
@@ -102,7 +102,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J32_ASyncIsCancelledWhileItRunsAndWaitsWhileAnotherDeviceSyncs()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             await AddAccount("Mine");
             var balances = await app.GoTo<BalancesViewModel>("//BalancesPage");
             var progress = new List<SyncStatus>();
@@ -130,7 +130,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J32_AutoSyncRunsByItselfEveryFifteenSeconds()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             var settings = await app.GoTo<SettingsViewModel>("SettingsPage");
             await AppHarness.Run(settings.LoginCommand);
             await AddAccount("Auto");
@@ -146,12 +146,12 @@ namespace Obleza.Tests
         public async Task J33_RestoreOneDriveReplacesTheDriveCopyWithThisDevicesData()
         {
             var drive = NewDrive();
-            using (var a = await new AppHarness(drive: drive).Start())
+            await using (var a = await new AppHarness(drive: drive).Start())
             {
                 await AddAccount("Old copy");
                 await Sync(a);
             }
-            using (var b = await new AppHarness(drive: drive).Start())
+            await using (var b = await new AppHarness(drive: drive).Start())
             {
                 await AddAccount("This device");
                 var settings = await b.GoTo<SettingsViewModel>("SettingsPage");
@@ -162,7 +162,7 @@ namespace Obleza.Tests
 
                 Assert.Contains(Directory.GetFiles(DriveFolder(drive)), f => Path.GetFileName(f).StartsWith("oblezasync_bck_"));
             }
-            using (var c = await new AppHarness(drive: drive).Start())
+            await using (var c = await new AppHarness(drive: drive).Start())
             {
                 await Sync(c);
                 Assert.Equal(new[] { "This device" }, (await GlobalData.DatabaseService.GetAccounts(false)).Select(x => x.Name));

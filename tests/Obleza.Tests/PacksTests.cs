@@ -22,7 +22,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J36_APackStaysLockedWhileBillingAnswersUnpaidAndOpensOnceBought()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             var loans = await app.GoTo<LoansViewModel>("LoansPage");
 
             await AppHarness.Run(loans.PurchaseLoansCommand);
@@ -46,7 +46,7 @@ namespace Obleza.Tests
         {
             var app = new AppHarness();
             SettingsService.LaunchCount = 5;
-            using var _ = await app.Start();
+            await using var _ = await app.Start();
             var balances = await app.ViewModel<BalancesViewModel>();
             await AppHarness.Run(balances.SkipCommand);
 
@@ -75,14 +75,14 @@ namespace Obleza.Tests
             var asked = CrossStoreReview.RequestCount;
             var app = new AppHarness();
             SettingsService.LaunchCount = 10;
-            using (await app.Start())
+            await using (await app.Start())
             {
                 Assert.Equal(asked + 1, CrossStoreReview.RequestCount);
                 Assert.True(SettingsService.IsReviewRequested);
             }
 
             SettingsService.LaunchCount = 20;
-            using (await new AppHarness(app.DataFolder).Start())
+            await using (await new AppHarness(app.DataFolder).Start())
             {
                 Assert.Equal(asked + 1, CrossStoreReview.RequestCount);
             }
@@ -91,7 +91,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J39_TheJobRemindsToRegisterDataAfterTwoToSevenDaysAway()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             SettingsService.LastLogin = DateTime.Now.AddDays(-3);
             SettingsService.LastNotificationSent = DateTime.Now.AddDays(-2);
             var notifications = (AndroidNotificationManager<Notification>)ShinyHost.Resolve<INotificationManager>();

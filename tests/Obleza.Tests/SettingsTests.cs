@@ -77,7 +77,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J1_SetChangeAndRemoveThePassword()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             await AtBalances(app);
             var settings = await app.GoTo<SettingsViewModel>("SettingsPage");
 
@@ -98,7 +98,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J2_StartWithPasswordLetsInOnlyWhenItMatches()
         {
-            using var app = await WithPassword().Start();
+            await using var app = await WithPassword().Start();
             var login = await app.ViewModel<LoginViewModel>();
 
             login.Password = "12345";
@@ -114,7 +114,7 @@ namespace Obleza.Tests
         [Fact]
         public Task J3_FingerprintLogsInAndIsEnabledInSettings() => WithSensor(async () =>
         {
-            using var app = await WithPassword().Start();
+            await using var app = await WithPassword().Start();
             var login = await app.ViewModel<LoginViewModel>();
             Assert.True(login.IsFingerPrintAvailable);
             Assert.True(At(app, "LoginPage"));
@@ -131,7 +131,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J4_TheRightAnswerRecoversThePassword()
         {
-            using var app = await WithPassword("s3cret").Start();
+            await using var app = await WithPassword("s3cret").Start();
             var login = await app.ViewModel<LoginViewModel>();
 
             await AppHarness.Run(login.ShowRecoveryCommand);
@@ -147,7 +147,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J34_ChosenCurrencyFormatsTheAmounts()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             await AtBalances(app);
             var settings = await app.GoTo<SettingsViewModel>("SettingsPage");
 
@@ -167,7 +167,7 @@ namespace Obleza.Tests
         {
             var app = new AppHarness();
             SettingsService.ThemeOption = Theme.Dark;
-            using var _ = await app.Start();
+            await using var _ = await app.Start();
             Assert.Equal(OSAppTheme.Dark, Application.Current.RequestedTheme);
             await AtBalances(app);
 
@@ -185,7 +185,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task PasswordEditionRejectsMismatchAndMissingRecoveryAndCancelLeavesNoPassword()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             await AtBalances(app);
             var settings = await app.GoTo<SettingsViewModel>("SettingsPage");
             var edition = await SwitchPasswordOn(app, settings);
@@ -218,7 +218,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task LoginRulesWrongAnswerShowsNoPasswordAndNoSensorNoFingerprint()
         {
-            using var app = await WithPassword().Start();
+            await using var app = await WithPassword().Start();
             var login = await app.ViewModel<LoginViewModel>();
             Assert.False(login.IsFingerPrintAvailable);
 
@@ -237,7 +237,7 @@ namespace Obleza.Tests
         {
             var app = WithPassword();
             SettingsService.IsFingerprintEnabled = true;
-            using var _ = await app.Start();
+            await using var _ = await app.Start();
             await AppHarness.WaitFor(() => At(app, "BalancesPage"));
         });
     }

@@ -15,7 +15,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task TheAppOpensOnLoginAndWithoutPasswordGoesOnToBalancesWithItsDataAndTheWelcome()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
 
             Assert.IsType<LoginPage>(((IShellContentController)app.Shell.Items[0].Items[0].Items[0]).Page);
             Assert.IsType<BalancesPage>(app.CurrentPage);

@@ -91,7 +91,7 @@ namespace Obleza.Tests
         public async Task J23_MonthSummaryShowsTheFiguresAndOpensTheItemsBehindThem()
         {
             var (app, account) = await StartWithAccount();
-            using var started = app;
+            await using var started = app;
             var salary = await Category(account, "Salary", TransactionType.Income);
             var extra = await Category(account, "Extra", TransactionType.Income);
             var food = await Category(account, "Food", TransactionType.Expense);
@@ -145,7 +145,7 @@ namespace Obleza.Tests
         public async Task J24_ReportsForAMonthOrARangeFilteredAsChartsOrData()
         {
             var (app, account) = await StartWithAccount();
-            using var started = app;
+            await using var started = app;
             var salary = await Category(account, "Salary", TransactionType.Income);
             var food = await Category(account, "Food", TransactionType.Expense);
             var fun = await Category(account, "Fun", TransactionType.Expense);
@@ -182,7 +182,7 @@ namespace Obleza.Tests
         public async Task SummaryDrillDownsListWhatTheFiguresCount()
         {
             var (app, account) = await StartWithAccount();
-            using var started = app;
+            await using var started = app;
             for (var i = 1; i <= 7; i++)
             {
                 await Transaction(await Category(account, "C" + i, TransactionType.Expense), i * 10, Day1);
@@ -210,7 +210,7 @@ namespace Obleza.Tests
         public async Task ReportsLeaveOutTransfersAndUnselectedCategoriesAndCountLoansAsExpense()
         {
             var (app, account) = await StartWithAccount();
-            using var started = app;
+            await using var started = app;
             var savings = await Add(new AccountItem { Name = "Savings" });
             var food = await Category(account, "Food", TransactionType.Expense);
             var fun = await Category(account, "Fun", TransactionType.Expense);
@@ -232,7 +232,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task WithNoAccountTheSummaryAndReportsStayEmpty()
         {
-            using var app = await Start();
+            await using var app = await Start();
 
             await Shell.Current.GoToAsync("//SummaryPage");
             var summary = await app.ViewModel<SummaryViewModel>();
