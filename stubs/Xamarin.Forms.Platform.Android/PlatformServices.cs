@@ -1,6 +1,7 @@
-// Stand-in for Xamarin.Forms.Platform.Android (the Android platform services): the main thread is
-// the synchronization context the app was started on, if any (else actions run at once); timers
-// call back on it; no animation ticks; platform Android.
+// Stand-in for Xamarin.Forms.Platform.Android (the Android platform services): as on the device,
+// BeginInvokeOnMainThread posts to the main looper and timers call back on it (with no main looper,
+// actions run at once); the timers of an app that was replaced stop; no animation ticks; platform
+// Android.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,11 +19,11 @@ namespace Xamarin.Forms.Platform.Android
     {
         static readonly HttpClient http = new HttpClient();
         static readonly HashSet<Timer> timers = new HashSet<Timer>();
-        readonly SynchronizationContext main = SynchronizationContext.Current;
+        readonly global::Android.OS.Looper main = global::Android.OS.Looper.MainLooper;
 
         public bool IsInvokeRequired
         {
-            get { return main != null && SynchronizationContext.Current != main; }
+            get { return main != null && !main.IsCurrentThread; }
         }
 
         public OSAppTheme RequestedTheme
@@ -37,9 +38,9 @@ namespace Xamarin.Forms.Platform.Android
 
         public void BeginInvokeOnMainThread(Action action)
         {
-            if (IsInvokeRequired)
+            if (main != null)
             {
-                main.Post(_ => action(), null);
+                main.Post(action);
             }
             else
             {
@@ -141,15 +142,17 @@ namespace Xamarin.Forms.Platform.Android
             Timer timer = null;
             timer = new Timer(_ => BeginInvokeOnMainThread(() =>
             {
-                bool again;
-                try
+                var again = false;
+                if (Device.PlatformServices == this)
                 {
-                    again = callback();
-                }
-                catch (Exception ex)
-                {
-                    Console.Error.WriteLine("Timer callback failed: " + ex);
-                    again = false;
+                    try
+                    {
+                        again = callback();
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.Error.WriteLine("Timer callback failed: " + ex);
+                    }
                 }
                 lock (timers)
                 {

@@ -1,5 +1,6 @@
 using Xunit;
 
-// Xamarin.Forms keeps static state (Device, DependencyService, MessagingCenter, Routing), and the
-// app runs on one main thread: the tests run one at a time on one thread.
-[assembly: CollectionBehavior(DisableTestParallelization = true, MaxParallelThreads = 1)]
+// Xamarin.Forms keeps static state (Device, DependencyService, MessagingCenter, Routing): the tests
+// run one at a time, on the app's main thread.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestFramework("Obleza.Tests.MainThreadTestFramework", "Obleza.Tests")]

@@ -178,6 +178,8 @@ namespace Obleza.Tests
 
             await AppHarness.Run(settings.ToggleThemeCommand);
             Assert.Equal(OSAppTheme.Light, Application.Current.RequestedTheme);
+            // The theme's colours are set again on the main thread's next turn.
+            await AppHarness.WaitFor(() => light.Equals(app.CurrentPage.BackgroundColor));
             Assert.Equal(light, app.CurrentPage.BackgroundColor);
             Assert.Equal(Theme.Light, SettingsService.ThemeOption);
         }

@@ -1,8 +1,10 @@
 // Stand-in for the Android OS launcher: starts the head's main activity the way the OS does
-// (create it, then OnCreate, OnStart, OnResume) and stops it (OnPause, OnStop, OnDestroy).
+// (create it, then OnCreate, OnStart, OnResume) and stops it (OnPause, OnStop, OnDestroy), on the
+// process's main thread.
 using System;
 using System.Linq;
 using System.Reflection;
+using Android.OS;
 
 namespace Android.App
 {
@@ -20,11 +22,16 @@ namespace Android.App
             }
 
             Application.HeadAssembly = headAssembly;
-            var activity = (Activity)Activator.CreateInstance(type);
-            current = activity;
-            activity.OnCreate(null);
-            activity.OnStart();
-            activity.OnResume();
+            Looper.PrepareMainLooper();
+            Activity activity = null;
+            Looper.MainLooper.Run(() =>
+            {
+                activity = (Activity)Activator.CreateInstance(type);
+                current = activity;
+                activity.OnCreate(null);
+                activity.OnStart();
+                activity.OnResume();
+            });
             return activity;
         }
 
@@ -34,9 +41,12 @@ namespace Android.App
             current = null;
             if (activity != null)
             {
-                activity.OnPause();
-                activity.OnStop();
-                activity.OnDestroy();
+                Looper.MainLooper.Run(() =>
+                {
+                    activity.OnPause();
+                    activity.OnStop();
+                    activity.OnDestroy();
+                });
             }
         }
     }
