@@ -121,10 +121,26 @@ namespace Obleza.Tests
             }
         }
 
+        /// <summary>
+        /// Waits until the app has settled: nothing queued on its main thread and no handler
+        /// (async void) still running there.
+        /// </summary>
+        public static Task WaitForIdle(int timeoutMs = 10000)
+        {
+            return WaitFor(() => Android.OS.Looper.MainLooper.IsIdle, timeoutMs);
+        }
+
         public async ValueTask DisposeAsync()
         {
-            // Work a tap started in the background ends before the app closes its databases.
-            await Task.Delay(200);
+            // Work a tap started in the background ends before the app closes its databases; an
+            // app that does not settle is closed all the same.
+            try
+            {
+                await WaitForIdle();
+            }
+            catch (TimeoutException)
+            {
+            }
             Android.App.Launcher.Stop();
             if (GlobalData.DatabaseService != null)
             {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using Android.OS;
 using Xunit.Abstractions;
 using Xunit.Sdk;
@@ -31,7 +32,27 @@ namespace Obleza.Tests
             protected override void RunTestCases(IEnumerable<IXunitTestCase> testCases, IMessageSink executionMessageSink, ITestFrameworkExecutionOptions executionOptions)
             {
                 Looper.PrepareMainLooper();
-                Looper.MainLooper.Post(() => base.RunTestCases(testCases, executionMessageSink, executionOptions));
+                Looper.MainLooper.Post(() =>
+                {
+                    // The runner is no handler of the app: it does not keep the main thread from
+                    // being idle.
+                    SynchronizationContext.SetSynchronizationContext(new RunnerContext());
+                    base.RunTestCases(testCases, executionMessageSink, executionOptions);
+                    SynchronizationContext.SetSynchronizationContext(Looper.MainLooper.SynchronizationContext);
+                });
+            }
+        }
+
+        class RunnerContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Looper.MainLooper.SynchronizationContext.Post(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                Looper.MainLooper.SynchronizationContext.Send(d, state);
             }
         }
     }

@@ -60,6 +60,8 @@ namespace Obleza.Tests
             await db.AddItemAsync(new TransactionItem { CategoryId = food.Id, Date = Day, Amount = 25.5, Remarks = "Lunch" });
             GlobalData.ActiveAccount = await db.GetActiveAccount();
             await GlobalData.AccountSelector.Initialize();
+            // The screens showing the data reload it before the user goes on.
+            await AppHarness.WaitForIdle();
             return account.Id;
         }
 

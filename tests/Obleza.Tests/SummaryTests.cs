@@ -70,6 +70,15 @@ namespace Obleza.Tests
         }
 
         /// <summary>
+        /// Goes back to the summary and waits, as the user does, until it has loaded again.
+        /// </summary>
+        static async Task<SummaryViewModel> Back(AppHarness app)
+        {
+            await Shell.Current.GoToAsync("..");
+            return await app.ViewModel<SummaryViewModel>();
+        }
+
+        /// <summary>
         /// Taps a point of a named chart series on the summary and waits for the detail it opens.
         /// </summary>
         static async Task<ChartItemsDetailViewModel> Tap(AppHarness app, string series, int index)
@@ -122,12 +131,11 @@ namespace Obleza.Tests
             Assert.NotEmpty(vm.BalanceEvolutionSeries);
 
             Assert.Equal(new[] { 2000d }, Amounts(await Tap(app, "incomeSerie", 0)));
-            await Shell.Current.GoToAsync("..");
+            await Back(app);
             Assert.Equal(new[] { 500d }, Amounts(await Tap(app, "expenseSerie", 1)));
-            await Shell.Current.GoToAsync("..");
+            await Back(app);
             Assert.Equal(new[] { 30d, 120 }, Amounts(await Tap(app, "expensePieSerie", 0)));
-            await Shell.Current.GoToAsync("..");
-            vm = await OpenSummary(app);
+            vm = await Back(app);
             _ = AppHarness.Run(vm.NavigateToBudgetDetailCommand, vm.Budgets.Single());
             Assert.Equal(new[] { 30d, 120 }, Amounts(await Detail(app)));
         }
@@ -200,8 +208,7 @@ namespace Obleza.Tests
             Assert.Equal(1005, vm.Budgets.Single().CurrentExpense);
 
             Assert.Equal(new[] { 5d, 10, 20, 30 }, Amounts(await Tap(app, "expensePieSerie", 5)));
-            await Shell.Current.GoToAsync("..");
-            vm = await OpenSummary(app);
+            vm = await Back(app);
             _ = AppHarness.Run(vm.NavigateToBudgetDetailCommand, vm.Budgets.Single());
             Assert.Equal(new[] { 5d, 1000 }, Amounts(await Detail(app)));
         }

@@ -1,6 +1,7 @@
 // Stand-in for Mono.Android (Android.OS.Looper): the main thread's message loop. PrepareMainLooper
 // starts the process's main thread, which runs posted work one item at a time; its
 // SynchronizationContext posts to it, so awaits that start on the main thread come back to it.
+// IsIdle tells when nothing is queued and no async void method started on it is still running.
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.ExceptionServices;
@@ -15,6 +16,7 @@ namespace Android.OS
 
         readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         readonly SynchronizationContext context;
+        int operations;
 
         Looper()
         {
@@ -38,6 +40,11 @@ namespace Android.OS
         public SynchronizationContext SynchronizationContext
         {
             get { return context; }
+        }
+
+        public bool IsIdle
+        {
+            get { return queue.Count == 0 && Volatile.Read(ref operations) == 0; }
         }
 
         public static void PrepareMainLooper()
@@ -123,6 +130,16 @@ namespace Android.OS
             public override void Send(SendOrPostCallback d, object state)
             {
                 looper.Run(() => d(state));
+            }
+
+            public override void OperationStarted()
+            {
+                Interlocked.Increment(ref looper.operations);
+            }
+
+            public override void OperationCompleted()
+            {
+                Interlocked.Decrement(ref looper.operations);
             }
 
             public override SynchronizationContext CreateCopy()
