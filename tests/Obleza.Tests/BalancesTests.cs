@@ -57,7 +57,7 @@ namespace Obleza.Tests
             {
                 await vm.Finalize();
             }
-            await Task.Delay(300);
+            await AppHarness.WaitForIdle();
         }
 
         static async Task<AccountItem> StoredAccount(int id) =>

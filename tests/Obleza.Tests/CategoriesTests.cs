@@ -99,7 +99,7 @@ namespace Obleza.Tests
             Assert.True((await Stored("Coffee shop")).IsDeleted);
             Assert.DoesNotContain(list.Categories.Single(), c => c.Name == "Coffee shop");
             // The delete also reloads the list on its data-updated message; let that land before the switch.
-            await Task.Delay(500);
+            await AppHarness.WaitForIdle();
             list.ShowDeleted = true;
             await AppHarness.WaitFor(() => list.Categories.Single().Any(c => c.Name == "Coffee shop" && c.IsDeleted));
         }

@@ -99,9 +99,9 @@ namespace Obleza.Tests
 
             // The job manager the app registered the job with runs it; here every 50 ms.
             App.ScheduleService.Register(new JobInfo(typeof(Jobs.ReminderNotificationJob), nameof(Jobs.ReminderNotificationJob), TimeSpan.FromMilliseconds(50)));
-            await Task.Delay(500);
-
             var due = DateTime.Now.Hour > 10 && DateTime.Now.Hour < 21;
+            // Outside those hours the job stays silent over several runs.
+            await (due ? AppHarness.WaitFor(() => notifications.Sent.Count > sent) : Task.Delay(500));
             Assert.Equal(due ? sent + 1 : sent, notifications.Sent.Count);
             if (due)
             {
