@@ -9,15 +9,19 @@ static class Program
     static void Main()
     {
         global::Android.App.Launcher.Start(typeof(Obleza.Droid.Resource).Assembly);
-        var application = Xamarin.Forms.Application.Current;
-        Watch(application.MainPage);
-        application.PropertyChanged += (sender, e) =>
+        // The app's pages live on its main thread: they are watched from there.
+        global::Android.OS.Looper.MainLooper.Run(() =>
         {
-            if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage))
+            var application = Xamarin.Forms.Application.Current;
+            Watch(application.MainPage);
+            application.PropertyChanged += (sender, e) =>
             {
-                Watch(application.MainPage);
-            }
-        };
+                if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage))
+                {
+                    Watch(application.MainPage);
+                }
+            };
+        });
 
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
