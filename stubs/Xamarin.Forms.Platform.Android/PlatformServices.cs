@@ -1,5 +1,7 @@
-// Stand-in for Xamarin.Forms.Platform.Android (the Android platform services): no main thread
-// (actions run at once), no animation ticks, timers on the thread pool, platform Android.
+// Stand-in for Xamarin.Forms.Platform.Android (the Android platform services): as on the device,
+// BeginInvokeOnMainThread posts to the main looper and timers call back on it (with no main looper,
+// actions run at once); the timers of an app that was replaced stop; no animation ticks; platform
+// Android.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,10 +19,11 @@ namespace Xamarin.Forms.Platform.Android
     {
         static readonly HttpClient http = new HttpClient();
         static readonly HashSet<Timer> timers = new HashSet<Timer>();
+        readonly global::Android.OS.Looper main = global::Android.OS.Looper.MainLooper;
 
         public bool IsInvokeRequired
         {
-            get { return false; }
+            get { return main != null && !main.IsCurrentThread; }
         }
 
         public OSAppTheme RequestedTheme
@@ -35,7 +38,14 @@ namespace Xamarin.Forms.Platform.Android
 
         public void BeginInvokeOnMainThread(Action action)
         {
-            action();
+            if (main != null)
+            {
+                main.Post(action);
+            }
+            else
+            {
+                action();
+            }
         }
 
         public Ticker CreateTicker()
@@ -130,17 +140,19 @@ namespace Xamarin.Forms.Platform.Android
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ =>
+            timer = new Timer(_ => BeginInvokeOnMainThread(() =>
             {
-                bool again;
-                try
+                var again = false;
+                if (Device.PlatformServices == this)
                 {
-                    again = callback();
-                }
-                catch (Exception ex)
-                {
-                    Console.Error.WriteLine("Timer callback failed: " + ex);
-                    again = false;
+                    try
+                    {
+                        again = callback();
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.Error.WriteLine("Timer callback failed: " + ex);
+                    }
                 }
                 lock (timers)
                 {
@@ -152,7 +164,7 @@ namespace Xamarin.Forms.Platform.Android
                     timers.Remove(timer);
                 }
                 timer.Dispose();
-            });
+            }));
             lock (timers)
             {
                 timers.Add(timer);

@@ -18,7 +18,7 @@ namespace Obleza.Tests
     /// <summary>
     /// Starts the app as the launcher does, in a fresh data folder, and drives it as a user would.
     /// </summary>
-    public sealed class AppHarness : IDisposable
+    public sealed class AppHarness : IAsyncDisposable
     {
         public string DataFolder { get; }
 
@@ -121,13 +121,35 @@ namespace Obleza.Tests
             }
         }
 
-        public void Dispose()
+        /// <summary>
+        /// Waits until the app has settled: nothing queued on its main thread and no handler
+        /// (async void) still running there.
+        /// </summary>
+        public static Task WaitForIdle(int timeoutMs = 10000)
         {
-            // Work a tap started in the background ends before the app closes its databases.
-            Task.Delay(200).Wait();
+            return WaitFor(() => Android.OS.Looper.MainLooper.IsIdle, timeoutMs);
+        }
+
+        public async ValueTask DisposeAsync()
+        {
+            // Work a tap started in the background ends before the app closes its databases; an
+            // app that does not settle is closed all the same.
+            try
+            {
+                await WaitForIdle();
+            }
+            catch (TimeoutException)
+            {
+            }
             Android.App.Launcher.Stop();
-            GlobalData.DatabaseService?.Close().Wait();
-            GlobalData.ImageDatabaseService?.Close().Wait();
+            if (GlobalData.DatabaseService != null)
+            {
+                await GlobalData.DatabaseService.Close();
+            }
+            if (GlobalData.ImageDatabaseService != null)
+            {
+                await GlobalData.ImageDatabaseService.Close();
+            }
             (App.ScheduleService as JobManager)?.CancelAll();
             ResetStatics(typeof(GlobalData));
             // The view models of this run stay subscribed to the app's messages: the next run is another app.

@@ -22,7 +22,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J36_APackStaysLockedWhileBillingAnswersUnpaidAndOpensOnceBought()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             var loans = await app.GoTo<LoansViewModel>("LoansPage");
 
             await AppHarness.Run(loans.PurchaseLoansCommand);
@@ -46,7 +46,7 @@ namespace Obleza.Tests
         {
             var app = new AppHarness();
             SettingsService.LaunchCount = 5;
-            using var _ = await app.Start();
+            await using var _ = await app.Start();
             var balances = await app.ViewModel<BalancesViewModel>();
             await AppHarness.Run(balances.SkipCommand);
 
@@ -77,14 +77,14 @@ namespace Obleza.Tests
             var asked = CrossStoreReview.RequestCount;
             var app = new AppHarness();
             SettingsService.LaunchCount = 10;
-            using (await app.Start())
+            await using (await app.Start())
             {
                 Assert.Equal(asked + 1, CrossStoreReview.RequestCount);
                 Assert.True(SettingsService.IsReviewRequested);
             }
 
             SettingsService.LaunchCount = 20;
-            using (await new AppHarness(app.DataFolder).Start())
+            await using (await new AppHarness(app.DataFolder).Start())
             {
                 Assert.Equal(asked + 1, CrossStoreReview.RequestCount);
             }
@@ -93,7 +93,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task J39_TheJobRemindsToRegisterDataAfterTwoToSevenDaysAway()
         {
-            using var app = await new AppHarness().Start();
+            await using var app = await new AppHarness().Start();
             SettingsService.LastLogin = DateTime.Now.AddDays(-3);
             SettingsService.LastNotificationSent = DateTime.Now.AddDays(-2);
             var notifications = (AndroidNotificationManager<Notification>)ShinyHost.Resolve<INotificationManager>();
@@ -101,9 +101,9 @@ namespace Obleza.Tests
 
             // The job manager the app registered the job with runs it; here every 50 ms.
             App.ScheduleService.Register(new JobInfo(typeof(Jobs.ReminderNotificationJob), nameof(Jobs.ReminderNotificationJob), TimeSpan.FromMilliseconds(50)));
-            await Task.Delay(500);
-
             var due = DateTime.Now.Hour > 10 && DateTime.Now.Hour < 21;
+            // Outside those hours the job stays silent over several runs.
+            await (due ? AppHarness.WaitFor(() => notifications.Sent.Count > sent) : Task.Delay(500));
             Assert.Equal(due ? sent + 1 : sent, notifications.Sent.Count);
             if (due)
             {

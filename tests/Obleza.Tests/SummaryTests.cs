@@ -70,6 +70,15 @@ namespace Obleza.Tests
         }
 
         /// <summary>
+        /// Goes back to the summary and waits, as the user does, until it has loaded again.
+        /// </summary>
+        static async Task<SummaryViewModel> Back(AppHarness app)
+        {
+            await Shell.Current.GoToAsync("..");
+            return await app.ViewModel<SummaryViewModel>();
+        }
+
+        /// <summary>
         /// Taps a point of a named chart series on the summary and waits for the detail it opens.
         /// </summary>
         static async Task<ChartItemsDetailViewModel> Tap(AppHarness app, string series, int index)
@@ -91,7 +100,7 @@ namespace Obleza.Tests
         public async Task J23_MonthSummaryShowsTheFiguresAndOpensTheItemsBehindThem()
         {
             var (app, account) = await StartWithAccount();
-            using var started = app;
+            await using var started = app;
             var salary = await Category(account, "Salary", TransactionType.Income);
             var extra = await Category(account, "Extra", TransactionType.Income);
             var food = await Category(account, "Food", TransactionType.Expense);
@@ -122,12 +131,11 @@ namespace Obleza.Tests
             Assert.NotEmpty(vm.BalanceEvolutionSeries);
 
             Assert.Equal(new[] { 2000d }, Amounts(await Tap(app, "incomeSerie", 0)));
-            await Shell.Current.GoToAsync("..");
+            await Back(app);
             Assert.Equal(new[] { 500d }, Amounts(await Tap(app, "expenseSerie", 1)));
-            await Shell.Current.GoToAsync("..");
+            await Back(app);
             Assert.Equal(new[] { 30d, 120 }, Amounts(await Tap(app, "expensePieSerie", 0)));
-            await Shell.Current.GoToAsync("..");
-            vm = await OpenSummary(app);
+            vm = await Back(app);
             _ = AppHarness.Run(vm.NavigateToBudgetDetailCommand, vm.Budgets.Single());
             Assert.Equal(new[] { 30d, 120 }, Amounts(await Detail(app)));
         }
@@ -145,7 +153,7 @@ namespace Obleza.Tests
         public async Task J24_ReportsForAMonthOrARangeFilteredAsChartsOrData()
         {
             var (app, account) = await StartWithAccount();
-            using var started = app;
+            await using var started = app;
             var salary = await Category(account, "Salary", TransactionType.Income);
             var food = await Category(account, "Food", TransactionType.Expense);
             var fun = await Category(account, "Fun", TransactionType.Expense);
@@ -182,7 +190,7 @@ namespace Obleza.Tests
         public async Task SummaryDrillDownsListWhatTheFiguresCount()
         {
             var (app, account) = await StartWithAccount();
-            using var started = app;
+            await using var started = app;
             for (var i = 1; i <= 7; i++)
             {
                 await Transaction(await Category(account, "C" + i, TransactionType.Expense), i * 10, Day1);
@@ -200,8 +208,7 @@ namespace Obleza.Tests
             Assert.Equal(1005, vm.Budgets.Single().CurrentExpense);
 
             Assert.Equal(new[] { 5d, 10, 20, 30 }, Amounts(await Tap(app, "expensePieSerie", 5)));
-            await Shell.Current.GoToAsync("..");
-            vm = await OpenSummary(app);
+            vm = await Back(app);
             _ = AppHarness.Run(vm.NavigateToBudgetDetailCommand, vm.Budgets.Single());
             Assert.Equal(new[] { 5d, 1000 }, Amounts(await Detail(app)));
         }
@@ -210,7 +217,7 @@ namespace Obleza.Tests
         public async Task ReportsLeaveOutTransfersAndUnselectedCategoriesAndCountLoansAsExpense()
         {
             var (app, account) = await StartWithAccount();
-            using var started = app;
+            await using var started = app;
             var savings = await Add(new AccountItem { Name = "Savings" });
             var food = await Category(account, "Food", TransactionType.Expense);
             var fun = await Category(account, "Fun", TransactionType.Expense);
@@ -232,7 +239,7 @@ namespace Obleza.Tests
         [Fact]
         public async Task WithNoAccountTheSummaryAndReportsStayEmpty()
         {
-            using var app = await Start();
+            await using var app = await Start();
 
             await Shell.Current.GoToAsync("//SummaryPage");
             var summary = await app.ViewModel<SummaryViewModel>();
