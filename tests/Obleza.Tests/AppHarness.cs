@@ -81,22 +81,15 @@ namespace Obleza.Tests
         /// </summary>
         public static async Task Run(ICommand command, object parameter = null)
         {
-            switch (command)
+            // AsyncCommand is an AsyncCommand<object>: both run their task through ExecuteAsync.
+            var executeAsync = command.GetType().GetMethod("ExecuteAsync");
+            if (executeAsync != null)
             {
-                case AsyncCommand asyncCommand:
-                    await asyncCommand.ExecuteAsync();
-                    break;
-                default:
-                    var generic = command.GetType().GetMethod("ExecuteAsync");
-                    if (generic != null)
-                    {
-                        await (Task)generic.Invoke(command, new[] { parameter });
-                    }
-                    else
-                    {
-                        command.Execute(parameter);
-                    }
-                    break;
+                await (Task)executeAsync.Invoke(command, new[] { parameter });
+            }
+            else
+            {
+                command.Execute(parameter);
             }
         }
 

@@ -297,7 +297,7 @@ namespace Obleza.ViewModels.Tabs
             }
         }
 
-        async Task DoNavigateToManagement(ManagementPage destination)
+        internal static async Task DoNavigateToManagement(ManagementPage destination)
         {
             var navigationParameter = string.Empty;
 

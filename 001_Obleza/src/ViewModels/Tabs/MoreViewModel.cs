@@ -70,7 +70,7 @@ namespace Obleza.ViewModels.Tabs
             set => SetProperty(ref _inAppPurchases, value);
         }
 
-        public ICommand NavigateToManagementCommand => _navigateToManagementCommand ??= new AsyncCommand<ManagementPage>(DoNavigateToManagement);
+        public ICommand NavigateToManagementCommand => _navigateToManagementCommand ??= new AsyncCommand<ManagementPage>(BalancesViewModel.DoNavigateToManagement);
         public ICommand NavigateToOverdueCommand => _navigateToOverdueCommand ??= new AsyncCommand(() => Shell.Current.GoToAsync("OverduePage"));
         public ICommand NavigateToReportsCommand => _navigateToReportsCommand ??= new AsyncCommand(() => Shell.Current.GoToAsync("ReportsPage"));
         public ICommand NavigateToImportCommand => _navigateToImportCommand ??= new AsyncCommand(() => Shell.Current.GoToAsync("ImportDataPage"));
@@ -117,41 +117,6 @@ namespace Obleza.ViewModels.Tabs
         {
             LoggedAccount = message.Account;
             IsLoadingAccount = false;
-        }
-
-        private async Task DoNavigateToManagement(ManagementPage destination)
-        {
-            var navigationParameter = string.Empty;
-
-            switch (destination)
-            {
-                case ManagementPage.Accounts:
-                    navigationParameter = "AccountsPage";
-                    break;
-                case ManagementPage.Categories:
-                    navigationParameter = "CategoriesPage";
-                    break;
-                case ManagementPage.Budgets:
-                    navigationParameter = "BudgetsPage";
-                    break;
-                case ManagementPage.Loans:
-                    navigationParameter = "LoansPage";
-                    break;
-                case ManagementPage.Reminders:
-                    navigationParameter = "RecurringsPage";
-                    break;
-                case ManagementPage.AccountImages:
-                    navigationParameter = "AccountImagesPage";
-                    break;
-                case ManagementPage.CategoryImages:
-                    navigationParameter = "CategoryImagesPage";
-                    break;
-            }
-
-            if (!string.IsNullOrEmpty(navigationParameter))
-            {
-                await Shell.Current.GoToAsync(navigationParameter);
-            }
         }
 
         private async Task DoCreateBackup()

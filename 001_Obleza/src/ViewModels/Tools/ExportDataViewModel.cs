@@ -230,36 +230,8 @@ namespace Obleza.ViewModels.Tools
             {
                 var service = DependencyService.Get<IStorageService>();
 
-                string fileName = string.Empty;
-                if (_periodType == PeriodType.Month)
-                {
-                    // The month name follows the current culture.
-                    fileName = FromDate.ToString("MMMM yyyy");
-                }
-                else
-                {
-                    // Short dates may hold '/', which a file name cannot.
-                    fileName = string.Format("{0}-{1}", FromDate.ToString("yyyyMMdd"), ToDate.ToString("yyyyMMdd"));
-                }
-
-                // All file names share the "Obleza " prefix.
-                fileName = string.Format("Obleza {0}", fileName);
-                var items = new List<ExportTransaction>();
-                var account = GlobalData.AccountSelector.Account.Name;
-                for (int i = 0; i < ExportItems.Count; i++)
-                {
-                    var item = ExportItems[i];
-                    items.Add(
-                        new ExportTransaction
-                        {
-                            Date = item.Transaction.Date,
-                            AccountName = account,
-                            TransactionType = item.TransactionTypeString,
-                            CategoryName = item.ExportDetails,
-                            Amount = item.Transaction.Amount,
-                            Remarks = item.Transaction.Remarks
-                        });
-                }
+                string fileName = ExportFileName();
+                var items = ToExportTransactions(ExportItems);
 
                 // Empty settings fall back to ";" and "'". The fallback is written back to the
                 // properties, so the screen shows the values actually used.
@@ -301,21 +273,7 @@ namespace Obleza.ViewModels.Tools
             await Task.Delay(20);
             try
             {
-                var rows = (dataGrid.ItemsSource as IEnumerable<ExportItem>) ?? Enumerable.Empty<ExportItem>();
-                var account = GlobalData.AccountSelector.Account.Name;
-                var items = rows.Select(item => new ExportTransaction
-                {
-                    Date = item.Transaction.Date,
-                    AccountName = account,
-                    TransactionType = item.TransactionTypeString,
-                    CategoryName = item.ExportDetails,
-                    Amount = item.Transaction.Amount,
-                    Remarks = item.Transaction.Remarks
-                }).ToList();
-
-                var fileName = _periodType == PeriodType.Month
-                    ? FromDate.ToString("MMMM yyyy")
-                    : string.Format("{0}-{1}", FromDate.ToString("yyyyMMdd"), ToDate.ToString("yyyyMMdd"));
+                var items = ToExportTransactions((dataGrid.ItemsSource as IEnumerable<ExportItem>) ?? Enumerable.Empty<ExportItem>());
 
                 using (var workbook = new XLWorkbook())
                 using (var stream = new MemoryStream())
@@ -324,7 +282,7 @@ namespace Obleza.ViewModels.Tools
                     worksheet.Cell(1, 1).InsertTable(items);
                     workbook.SaveAs(stream);
 
-                    var path = await DependencyService.Get<ISave>().Save(string.Format("Obleza {0}.xlsx", fileName), "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", stream);
+                    var path = await DependencyService.Get<ISave>().Save(ExportFileName() + ".xlsx", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", stream);
                     if (!string.IsNullOrEmpty(path))
                     {
                         await GlobalData.NotificationManager.Send(AppResources.ExportDataString, string.Format("{0} -> {1}", AppResources.ActionCompletedString, path));
@@ -339,6 +297,44 @@ namespace Obleza.ViewModels.Tools
             {
                 IsBusy = false;
             }
+        }
+
+        private string ExportFileName()
+        {
+            string fileName = string.Empty;
+            if (_periodType == PeriodType.Month)
+            {
+                // The month name follows the current culture.
+                fileName = FromDate.ToString("MMMM yyyy");
+            }
+            else
+            {
+                // Short dates may hold '/', which a file name cannot.
+                fileName = string.Format("{0}-{1}", FromDate.ToString("yyyyMMdd"), ToDate.ToString("yyyyMMdd"));
+            }
+
+            // All file names share the "Obleza " prefix.
+            return string.Format("Obleza {0}", fileName);
+        }
+
+        private static List<ExportTransaction> ToExportTransactions(IEnumerable<ExportItem> exportItems)
+        {
+            var items = new List<ExportTransaction>();
+            var account = GlobalData.AccountSelector.Account.Name;
+            foreach (var item in exportItems)
+            {
+                items.Add(
+                    new ExportTransaction
+                    {
+                        Date = item.Transaction.Date,
+                        AccountName = account,
+                        TransactionType = item.TransactionTypeString,
+                        CategoryName = item.ExportDetails,
+                        Amount = item.Transaction.Amount,
+                        Remarks = item.Transaction.Remarks
+                    });
+            }
+            return items;
         }
         #endregion
 
