@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.Android (the Android platform): a platform with no renderer.
-// It installs the platform services, creates and enables the pages the app shows, and answers
-// alerts through AlertHandler.
+// It installs the platform services, creates and enables the pages the app shows, builds the rows
+// of their items views (ItemsViewRows), and answers alerts through AlertHandler.
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms.Internals;
@@ -49,7 +49,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 if (e.Element is Page page)
                 {
-                    page.IsPlatformEnabled = true;
+                    Enable(page);
                 }
             };
             Show(application.MainPage);
@@ -62,7 +62,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 return;
             }
-            page.IsPlatformEnabled = true;
+            Enable(page);
             if (page is Shell shell)
             {
                 if (hookedShells.Add(shell))
@@ -94,7 +94,7 @@ namespace Xamarin.Forms.Platform.Android
             var content = shell.CurrentItem?.CurrentItem?.CurrentItem;
             if (content != null)
             {
-                ((IShellContentController)content).GetOrCreateContent().IsPlatformEnabled = true;
+                Enable(((IShellContentController)content).GetOrCreateContent());
             }
             ShowStacks(shell.Navigation);
         }
@@ -105,16 +105,23 @@ namespace Xamarin.Forms.Platform.Android
             {
                 if (page != null)
                 {
-                    page.IsPlatformEnabled = true;
+                    Enable(page);
                 }
             }
             foreach (var page in navigation.ModalStack)
             {
                 if (page != null)
                 {
-                    page.IsPlatformEnabled = true;
+                    Enable(page);
                 }
             }
+        }
+
+        // A page shown is enabled, and its items views get their rows.
+        static void Enable(Page page)
+        {
+            page.IsPlatformEnabled = true;
+            ItemsViewRows.Show(page);
         }
 
         static void OnAlert(Page sender, AlertArguments alert)

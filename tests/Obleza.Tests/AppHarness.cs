@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,6 +21,8 @@ namespace Obleza.Tests
     /// </summary>
     public sealed class AppHarness : IAsyncDisposable
     {
+        readonly List<Exception> uncaught = new List<Exception>();
+
         public string DataFolder { get; }
 
         /// <summary>
@@ -41,6 +44,16 @@ namespace Obleza.Tests
             typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             NoRendererPlatform.Alerts.Clear();
             NoRendererPlatform.AlertHandler = NoRendererPlatform.DefaultAlertHandler;
+            // On the device an exception that nothing catches on the main thread ends the app.
+            Android.OS.Looper.MainLooper.UncaughtException += OnUncaught;
+        }
+
+        void OnUncaught(Exception exception)
+        {
+            lock (uncaught)
+            {
+                uncaught.Add(exception);
+            }
         }
 
         public Shell Shell => Shell.Current;
@@ -90,6 +103,35 @@ namespace Obleza.Tests
             else
             {
                 command.Execute(parameter);
+            }
+        }
+
+        /// <summary>
+        /// The rows the platform has built for the items views on the page, once the app has settled.
+        /// </summary>
+        public static async Task<List<View>> Rows(Element page)
+        {
+            await WaitForIdle();
+            return Descendants(page).OfType<ItemsView>().SelectMany(v => ((IElementController)v).LogicalChildren).OfType<View>().ToList();
+        }
+
+        /// <summary>
+        /// Taps a row where it runs the given command (anywhere, when none is given): runs what its
+        /// tap gesture runs, with the parameter the row binds, and waits for it.
+        /// </summary>
+        public static Task Tap(View row, ICommand command = null)
+        {
+            var tap = Descendants(row).OfType<View>().SelectMany(v => v.GestureRecognizers).OfType<TapGestureRecognizer>()
+                .First(t => command == null ? t.Command != null : t.Command == command);
+            return Run(tap.Command, tap.CommandParameter);
+        }
+
+        public static IEnumerable<Element> Descendants(Element element)
+        {
+            yield return element;
+            foreach (var child in ((IElementController)element).LogicalChildren.SelectMany(Descendants))
+            {
+                yield return child;
             }
         }
 
@@ -147,6 +189,11 @@ namespace Obleza.Tests
             ResetStatics(typeof(GlobalData));
             // The view models of this run stay subscribed to the app's messages: the next run is another app.
             typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            Android.OS.Looper.MainLooper.UncaughtException -= OnUncaught;
+            if (uncaught.Count > 0)
+            {
+                throw new AggregateException("The app threw on its main thread.", uncaught);
+            }
         }
 
         static void ResetStatics(Type type)

@@ -236,7 +236,8 @@ namespace Obleza.Tests
 
             var balances = await app.ViewModel<BalancesViewModel>();
             await AppHarness.WaitFor(() => balances.AccountGroups?.Count == 1);
-            await AppHarness.Run(balances.ItemTappedCommand, balances.AccountGroups[0].Single());
+            var rows = await AppHarness.Rows(app.CurrentPage);
+            await AppHarness.Tap(rows.Single(r => r.BindingContext == balances.AccountGroups[0].Single()));
             var vm = await app.ViewModel<AccountDetailViewModel>();
 
             Assert.Equal("Bank", vm.Account.Name);

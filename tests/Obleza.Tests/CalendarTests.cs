@@ -176,10 +176,15 @@ namespace Obleza.Tests
             var oldest = (RecurringItemViewModel)overdue.DateItems.First().Single();
             Assert.Equal($"TransactionEditionPage?RecurringId={reminder.Id}&SelectedDate={oldest.Date}&Amount=20", await NavigationSentBy(overdue.PayCommand, oldest));
 
+            // The page lists a row per unpaid bill; Skip on a row excludes it and the list follows
+            var rows = await AppHarness.Rows(app.CurrentPage);
+            Assert.Equal(expected, rows.Count(r => r.BindingContext is RecurringItemViewModel));
             app.AnswerAlerts(true);
-            await AppHarness.Run(overdue.ExcludeCommand, oldest);
+            await AppHarness.Tap(rows.Single(r => r.BindingContext == oldest), overdue.ExcludeCommand);
             Assert.Equal(expected - 1, overdue.DateItems.Count);
             Assert.Equal(20 * (expected - 1), overdue.RemindersTotal);
+            rows = await AppHarness.Rows(app.CurrentPage);
+            Assert.Equal(expected - 1, rows.Count(r => r.BindingContext is RecurringItemViewModel));
         }
 
         [Fact]

@@ -129,6 +129,8 @@ namespace Obleza.Tests
             await using var app = await StartApp();
             await AddAccount();
             var vm = await app.GoTo<ExportDataViewModel>("ExportDataPage");
+            // The category filter lists the account's categories
+            Assert.Equal(2, (await AppHarness.Rows(app.CurrentPage)).Count(r => r.BindingContext is ViewModels.DataDisplay.CategoryItemViewModel));
 
             vm.FieldSeparator = ";";
             vm.FieldQuote = "\"";

@@ -146,7 +146,8 @@ namespace Obleza.Tests
                 // Pay on the overdue bills sends the date and the amount formatted in the current culture
                 var overdue = await app.GoTo<OverdueViewModel>("OverduePage");
                 var bill = overdue.DateItems.SelectMany(g => g).OfType<RecurringItemViewModel>().Single(r => r.RecurringType == RecurringType.Reminder);
-                await AppHarness.Run(overdue.PayCommand, bill);
+                var rows = await AppHarness.Rows(app.CurrentPage);
+                await AppHarness.Tap(rows.Single(r => r.BindingContext == bill), overdue.PayCommand);
                 var form = await app.ViewModel<TransactionEditionViewModel>();
                 Assert.Equal((date, "12,5", TransactionType.Expense, "Food"), (form.Date, form.AmountString, form.TransactionType, form.Category?.Name));
                 await AppHarness.Run(form.SaveCommand);

@@ -90,7 +90,10 @@ namespace Obleza.Tests
         static async Task<ChartItemsDetailViewModel> Detail(AppHarness app)
         {
             await AppHarness.WaitFor(() => app.CurrentPage?.BindingContext is ChartItemsDetailViewModel vm && vm.DateItems != null);
-            return (ChartItemsDetailViewModel)app.CurrentPage.BindingContext;
+            var detail = (ChartItemsDetailViewModel)app.CurrentPage.BindingContext;
+            // The page lists a row per item
+            Assert.Equal(detail.DateItems.Sum(g => g.Count()), (await AppHarness.Rows(app.CurrentPage)).Count(r => r.BindingContext is IDateItem));
+            return detail;
         }
 
         static double[] Amounts(ChartItemsDetailViewModel detail) =>
@@ -228,7 +231,9 @@ namespace Obleza.Tests
             await Add(new TransactionItem { SourceAccountId = account, DestinationAccountId = savings, Amount = 700, Date = Day1 });
 
             var vm = await OpenReports(app);
-            vm.Categories.Single(c => c.Name == "Fun").IsSelected = false;
+            var funItem = vm.Categories.Single(c => c.Name == "Fun");
+            var row = (await AppHarness.Rows(app.CurrentPage)).Single(r => r.BindingContext == funItem);
+            AppHarness.Descendants(row).OfType<Switch>().Single().IsToggled = false;
             vm.GroupType = GroupType.Subcategory;
             await AppHarness.Run(vm.GoToChartsCommand);
             Assert.Equal(new (object, double)[] { ("Car", 250), ("Food", 100) }, Points(vm.ExpenseSeries));

@@ -144,7 +144,7 @@ namespace Obleza.Views.Detail
             var  __loanImage = new SvgCachedImage ();
             // ProvideValue is called with no service provider, so the extension must resolve
             // "Items.loan" without one.
-            __loanImage.Source = (ImageSource)((IMarkupExtension)new ImageExtension { Source = "Items.loan" }).ProvideValue(null);
+            __loanImage.Source = (ImageSource)(string)((IMarkupExtension)new ImageExtension { Source = "Items.loan" }).ProvideValue(null);
             __loanImage.SetValue(View.MarginProperty, new Thickness(1));
             __loanImage.Style = (Style)FindStaticResource("CategoryImageStyle");
             __loanLayout.Children.Add(__loanImage);

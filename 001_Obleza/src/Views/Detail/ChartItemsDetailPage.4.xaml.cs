@@ -182,7 +182,7 @@ namespace Obleza.Views.Detail
                 loanLayout.Triggers.Add(loanTrigger);
 
                 var loanIcon = new SvgCachedImage();
-                loanIcon.Source = (ImageSource)LoadImage("Items.loan");
+                loanIcon.Source = (ImageSource)(string)LoadImage("Items.loan");
                 loanIcon.Margin = new Thickness(1);
                 loanIcon.Style = (Style)Resource("CategoryImageStyle");
                 loanLayout.Children.Add(loanIcon);
@@ -233,7 +233,7 @@ namespace Obleza.Views.Detail
             /// </summary>
             private static object Resource(string key)
             {
-                return Application.Current.Resources[key];
+                return Application.Current.Resources.TryGetValue(key, out var value) ? value : Application.Current.Resources[key];
             }
 
             /// <summary>

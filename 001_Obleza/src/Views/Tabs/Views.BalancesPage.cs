@@ -90,7 +90,7 @@ namespace Obleza.Views.Tabs {
                     VerticalOptions = global::Xamarin.Forms.LayoutOptions.Start,
                     HorizontalOptions = global::Xamarin.Forms.LayoutOptions.End,
                     Style = (global::Xamarin.Forms.Style)FindResource("AmountLabelStyle"),
-                    FontSize = (double)FindResource("SmallFontSize")
+                    FontSize = (double)(global::Xamarin.Forms.OnPlatform<double>)FindResource("SmallFontSize")
                 };
                 forecastBalanceLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("ForecastBalance", converter: (global::Xamarin.Forms.IValueConverter)FindResource("CurrencyConverter")));
                 // The forecast uses its own colour converter, separate from the one used for the
@@ -124,7 +124,7 @@ namespace Obleza.Views.Tabs {
                     Margin = new global::Xamarin.Forms.Thickness(4, 2),
                     VerticalOptions = global::Xamarin.Forms.LayoutOptions.Start,
                     Style = (global::Xamarin.Forms.Style)FindResource("InfoLabelStyle"),
-                    FontSize = (double)FindResource("SmallFontSize")
+                    FontSize = (double)(global::Xamarin.Forms.OnPlatform<double>)FindResource("SmallFontSize")
                 };
                 availableBalance.Children.Add(availableCaptionLabel);
                 
@@ -132,7 +132,7 @@ namespace Obleza.Views.Tabs {
                     Margin = new global::Xamarin.Forms.Thickness(4, 2),
                     VerticalOptions = global::Xamarin.Forms.LayoutOptions.Start,
                     Style = (global::Xamarin.Forms.Style)FindResource("AmountLabelStyle"),
-                    FontSize = (double)FindResource("SmallFontSize")
+                    FontSize = (double)(global::Xamarin.Forms.OnPlatform<double>)FindResource("SmallFontSize")
                 };
                 availableBalanceLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, new global::Xamarin.Forms.Binding("AvailableBalance", converter: (global::Xamarin.Forms.IValueConverter)FindResource("CurrencyConverter")));
                 availableBalanceLabel.SetBinding(global::Xamarin.Forms.Label.TextColorProperty, new global::Xamarin.Forms.Binding("AvailableBalance", converter: (global::Xamarin.Forms.IValueConverter)FindResource("BalanceToColorConverter")));
@@ -176,8 +176,8 @@ namespace Obleza.Views.Tabs {
                 // skipped.
                 if (global::Xamarin.Forms.Application.Current != null && global::Xamarin.Forms.Application.Current.Resources.TryGetValue(key, out object applicationValue))
                     return applicationValue;
-                // Throws rather than returning null, because callers cast the result straight to
-                // Style, IValueConverter or double. A null style would silently drop formatting,
+                // Throws rather than returning null, because callers cast the result to
+                // Style, IValueConverter or OnPlatform<double>. A null style would silently drop formatting,
                 // and a null unboxed to double would throw a less clear NullReferenceException.
                 throw new global::System.Collections.Generic.KeyNotFoundException("StaticResource not found for key " + key);
             }

@@ -93,7 +93,7 @@ namespace Obleza.Views.Tools
         /// </summary>
         private object FindResource(string key)
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
+            if (Resources != null && Resources.TryGetValue(key, out var value) || Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             return Application.Current.Resources[key];
         }

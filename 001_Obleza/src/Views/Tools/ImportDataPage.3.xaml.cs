@@ -24,7 +24,7 @@ namespace Obleza.Views.Tools
         /// </summary>
         private object FindResource(string key)
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
+            if (Resources != null && Resources.TryGetValue(key, out var value) || Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             return Application.Current.Resources[key];
         }
@@ -254,7 +254,7 @@ namespace Obleza.Views.Tools
 
             var addImage = new SvgCachedImage
             {
-                Source = (ImageSource)new ImageExtension { Source = "Buttons.add" }.ProvideValue(null),
+                Source = (ImageSource)(string)new ImageExtension { Source = "Buttons.add" }.ProvideValue(null),
                 Style = (Style)FindResource("RoundButtonImageStyle")
             };
             addCategoryFrame.Content = addImage;

@@ -353,7 +353,7 @@ namespace Obleza.Views.Tools
                 (_, value) => ((global::Obleza.ViewModels.Tools.OverdueViewModel)_).GridMargin = value, 
                 new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>[] {
                     new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>(
-                        (__ctx__) => __ctx__.GridMargin, "GridMargin")});
+                        (__ctx__) => __ctx__, "GridMargin")});
             global::Xamarin.Forms.BindingBase __binding1 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__BindingExtension1).ProvideValue(null);
             __content.SetBinding(global::Xamarin.Forms.View.MarginProperty, __binding1);
             __Label1.SetValue(global::Xamarin.Forms.Grid.RowProperty, (int)(0));
@@ -423,7 +423,7 @@ namespace Obleza.Views.Tools
                 null, 
                 new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>[] {
                     new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>(
-                        (__ctx__) => __ctx__.AccountSelector, "AccountSelector")});
+                        (__ctx__) => __ctx__, "AccountSelector")});
             global::Xamarin.Forms.BindingBase __binding2 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__BindingExtension2).ProvideValue(null);
             __AccountSelectorView1.SetBinding(global::Xamarin.Forms.BindableObject.BindingContextProperty, __binding2);
             __content.Children.Add(__AccountSelectorView1);
@@ -482,7 +482,7 @@ namespace Obleza.Views.Tools
                 (_, value) => ((global::Obleza.ViewModels.Tools.OverdueViewModel)_).IsAnyIncome = value, 
                 new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>[] {
                     new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>(
-                        (__ctx__) => __ctx__.IsAnyIncome, "IsAnyIncome")});
+                        (__ctx__) => __ctx__, "IsAnyIncome")});
             global::Xamarin.Forms.BindingBase __binding4 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__BindingExtension4).ProvideValue(null);
             __StackLayout2.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, __binding4);
             __BoxView1.SetValue(global::Xamarin.Forms.BoxView.CornerRadiusProperty, new global::Xamarin.Forms.CornerRadiusTypeConverter().ConvertFromInvariantString("2"));
@@ -666,7 +666,7 @@ namespace Obleza.Views.Tools
                 (_, value) => ((global::Obleza.ViewModels.Tools.OverdueViewModel)_).IsAnyExpense = value, 
                 new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>[] {
                     new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>(
-                        (__ctx__) => __ctx__.IsAnyExpense, "IsAnyExpense")});
+                        (__ctx__) => __ctx__, "IsAnyExpense")});
             global::Xamarin.Forms.BindingBase __binding6 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__BindingExtension5).ProvideValue(null);
             __StackLayout3.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, __binding6);
             __BoxView2.SetValue(global::Xamarin.Forms.BoxView.CornerRadiusProperty, new global::Xamarin.Forms.CornerRadiusTypeConverter().ConvertFromInvariantString("2"));
@@ -850,7 +850,7 @@ namespace Obleza.Views.Tools
                 (_, value) => ((global::Obleza.ViewModels.Tools.OverdueViewModel)_).IsAnyLoan = value, 
                 new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>[] {
                     new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>(
-                        (__ctx__) => __ctx__.IsAnyLoan, "IsAnyLoan")});
+                        (__ctx__) => __ctx__, "IsAnyLoan")});
             global::Xamarin.Forms.BindingBase __binding8 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__BindingExtension6).ProvideValue(null);
             __StackLayout4.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, __binding8);
             __BoxView3.SetValue(global::Xamarin.Forms.BoxView.CornerRadiusProperty, new global::Xamarin.Forms.CornerRadiusTypeConverter().ConvertFromInvariantString("2"));
@@ -1119,7 +1119,7 @@ namespace Obleza.Views.Tools
                 (_, value) => ((global::Obleza.ViewModels.Tools.OverdueViewModel)_).DateItems = value, 
                 new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>[] {
                     new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>(
-                        (__ctx__) => __ctx__.DateItems, "DateItems")});
+                        (__ctx__) => __ctx__, "DateItems")});
             global::Xamarin.Forms.BindingBase __binding12 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__BindingExtension9).ProvideValue(null);
             __CollectionView1.SetBinding(global::Xamarin.Forms.ItemsView.ItemsSourceProperty, __binding12);
             __CollectionView1.SetValue(global::Xamarin.Forms.SelectableItemsView.SelectionModeProperty, global::Xamarin.Forms.SelectionMode.None);
@@ -1491,7 +1491,7 @@ namespace Obleza.Views.Tools
                 (_, value) => ((global::Obleza.ViewModels.Tools.OverdueViewModel)_).RemindersTotal = value, 
                 new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>[] {
                     new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>(
-                        (__ctx__) => __ctx__.RemindersTotal, "RemindersTotal")});
+                        (__ctx__) => __ctx__, "RemindersTotal")});
             global::Xamarin.Forms.BindingBase __binding16 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__BindingExtension12).ProvideValue(null);
             __Label8.SetBinding(global::Xamarin.Forms.Label.TextProperty, __binding16);
             __Label8.SetValue(global::Xamarin.Forms.View.MarginProperty, new global::Xamarin.Forms.Thickness(4, 2));
@@ -1570,7 +1570,7 @@ namespace Obleza.Views.Tools
                 (_, value) => ((global::Obleza.ViewModels.Tools.OverdueViewModel)_).IsBusy = value, 
                 new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>[] {
                     new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>(
-                        (__ctx__) => __ctx__.IsBusy, "IsBusy")});
+                        (__ctx__) => __ctx__, "IsBusy")});
             global::Xamarin.Forms.BindingBase __binding17 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__BindingExtension13).ProvideValue(null);
             __BusyView1.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, __binding17);
             __content.Children.Add(__BusyView1);
@@ -1583,7 +1583,7 @@ namespace Obleza.Views.Tools
                 null, 
                 new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>[] {
                     new global::System.Tuple<global::System.Func<global::Obleza.ViewModels.Tools.OverdueViewModel, object>, string>(
-                        (__ctx__) => __ctx__.IsSyncing, "IsSyncing")});
+                        (__ctx__) => __ctx__, "IsSyncing")});
             global::Xamarin.Forms.BindingBase __binding18 = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)__BindingExtension14).ProvideValue(null);
             __SyncStatusView1.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, __binding18);
             __content.Children.Add(__SyncStatusView1);

@@ -85,7 +85,7 @@ namespace Obleza.Views.Tools
                         }
                     }
                 }
-                return Application.Current.Resources[key];
+                return Application.Current.Resources.TryGetValue(key, out var applicationValue) ? applicationValue : Application.Current.Resources[key];
             }
         }
     }

@@ -35,7 +35,7 @@ namespace Obleza.Views.Tools
                 // application-wide one. If neither dictionary defines the key, the indexer throws.
                 label.Style = (Style)(Resources != null && Resources.TryGetValue("NormalLabelStyle", out var style)
                     ? style
-                    : Application.Current.Resources["NormalLabelStyle"]);
+                    : Application.Current.Resources.TryGetValue("NormalLabelStyle", out style) ? style : Application.Current.Resources["NormalLabelStyle"]);
                 grid.Children.Add(label);
 
                 var line = new BoxView

@@ -163,7 +163,7 @@ namespace Obleza.Views.Tools
 
             var loanImage = new SvgCachedImage
             {
-                Source = (ImageSource)((IMarkupExtension)new ImageExtension { Source = "Items.loan" }).ProvideValue(null),
+                Source = (ImageSource)(string)((IMarkupExtension)new ImageExtension { Source = "Items.loan" }).ProvideValue(null),
                 Margin = 1
             };
             loanImage.Style = (Style)LookupResource("CategoryImageStyle");
@@ -277,7 +277,7 @@ namespace Obleza.Views.Tools
         /// </summary>
         private object LookupResource(string key)
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
+            if (Resources != null && Resources.TryGetValue(key, out var value) || Xamarin.Forms.Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             return Xamarin.Forms.Application.Current.Resources[key];
         }

@@ -2,6 +2,7 @@
 // starts the process's main thread, which runs posted work one item at a time; its
 // SynchronizationContext posts to it, so awaits that start on the main thread come back to it.
 // IsIdle tells when nothing is queued and no async void method started on it is still running.
+// An exception that nothing catches on it is written out and raised as UncaughtException.
 using System;
 using System.Collections.Concurrent;
 using System.Runtime.ExceptionServices;
@@ -24,6 +25,11 @@ namespace Android.OS
             Thread = new Thread(Loop) { Name = "main", IsBackground = true };
             Thread.Start();
         }
+
+        /// <summary>
+        /// An exception that nothing caught on this looper's thread; on the device it ends the app.
+        /// </summary>
+        public event Action<Exception> UncaughtException;
 
         public static Looper MainLooper
         {
@@ -109,6 +115,7 @@ namespace Android.OS
                 {
                     // On the device an exception on the main thread ends the app.
                     Console.Error.WriteLine("Uncaught exception on the main thread: " + ex);
+                    UncaughtException?.Invoke(ex);
                 }
             }
         }
