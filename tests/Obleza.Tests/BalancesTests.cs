@@ -199,6 +199,14 @@ namespace Obleza.Tests
             Assert.False((await StoredAccount(first.Id)).IsDefault);
             Assert.True((await StoredAccount(second.Id)).IsDefault);
             Assert.Equal(second.Id, (await GlobalData.DatabaseService.GetActiveAccount()).Id);
+
+            // Saving the default account under a new name keeps it the default
+            await AppHarness.Run(vm.EditCommand, row);
+            var edition = await app.ViewModel<AccountEditionViewModel>();
+            edition.Name = "Main";
+            await AppHarness.Run(edition.SaveCommand);
+            await AppHarness.WaitFor(() => app.CurrentPage is AccountsPage);
+            Assert.True((await StoredAccount(second.Id)).IsDefault);
             await Settle(app);
         }
 
@@ -251,6 +259,16 @@ namespace Obleza.Tests
             await AppHarness.Run(vm.ExcludeCommand, bill);
             Assert.Single(await GlobalData.DatabaseService.GetExclusions(reminder.Id));
             Assert.Empty(vm.DateItems.SelectMany(g => g).OfType<RecurringItemViewModel>());
+
+            // Back from the editor (..?ItemSaved=true) the detail shows the edited amount
+            await AppHarness.Run(vm.EditCommand, row);
+            var form = await app.ViewModel<TransactionEditionViewModel>();
+            form.AmountString = "40";
+            await AppHarness.Run(form.SaveCommand);
+            await app.ViewModel<AccountDetailViewModel>();
+            row = vm.DateItems.SelectMany(g => g).OfType<TransactionItemViewModel>().Single();
+            Assert.Equal(40, row.Amount);
+            Assert.Equal(60, vm.Account.CurrentBalance);
 
             await AppHarness.Run(vm.DeleteCommand, row);
             Assert.True(((TransactionItem)await GlobalData.DatabaseService.GetItemAsync(transaction.Id, ItemType.Transaction)).IsDeleted);

@@ -44,9 +44,11 @@ namespace Obleza.Tests
             edit = await app.ViewModel<BudgetEditionViewModel>();
             Assert.Equal(("Food", "500"), (edit.Category.Name, edit.AmountString));
             edit.AmountString = "400";
+            // Weekly from today: today is the first day of its first period
+            edit.Frequency = BillFrequency.Weekly;
             await AppHarness.Run(edit.SaveCommand);
             budgets = await app.ViewModel<BudgetsViewModel>();
-            Assert.Equal(400, (await db.GetBudgets(account.Id)).Single().Amount);
+            Assert.Equal((400d, BillFrequency.Weekly), (await db.GetBudgets(account.Id)).Select(b => (b.Amount, b.Frequency)).Single());
 
             await db.AddItemAsync(new TransactionItem { CategoryId = food.Id, Amount = 120, Date = DateTime.Today });
             await app.Shell.GoToAsync("//SummaryPage");
@@ -54,6 +56,7 @@ namespace Obleza.Tests
             var summary = (SummaryViewModel)app.CurrentPage.BindingContext;
             var followed = summary.Budgets.Single();
             Assert.Equal((120d, 280d), (followed.CurrentExpense, followed.CurrentAvailable));
+            Assert.True(AddBudgetButton(app, summary).IsVisible);
             await AppHarness.Run(summary.AddBudgetCommand);
             Assert.Null((await app.ViewModel<BudgetEditionViewModel>()).Category);
 
@@ -77,6 +80,8 @@ namespace Obleza.Tests
             Assert.Equal(new[] { 3, 3 }, lists.Select(l => l.Children.Count));
             await AppHarness.Run(budgets.PurchaseBudgetsCommand);
             Assert.False(budgets.IsBudgetsPackPurchased);
+            var summary = await app.GoTo<SummaryViewModel>("//SummaryPage");
+            Assert.False(AddBudgetButton(app, summary).IsVisible);
 
             var edit = await app.GoTo<BudgetEditionViewModel>("BudgetEditionPage");
             edit.Frequency = BillFrequency.Custom;
@@ -97,6 +102,9 @@ namespace Obleza.Tests
             await app.Shell.GoToAsync($"..?SelectedCategoryId={categoryId}");
             await AppHarness.WaitFor(() => app.CurrentPage.BindingContext is BudgetEditionViewModel edit && edit.Category?.Id == categoryId);
         }
+
+        static Button AddBudgetButton(AppHarness app, SummaryViewModel summary) =>
+            Packs.Descendants(app.CurrentPage).OfType<Button>().Single(b => b.Command == summary.AddBudgetCommand);
 
         public void Dispose()
         {

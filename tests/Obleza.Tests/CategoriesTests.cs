@@ -137,6 +137,12 @@ namespace Obleza.Tests
             await AppHarness.Run(picker.SelectedCommand, picker.Categories.Last().Single());
             Assert.Equal(taxi.Id.ToString(), (await app.ViewModel<Asker>()).SelectedCategoryId);
 
+            // A category added from an expense picker is an expense.
+            picker = await app.GoTo<CategorySelectionViewModel>("CategorySelectionPage?SelectedTransactionType=1");
+            await AppHarness.Run(picker.AddItemCommand);
+            await SaveCategory(app, "Fuel", 6);
+            Assert.Equal(TransactionType.Expense, (await Stored("Fuel")).TransactionType);
+
             // In budget mode a category added from the picker is an expense, and it goes back to the page that asked.
             picker = await app.GoTo<CategorySelectionViewModel>("CategorySelectionPage?SelectedTransactionType=0&IsBudget=true");
             Assert.Equal(TransactionType.Expense, picker.TransactionType);

@@ -8,6 +8,7 @@ using Obleza.Contracts.Interfaces.Services;
 using Obleza.Helpers;
 using Obleza.Models;
 using Obleza.Resources;
+using Obleza.ViewModels.Selection;
 using Obleza.ViewModels.Tabs;
 using Obleza.ViewModels.Tools;
 using Obleza.Views.Tools;
@@ -156,17 +157,24 @@ namespace Obleza.Tests
             await using var app = await StartApp();
             var accountId = await AddAccount();
             var file = Path.Combine(app.DataFolder, "bank.csv");
-            File.WriteAllText(file, $"Date,Amount,Category,Remarks\n{Day.AddDays(1):dd/MM/yyyy},-12.30,Food,'Bread, milk'\n{Day.AddDays(2):dd/MM/yyyy},-40,Food,Dinner\n");
+            File.WriteAllText(file, $"Date,Amount,Category,Remarks\n{Day.AddDays(1):dd/MM/yyyy},-12.30,Food,'Bread, milk'\n{Day.AddDays(2):dd/MM/yyyy},-40,Food,Dinner\n{Day.AddDays(2):dd/MM/yyyy},-7,Groceries,Eggs\n");
             Environment.SetEnvironmentVariable("OBLEZA_PICK_FILE", file);
             try
             {
                 var vm = await app.GoTo<ImportDataViewModel>("ImportDataPage");
                 await AppHarness.Run(vm.LoadCSVFileCommand);
-                Assert.Equal(2, vm.RecordsFound);
+                Assert.Equal(3, vm.RecordsFound);
                 Assert.Equal(new[] { "Date", "Amount", "Category", "Remarks" },
                     new[] { vm.SelectedDateField, vm.SelectedAmountField, vm.SelectedCategoryField, vm.SelectedRemarksField }.Select(f => f.FieldKey));
-                await AppHarness.WaitFor(() => vm.CategoryMappings?.Count == 1);
+                await AppHarness.WaitFor(() => vm.CategoryMappings?.Count == 2);
                 Assert.Equal("Food", vm.CategoryMappings[0].Category.Name);
+
+                // The category picked for a CSV category with no match lands on its mapping
+                await AppHarness.Run(vm.SelectCategoryCommand, vm.CategoryMappings.Single(m => m.CSVCategoryName == "Groceries"));
+                var picker = await app.ViewModel<CategorySelectionViewModel>();
+                await AppHarness.Run(picker.SelectedCommand, picker.Categories.SelectMany(g => g.Prepend(g.Key)).First(c => c.Name == "Food"));
+                vm = await app.ViewModel<ImportDataViewModel>();
+                Assert.Equal("Food", vm.CategoryMappings.Single(m => m.CSVCategoryName == "Groceries").Category?.Name);
 
                 while (vm.CurrentStep != ImportStep.Import)
                 {
@@ -175,8 +183,8 @@ namespace Obleza.Tests
                 await AppHarness.WaitFor(() => vm.ImportDataCommand.CanExecute(null));
                 await AppHarness.Run(vm.ImportDataCommand);
 
-                var imported = (await GlobalData.DatabaseService.GetTransactions(accountId, Day.AddDays(1), Day.AddDays(2))).OrderBy(t => t.Date).ToList();
-                Assert.Equal(new[] { 12.3, 40 }, imported.Select(t => t.Amount));
+                var imported = (await GlobalData.DatabaseService.GetTransactions(accountId, Day.AddDays(1), Day.AddDays(2))).OrderBy(t => t.Date).ThenBy(t => t.Amount).ToList();
+                Assert.Equal(new[] { 12.3, 7, 40 }, imported.Select(t => t.Amount));
                 Assert.Equal("Bread, milk", imported[0].Remarks);
             }
             finally

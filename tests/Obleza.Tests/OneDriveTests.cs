@@ -159,6 +159,10 @@ namespace Obleza.Tests
                 b.AnswerAlerts(true);
 
                 await AppHarness.Run(settings.RestoreOneDriveDataCommand);
+                // The confirmation says that the OneDrive copy is the one replaced.
+                var confirm = NoRendererPlatform.Alerts.Last();
+                Assert.Equal("Restore OneDrive from this device", confirm.Title);
+                Assert.StartsWith("The copy saved in OneDrive will be replaced with the data on this device.", confirm.Message);
 
                 Assert.Contains(Directory.GetFiles(DriveFolder(drive)), f => Path.GetFileName(f).StartsWith("oblezasync_bck_"));
             }

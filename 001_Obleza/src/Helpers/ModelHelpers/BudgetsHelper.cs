@@ -115,7 +115,7 @@ namespace Obleza.Helpers.ModelHelpers
                 // start 1 Jan, weekly, reference 10 Jan gives 8 Jan to 14 Jan. If the start lies
                 // after the reference date the loop never runs and the period begins at the start
                 // date.
-                while (tempDate < nextDate)
+                while (tempDate <= nextDate)
                 {
                     lastDate = tempDate;
                     tempDate = tempDate.AddDays(frequencyDays);
@@ -156,9 +156,8 @@ namespace Obleza.Helpers.ModelHelpers
                 var lastDate = budget.StartDate;
                 var tempDate = budget.StartDate;
 
-                // Unlike the day-based loop this uses <=, so a reference date equal to a period
-                // start begins a new period. Example: start 15 Jan, monthly, reference 15 Mar
-                // gives 15 Mar to 14 Apr.
+                // As in the day-based loop, a reference date equal to a period start begins a new
+                // period. Example: start 15 Jan, monthly, reference 15 Mar gives 15 Mar to 14 Apr.
                 while (tempDate <= nextDate)
                 {
                     lastDate = tempDate;

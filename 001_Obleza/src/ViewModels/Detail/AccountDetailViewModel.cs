@@ -62,7 +62,8 @@ namespace Obleza.ViewModels.Detail
         {
             await base.LoadData();
 
-            if (!int.TryParse(SelectedAccountId, out int accountId))
+            // Back from an editor Shell hands SelectedAccountId over empty: the account shown is reloaded.
+            if (!int.TryParse(SelectedAccountId, out int accountId) && !int.TryParse($"{Account?.Id}", out accountId))
             {
                 return;
             }

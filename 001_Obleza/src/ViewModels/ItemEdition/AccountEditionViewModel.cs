@@ -25,6 +25,7 @@ namespace Obleza.ViewModels.ItemEdition
         private int? _imageIndex;
         private ImageSource _image;
         private bool _isDeleted;
+        private bool _isDefault;
         private int _deletedId;
         private AccountType _accountType;
         private string _initialBalanceString;
@@ -166,6 +167,7 @@ namespace Obleza.ViewModels.ItemEdition
                 ImageIndex = account.ImageIndex > 0 ? account.ImageIndex : (int?)null;
                 Name = account.Name;
                 _isDeleted = account.IsDeleted;
+                _isDefault = account.IsDefault;
                 _deletedId = account.DeletedId;
                 AccountType = account.AccountType;
                 _prevName = account.PreviousName;
@@ -231,6 +233,7 @@ namespace Obleza.ViewModels.ItemEdition
                 AccountType = _accountType,
                 IsSynced = false,
                 IsDeleted = _isDeleted,
+                IsDefault = _isDefault,
                 DeletedId = _deletedId,
                 InitialBalance = initialBalance,
                 CreditLimit = creditLimit,

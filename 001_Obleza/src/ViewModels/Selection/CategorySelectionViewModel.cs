@@ -163,8 +163,8 @@ namespace Obleza.ViewModels.Selection
             await Task.Delay(20);
 
             // The editor takes this page's place, so the category it saves goes back to the page
-            // that asked; the budget flag goes along under the name the editor reads.
-            await Shell.Current.GoToAsync($"../CategoryEditionPage?SelectedAccountId={_accountId}&IsBudgetString={IsBudget}");
+            // that asked; the type and the budget flag go along under the names the editor reads.
+            await Shell.Current.GoToAsync($"../CategoryEditionPage?SelectedAccountId={_accountId}&SelectedTransactionType={(int)TransactionType}&IsBudgetString={IsBudget}");
         }
 
         private string _filterText;

@@ -498,8 +498,9 @@ namespace Obleza.ViewModels.Tools
                                 .GetItemAsync(categorySelected.ParentCategoryId.Value, ItemType.Category) as CategoryItem;
 
                         // Requires the mapping chosen in DoSelectCategory or DoAddCategory; it is
-                        // kept across navigation in _selectingCategoryMapping.
-                        _selectingCategoryMapping.Category = CategoriesHelper.GetCategoryViewModel(categorySelected, parentCategory);
+                        // kept across navigation in _selectingCategoryMapping. base.Initialize has
+                        // rebuilt the list, so the pick goes to that CSV category's mapping in it.
+                        CategoryMappings.First(c => c.CSVCategoryName == _selectingCategoryMapping.CSVCategoryName).Category = CategoriesHelper.GetCategoryViewModel(categorySelected, parentCategory);
                     }
                 }
                 else
