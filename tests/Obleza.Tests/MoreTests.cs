@@ -172,7 +172,8 @@ namespace Obleza.Tests
                 Assert.Equal("Food", vm.CategoryMappings[0].Category.Name);
 
                 // The category picked for a CSV category with no match lands on its mapping
-                await AppHarness.Run(vm.SelectCategoryCommand, vm.CategoryMappings.Single(m => m.CSVCategoryName == "Groceries"));
+                var rows = await AppHarness.Rows(app.CurrentPage);
+                await AppHarness.Tap(rows.Single(r => r.BindingContext == vm.CategoryMappings.Single(m => m.CSVCategoryName == "Groceries")), vm.SelectCategoryCommand);
                 var picker = await app.ViewModel<CategorySelectionViewModel>();
                 await AppHarness.Run(picker.SelectedCommand, picker.Categories.SelectMany(g => g.Prepend(g.Key)).First(c => c.Name == "Food"));
                 vm = await app.ViewModel<ImportDataViewModel>();
