@@ -63,9 +63,13 @@ namespace Obleza.ViewModels.Detail
             await base.LoadData();
 
             // Back from an editor Shell hands SelectedAccountId over empty: the account shown is reloaded.
-            if (!int.TryParse(SelectedAccountId, out int accountId) && !int.TryParse($"{Account?.Id}", out accountId))
+            if (!int.TryParse(SelectedAccountId, out int accountId))
             {
-                return;
+                if (Account == null)
+                {
+                    return;
+                }
+                accountId = Account.Id;
             }
 
             try
