@@ -7,6 +7,7 @@ using Obleza.Contracts.Enums;
 using Obleza.Contracts.Messages;
 using Obleza.Helpers;
 using Obleza.Models;
+using Obleza.Resources;
 using Obleza.ViewModels.DataDisplay;
 using Obleza.ViewModels.ItemEdition;
 using Obleza.ViewModels.ItemManagement;
@@ -59,6 +60,18 @@ namespace Obleza.Tests
             Assert.False(await popupShown || duplicateAccepted);
             Assert.Single(editor.Exclusions);
             await AddExclusion(editor, ExclusionType.DateRange, rangeStart: new DateTime(2026, 12, 20), rangeEnd: new DateTime(2027, 1, 6));
+            // The same range is refused when the type is picked before the dates too
+            string rangeError = null;
+            popupShown = AnswerPopup(vm =>
+            {
+                vm.ExclusionType = ExclusionType.DateRange;
+                vm.ExcludedRangeStart = new DateTime(2026, 12, 20);
+                vm.ExcludedRangeEnd = new DateTime(2027, 1, 6);
+                rangeError = vm.IsValidRangeErrors;
+            });
+            await AppHarness.Run(editor.AddExclusionCommand);
+            Assert.False(await popupShown);
+            Assert.Equal($"- {AppResources.DuplicatedExclusionString}", rangeError);
             await AddExclusion(editor, ExclusionType.DateRangeNonRepetitive, rangeStart: new DateTime(2027, 3, 1), rangeEnd: new DateTime(2027, 3, 31));
             await AppHarness.Run(editor.SaveCommand);
 

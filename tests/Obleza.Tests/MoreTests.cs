@@ -133,6 +133,9 @@ namespace Obleza.Tests
             // The category filter lists the account's categories
             Assert.Equal(2, (await AppHarness.Rows(app.CurrentPage)).Count(r => r.BindingContext is ViewModels.DataDisplay.CategoryItemViewModel));
 
+            // Export waits for the data step to list items
+            Assert.False(vm.ExportToCSVCommand.CanExecute(null));
+
             vm.FieldSeparator = ";";
             vm.FieldQuote = "\"";
             await AppHarness.Run(vm.GoToDataCommand);

@@ -68,6 +68,7 @@ namespace Obleza.ViewModels.ItemEdition
                 {
                     ExcludedRangeEnd = ExcludedRangeStart;
                 }
+                ValidateProperty(IsValidRange, nameof(IsValidRange));
             }
         }
 
@@ -81,6 +82,7 @@ namespace Obleza.ViewModels.ItemEdition
                 {
                     ExcludedRangeStart = ExcludedRangeEnd;
                 }
+                ValidateProperty(IsValidRange, nameof(IsValidRange));
             }
         }
 

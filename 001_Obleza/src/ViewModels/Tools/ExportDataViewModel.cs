@@ -71,6 +71,8 @@ namespace Obleza.ViewModels.Tools
             PeriodTypes = new List<PeriodType> { PeriodType.Month, PeriodType.Range };
             SelectedDate = DateTime.Today;
             FilterByRemarksText = string.Empty;
+            // Nothing is listed until the data step has run, so export starts disabled.
+            IsItemsEmpty = true;
         }
 
         #endregion Constructors
