@@ -191,50 +191,11 @@ namespace Obleza.Views.ItemEdition
 			// objects in Accounts.
 			accountList.SetBinding(SelectableItemsView.SelectedItemProperty, nameof(TransactionEditionViewModel.Account), BindingMode.TwoWay);
 
-			var closeAccountSelectorButton = new Button { Text = "X" };
-			closeAccountSelectorButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.CloseSelectAccountCommand));
-			var addAccountButton = new Button { Text = "+" };
-			addAccountButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.AddAccountCommand));
-
-			var accountSelector = new StackLayout
-			{
-				BackgroundColor = Color.White,
-				Padding = new Thickness(10),
-				Children =
-				{
-					new StackLayout
-					{
-						Orientation = StackOrientation.Horizontal,
-						HorizontalOptions = LayoutOptions.End,
-						Children = { addAccountButton, closeAccountSelectorButton }
-					},
-					accountList
-				}
-			};
-			accountSelector.SetBinding(IsVisibleProperty, nameof(TransactionEditionViewModel.ShowAccountSelector));
+			var accountSelector = CreateAccountSelector(accountList, nameof(TransactionEditionViewModel.ShowAccountSelector));
 
 			var destinationAccountList = new CollectionView { ItemTemplate = (DataTemplate)Resources["SourceDataTemplate"] };
 			destinationAccountList.SetBinding(ItemsView.ItemsSourceProperty, nameof(TransactionEditionViewModel.DestinationAccounts));
-			var closeDestinationSelectorButton = new Button { Text = "X" };
-			closeDestinationSelectorButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.CloseSelectAccountCommand));
-			var addDestinationAccountButton = new Button { Text = "+" };
-			addDestinationAccountButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.AddAccountCommand));
-			var destinationAccountSelector = new StackLayout
-			{
-				BackgroundColor = Color.White,
-				Padding = new Thickness(10),
-				Children =
-				{
-					new StackLayout
-					{
-						Orientation = StackOrientation.Horizontal,
-						HorizontalOptions = LayoutOptions.End,
-						Children = { addDestinationAccountButton, closeDestinationSelectorButton }
-					},
-					destinationAccountList
-				}
-			};
-			destinationAccountSelector.SetBinding(IsVisibleProperty, nameof(TransactionEditionViewModel.ShowDestinationAccountSelector));
+			var destinationAccountSelector = CreateAccountSelector(destinationAccountList, nameof(TransactionEditionViewModel.ShowDestinationAccountSelector));
 
 			// All children share the single grid cell, and the selectors are added after the form
 			// so they draw on top of it. Each acts as a pop-up over the form while its Show...
@@ -243,6 +204,32 @@ namespace Obleza.Views.ItemEdition
 			grid.SetBinding(View.MarginProperty, nameof(TransactionEditionViewModel.GridMargin));
 
 			Content = grid;
+		}
+
+		// The account pop-up: its add and close buttons above the given list, shown while showPath is true.
+		private static StackLayout CreateAccountSelector(CollectionView list, string showPath)
+		{
+			var closeButton = new Button { Text = "X" };
+			closeButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.CloseSelectAccountCommand));
+			var addButton = new Button { Text = "+" };
+			addButton.SetBinding(Button.CommandProperty, nameof(TransactionEditionViewModel.AddAccountCommand));
+			var selector = new StackLayout
+			{
+				BackgroundColor = Color.White,
+				Padding = new Thickness(10),
+				Children =
+				{
+					new StackLayout
+					{
+						Orientation = StackOrientation.Horizontal,
+						HorizontalOptions = LayoutOptions.End,
+						Children = { addButton, closeButton }
+					},
+					list
+				}
+			};
+			selector.SetBinding(IsVisibleProperty, showPath);
+			return selector;
 		}
 
 		/// <summary>
