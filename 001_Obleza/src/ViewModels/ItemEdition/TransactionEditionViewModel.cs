@@ -126,7 +126,6 @@ namespace Obleza.ViewModels.ItemEdition
                     OnPropertyChanged(nameof(Loans));
                 }
                 ValidateProperty(value, nameof(Account));
-                OnPropertyChanged(nameof(AccountErrors));
             }
         }
 
@@ -140,7 +139,6 @@ namespace Obleza.ViewModels.ItemEdition
             {
                 SetProperty(ref _destinationAccount, value);
                 ValidateProperty(value, nameof(DestinationAccount));
-                OnPropertyChanged(nameof(DestinationAccountErrors));
             }
         }
 
@@ -154,7 +152,6 @@ namespace Obleza.ViewModels.ItemEdition
             {
                 SetProperty(ref _category, value);
                 ValidateProperty(value, nameof(Category));
-                OnPropertyChanged(nameof(CategoryErrors));
             }
         }
 
@@ -168,7 +165,6 @@ namespace Obleza.ViewModels.ItemEdition
             {
                 SetProperty(ref _recurring, value);
                 ValidateProperty(value, nameof(Recurring));
-                OnPropertyChanged(nameof(RecurringErrors));
             }
         }
 
@@ -418,10 +414,6 @@ namespace Obleza.ViewModels.ItemEdition
             ValidateProperty(DestinationAccount, nameof(DestinationAccount));
             ValidateProperty(Recurring, nameof(Recurring));
             ValidateProperty(Account, nameof(Account));
-            OnPropertyChanged(nameof(CategoryErrors));
-            OnPropertyChanged(nameof(DestinationAccountErrors));
-            OnPropertyChanged(nameof(RecurringErrors));
-            OnPropertyChanged(nameof(AccountErrors));
         }
 
         protected override async Task<int> DoSave()
