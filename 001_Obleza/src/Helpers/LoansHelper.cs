@@ -64,12 +64,10 @@ namespace Obleza.Helpers
                 {
                     // For Custom, FrequencyDays must be positive or the loop below never ends.
                     var daysDelay = loan.Frequency == BillFrequency.Custom ? loan.FrequencyDays : (loan.Frequency == BillFrequency.Weekly ? 7 : 14);
-                    var lastDayOfCurrentMonth = date.AddDays(DateTime.DaysInMonth(date.Year, date.Month) - 1);
 
                     var nextPaymentDate = loan.InitialDate;
-                    // Steps forward from InitialDate by whole periods until past the computed
-                    // month bound.
-                    while ((nextPaymentDate.Month <= date.Month || nextPaymentDate.Year <= date.Year) && nextPaymentDate <= lastDayOfCurrentMonth)
+                    // Steps forward from InitialDate by whole periods until it reaches today.
+                    while (nextPaymentDate.Date < date.Date)
                     {
                         nextPaymentDate = nextPaymentDate.AddDays(daysDelay);
                     }
@@ -100,18 +98,18 @@ namespace Obleza.Helpers
                         monthDelay = 12;
                     }
 
-                    var daysInCurrentMonth = DateTime.DaysInMonth(date.Year, date.Month);
-                    // Clamps the day for short months, e.g. day 31 becomes 30 in April.
-                    var dayToUse = loan.InitialDate.Day > daysInCurrentMonth ? daysInCurrentMonth : loan.InitialDate.Day;
-                    // This is the next payment date in the current month
-                    nextDate = new DateTime(date.Year, date.Month, dayToUse);
+                    // Payments are counted from the initial date, and AddMonths clamps the day for
+                    // short months, e.g. day 31 becomes 30 in April.
+                    nextDate = loan.InitialDate.Date;
+                    var periods = 0;
 
                     // Calculates next date based on frequency
                     while (nextDate < DateTime.Today)
                     {
                         // An unknown frequency leaves monthDelay at 0 and would loop forever if
                         // the date is in the past.
-                        nextDate = nextDate.AddMonths(monthDelay);
+                        periods++;
+                        nextDate = loan.InitialDate.Date.AddMonths(monthDelay * periods);
                     }
                 }
             });
