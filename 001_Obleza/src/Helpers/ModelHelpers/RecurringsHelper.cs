@@ -226,15 +226,15 @@ namespace Obleza.Helpers.ModelHelpers
                         daysPeriod = loan.Frequency == BillFrequency.Weekly ? 7 : 14;
                     }
 
-                    // Adds the month length minus one to today, so the end date falls about a
-                    // month ahead, not at the end of the month.
-                    DateTime endDate = date.AddDays(DateTime.DaysInMonth(date.Year, date.Month) - 1);
+                    // The end date is today, so the next payment is the first one due today or
+                    // later.
+                    DateTime endDate = DateTime.Today;
 
                     var initialDate = loan.InitialDate;
 
-                    // Steps from the initial date by the period until it passes the end date; a
+                    // Steps from the initial date by the period until it reaches the end date; a
                     // FrequencyDays of 0 or less never moves forward here.
-                    while ((initialDate.Month <= date.Month || initialDate.Year <= date.Year) && initialDate <= endDate)
+                    while ((initialDate.Month <= date.Month || initialDate.Year <= date.Year) && initialDate.Date < endDate)
                     {
                         initialDate = initialDate.AddDays(daysPeriod);
                     }
@@ -267,25 +267,17 @@ namespace Obleza.Helpers.ModelHelpers
                         monthsToAdd = 12;
                     }
 
-                    // Some months months dont have day 31, cheking to use latest day of month instead of day 31 for example
-                    int totalDays = DateTime.DaysInMonth(date.Year, date.Month);
+                    int periods = 0;
+                    nextDate = loan.InitialDate.Date;
 
-                    // Clamps the start day to this month's length, e.g. an initial day of 31
-                    // becomes 30 in a 30-day month.
-                    var day = loan.InitialDate.Day;
-
-                    if (day > totalDays)
-                    {
-                        day = totalDays;
-                    }
-
-                    nextDate = new DateTime(date.Year, date.Month, day);
-
-                    // AddMonths also clamps the day, so a clamped day stays clamped in later
+                    // Each payment is counted from the initial date, so it follows the loan's own
+                    // cycle. AddMonths clamps the day for short months, e.g. an initial day of 31
+                    // becomes 30 in a 30-day month, and a clamped day does not carry into later
                     // months.
                     while (nextDate < DateTime.Today)
                     {
-                        nextDate = nextDate.AddMonths(monthsToAdd);
+                        periods++;
+                        nextDate = loan.InitialDate.Date.AddMonths(monthsToAdd * periods);
                     }
                 }
             });
@@ -372,7 +364,7 @@ namespace Obleza.Helpers.ModelHelpers
 
                     // A range whose start month comes after its end month gives a start after its
                     // end, so it never matches.
-                    var rangeStart = new DateTime(date.Year, exclusion.ExcludedRangeStart.Month, exclusion.ExcludedRangeStart.Day);
+                    var rangeStart = new DateTime(date.Year, exclusion.ExcludedRangeStart.Month, Math.Min(exclusion.ExcludedRangeStart.Day, DateTime.DaysInMonth(date.Year, exclusion.ExcludedRangeStart.Month)));
                     DateTime rangeEnd;
 
                     if (daysPeriod >= exclusion.ExcludedRangeEnd.Day)
