@@ -201,8 +201,13 @@ namespace Obleza.Services
 
                 // Resetting sqlite_sequence makes the AUTOINCREMENT ids of these two tables start
                 // again from 1 after the delete, instead of going on from the old highest value.
-                sqlCommand = "delete from 'LocalToSyncRelations'; update sqlite_sequence set seq=0 where name = 'LocalToSyncRelations'; ";
-                sqlCommand = sqlCommand + "delete from 'Syncs'; update sqlite_sequence set seq=0 where name = 'Syncs';";
+                sqlCommand = "delete from 'LocalToSyncRelations'";
+                await db.ExecuteAsync(sqlCommand);
+                sqlCommand = "update sqlite_sequence set seq=0 where name = 'LocalToSyncRelations'";
+                await db.ExecuteAsync(sqlCommand);
+                sqlCommand = "delete from 'Syncs'";
+                await db.ExecuteAsync(sqlCommand);
+                sqlCommand = "update sqlite_sequence set seq=0 where name = 'Syncs'";
                 await db.ExecuteAsync(sqlCommand);
 
                 // VACUUM runs last, after the big deletes, to shrink the file. SQLite refuses it
@@ -1039,12 +1044,12 @@ namespace Obleza.Services
             double total = 0;
             try
             {
-                var sqlCommand = "select sum (t.Amount) from Transactions t left join Categories c on t.CategoryId = c.Id where t.IsDeleted = false ";
+                var sqlCommand = "select sum (t.Amount) from Transactions t left join Categories c on t.CategoryId = c.Id left join Recurrings r on t.RecurringId = r.Id where t.IsDeleted = false ";
                 sqlCommand += "and t.Date BETWEEN date(?) and date(?) and ";
                 sqlCommand += $"((t.CategoryId is not null and c.TransactionType = {(int)transactionType} and c.AccountId = {accountId}) or ";
-                sqlCommand += $"(t.CategoryId is null and (({(int)transactionType} = {(int)TransactionType.Expense} and t.SourceAccountId = {accountId}) || ";
-                sqlCommand += $"({(int)transactionType} = {(int)TransactionType.Income} and t.DestinationAccountId = {accountId}))) || ";
-                sqlCommand += $"(t.RecurringId is not null and {(int)transactionType} = {(int)TransactionType.Expense}))";
+                sqlCommand += $"(t.CategoryId is null and (({(int)transactionType} = {(int)TransactionType.Expense} and t.SourceAccountId = {accountId}) or ";
+                sqlCommand += $"({(int)transactionType} = {(int)TransactionType.Income} and t.DestinationAccountId = {accountId}))) or ";
+                sqlCommand += $"(t.RecurringId is not null and r.AccountId = {accountId} and {(int)transactionType} = {(int)TransactionType.Expense}))";
 
                 total = await db.ExecuteScalarAsync<double>(sqlCommand, startDate, endDate.AddSeconds(1));
             }
