@@ -159,8 +159,13 @@ namespace Obleza.Services
                 query = "Update Images set IsSynced = 0, SyncID = 0";
                 await db.ExecuteAsync(query);
 
-                query = "delete from 'LocalToSyncRelations'; update sqlite_sequence set seq=0 where name = 'LocalToSyncRelations'; ";
-                query = query + "delete from 'Syncs'; update sqlite_sequence set seq=0 where name = 'Syncs';";
+                query = "delete from 'LocalToSyncRelations'";
+                await db.ExecuteAsync(query);
+                query = "update sqlite_sequence set seq=0 where name = 'LocalToSyncRelations'";
+                await db.ExecuteAsync(query);
+                query = "delete from 'Syncs'";
+                await db.ExecuteAsync(query);
+                query = "update sqlite_sequence set seq=0 where name = 'Syncs'";
                 await db.ExecuteAsync(query);
 
                 query = "VACUUM";
