@@ -471,9 +471,8 @@ namespace Obleza.Services
             {
                 try
                 {
-                    // ExtractToDirectory throws when a file to be extracted already exists in the
-                    // target, and that error is only written to the console.
-                    ZipFile.ExtractToDirectory(zipPath, targetPath);
+                    // Files from an earlier extraction are overwritten.
+                    ZipFile.ExtractToDirectory(zipPath, targetPath, true);
                 }
                 catch (Exception ex)
                 {
@@ -494,9 +493,11 @@ namespace Obleza.Services
 
                 var dbZipPath = _storageService.GetDatabasePath(TargetDatabase.ZipSync);
 
-                // The zip result is not checked, so if zipping failed, an earlier zip on disk can
-                // be uploaded.
-                await ZipDatabase(dbPath, dbZipPath);
+                // Nothing is uploaded when zipping failed.
+                if (!await ZipDatabase(dbPath, dbZipPath))
+                {
+                    return uploaded;
+                }
 
                 using (var file = _storageService.GetStreamFromSyncDataZip())
                 {
@@ -524,7 +525,11 @@ namespace Obleza.Services
                 var imageDB = _storageService.GetImageDatabasePath(TargetDatabase.CloudSync);
                 var imageDBZip = _storageService.GetImageDatabasePath(TargetDatabase.ZipSync);
 
-                await ZipDatabase(imageDB, imageDBZip);
+                // Nothing is uploaded when zipping failed.
+                if (!await ZipDatabase(imageDB, imageDBZip))
+                {
+                    return uploaded;
+                }
 
                 using (var file = _storageService.GetStreamFromSyncImageZip())
                 {
