@@ -218,7 +218,7 @@ namespace Obleza.Services
 
         public void StoreDatabaseFile(MemoryStream file, TargetDatabase target)
         {
-            var stream = new FileStream(GetDatabasePath(target), FileMode.OpenOrCreate);
+            var stream = new FileStream(GetDatabasePath(target), FileMode.Create);
 
             file.WriteTo(stream);
             file.Close();
@@ -227,7 +227,7 @@ namespace Obleza.Services
 
         public void StoreImageDatabaseFile(MemoryStream file, TargetDatabase target)
         {
-            var stream = new FileStream(GetImageDatabasePath(target), FileMode.OpenOrCreate);
+            var stream = new FileStream(GetImageDatabasePath(target), FileMode.Create);
 
             file.WriteTo(stream);
             file.Close();
