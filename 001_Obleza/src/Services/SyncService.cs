@@ -347,6 +347,7 @@ namespace Obleza.Services
                 int newImageSyncId = 0;
                 bool dataSynced = false;
                 bool imagesSynced = false;
+                bool uploadFailed = false;
 
                 try
                 {
@@ -517,6 +518,10 @@ namespace Obleza.Services
 
                                         await _oneDriveService.UploadImageLastSyncID(imageLastSyncInfo);
                                     }
+                                    else
+                                    {
+                                        uploadFailed = true;
+                                    }
                                 }
 
                                 if (shouldSyncData & dataSynced)
@@ -538,6 +543,10 @@ namespace Obleza.Services
 
                                         await _oneDriveService.UploadDataLastSyncID(dataLastSyncInfo);
                                     }
+                                    else
+                                    {
+                                        uploadFailed = true;
+                                    }
                                 }
                             }
 
@@ -546,6 +555,10 @@ namespace Obleza.Services
                             if (_cancelToken.IsCancellationRequested)
                             {
                                 syncStatus = SyncStatus.Canceled;
+                            }
+                            else if (uploadFailed)
+                            {
+                                syncStatus = SyncStatus.GeneralError;
                             }
                             else if ((shouldSyncData & dataSynced) || (shouldSyncImage & imagesSynced))
                             {
@@ -1552,7 +1565,10 @@ namespace Obleza.Services
                     }
                 }
 
-                localMatch = await _SyncLocalDBService.DB.Table<RecurringItem>().FirstOrDefaultAsync(r => r.PrevLoanName == keyChange.PrevLoanName && r.PrevCategoryId == prevCategoryId &&
+                // Synced rows keep -1 in PrevCategoryId for "no category", where the key change
+                // holds null.
+                int prevCategoryMatch = prevCategoryId ?? -1;
+                localMatch = await _SyncLocalDBService.DB.Table<RecurringItem>().FirstOrDefaultAsync(r => r.PrevLoanName == keyChange.PrevLoanName && r.PrevCategoryId == prevCategoryMatch &&
                                                                                                    r.PrevFrequency == keyChange.PrevFrequency && r.PrevInitialDate == keyChange.PrevInitialDate && r.IsDeleted == false);
 
                 if (localMatch != null)
@@ -1565,9 +1581,10 @@ namespace Obleza.Services
                     localMatch.PrevCategoryId = newCategoryId == null ? -1 : (int)newCategoryId;
                     localMatch.PrevFrequency = keyChange.NewFrequency;
                     localMatch.PrevInitialDate = keyChange.NewInitialDate;
-                    // The previous loan name is left as it was in the key change, while the other
-                    // previous fields take the new values.
-                    localMatch.PrevLoanName = keyChange.PrevLoanName;
+                    // The loan name and its previous value take the new name, like the other
+                    // previous fields.
+                    localMatch.LoanName = keyChange.NewLoanName;
+                    localMatch.PrevLoanName = keyChange.NewLoanName;
 
                     await _SyncLocalDBService.UpdateItemAsync(localMatch);
                 }
