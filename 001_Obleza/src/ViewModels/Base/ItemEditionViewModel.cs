@@ -26,6 +26,7 @@ namespace Obleza.ViewModels.Base
         private ICommand _cancelCommand;
         private bool _isAddFromEdit;
         private bool _addMore;
+        private bool _isSaving;
         private Dictionary<string, List<string>> _errors = new Dictionary<string, List<string>>();
 
         public override double? BottomMargin => 16;
@@ -68,6 +69,8 @@ namespace Obleza.ViewModels.Base
 
         protected async virtual Task Save()
         {
+            if (_isSaving) return;
+            _isSaving = true;
             IsBusy = true;
             // Awaiting the delay yields control after IsBusy is set and before DoSave runs.
             await Task.Delay(20);
@@ -80,6 +83,7 @@ namespace Obleza.ViewModels.Base
             MessagingCenter.Send<DatabaseService, DataUpdatedMessage>(GlobalData.DatabaseService, "DataUpdated", m);
             await ReturnValue();
             IsBusy = false;
+            _isSaving = false;
         }
 
         private bool CanExecuteSave(object arg)
