@@ -495,9 +495,9 @@ namespace Obleza.ViewModels.ItemEdition
 
         private async Task<ObservableRangeCollection<CategoryItemViewModel>> GetParentCategories(TransactionType transactionType)
         {
-            // Uses the active account, not _account, so parents come from GlobalData.ActiveAccount
-            // even when another account was selected.
-            var parentCategories = await GlobalData.DatabaseService.GetParentCategories(transactionType, GlobalData.ActiveAccount.Id);
+            // Uses _account, so parents come from the account being edited; the active account is
+            // used only when no account has been set yet.
+            var parentCategories = await GlobalData.DatabaseService.GetParentCategories(transactionType, _account?.Id ?? GlobalData.ActiveAccount.Id);
             List<CategoryItem> parentCategoriesList = new List<CategoryItem>();
             if (parentCategories != null)
             {
