@@ -137,7 +137,11 @@ namespace Obleza.ViewModels.ItemManagement
                 if (shouldAdd)
                 {
                     byte[] imageByteArray = new byte[imageData.Length];
-                    await imageData.ReadAsync(imageByteArray, 0, (int)imageData.Length);
+                    int offset = 0, read;
+                    while (offset < imageByteArray.Length && (read = await imageData.ReadAsync(imageByteArray, offset, imageByteArray.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
                     image.ImageData = imageByteArray;
                     image.ImageIndex = await GetNextImageIndex();
                     image.ImageFormat = fileType;
@@ -181,7 +185,11 @@ namespace Obleza.ViewModels.ItemManagement
                     //open the file for reading
                     var imageData = await fileData.OpenReadAsync();
                     byte[] imageByteArray = new byte[imageData.Length];
-                    await imageData.ReadAsync(imageByteArray, 0, (int)imageData.Length);
+                    int offset = 0, read;
+                    while (offset < imageByteArray.Length && (read = await imageData.ReadAsync(imageByteArray, offset, imageByteArray.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
                     image.ImageData = imageByteArray;
 
                     //update sync flag
