@@ -153,9 +153,13 @@ namespace Obleza.ViewModels.ItemManagement
                 if (shouldAdd)
                 {
                     var imageByteArray = new byte[imageData.Length];
-                    // The array is sized to the full stream length and read in one call, so the
-                    // stored bytes rely on that single read filling it.
-                    await imageData.ReadAsync(imageByteArray, 0, (int)imageData.Length);
+                    // The array is sized to the full stream length and read until it is filled
+                    // or the stream ends.
+                    int offset = 0, read;
+                    while (offset < imageByteArray.Length && (read = await imageData.ReadAsync(imageByteArray, offset, imageByteArray.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
                     image.ImageData = imageByteArray;
 
                     // The index is fetched only after the user confirms, so declined picks never
@@ -205,7 +209,11 @@ namespace Obleza.ViewModels.ItemManagement
                     var imageData = await fileData.OpenReadAsync();
 
                     var imageByteArray = new byte[imageData.Length];
-                    await imageData.ReadAsync(imageByteArray, 0, (int)imageData.Length);
+                    int offset = 0, read;
+                    while (offset < imageByteArray.Length && (read = await imageData.ReadAsync(imageByteArray, offset, imageByteArray.Length - offset)) > 0)
+                    {
+                        offset += read;
+                    }
                     image.ImageData = imageByteArray;
                     // Marks the changed image as unsynced so the pending-sync legend appears after
                     // the reload.
