@@ -154,7 +154,13 @@ namespace Obleza.ViewModels.Selection
                             byte[] imageByteArray = new byte[imageData.Length];
                             // The whole stream is read into a buffer of the stream's length, and
                             // the length is cast to int.
-                            await imageData.ReadAsync(imageByteArray, 0, (int)imageData.Length);
+                            int totalRead = 0;
+                            while (totalRead < imageByteArray.Length)
+                            {
+                                int bytesRead = await imageData.ReadAsync(imageByteArray, totalRead, imageByteArray.Length - totalRead);
+                                if (bytesRead == 0) { break; }
+                                totalRead += bytesRead;
+                            }
                             image.ImageData = imageByteArray;
                             // The index comes from the account or category sequence, depending on
                             // whether IsAccount is non-null. IsAccountImage below tests for
