@@ -127,8 +127,8 @@ namespace Obleza.ViewModels.Tabs
         }
 
         /// <summary>
-        /// Groups transactions by their Date value, keyed on the full DateTime, so entries only
-        /// share a day group when their times match too.
+        /// Groups transactions by the calendar day of their Date value, so entries on the same
+        /// day share one day group whatever their time of day.
         /// </summary>
         async Task<ObservableRangeCollection<Grouping<DateTime, TransactionItemViewModel>>> GetDateItems(IEnumerable<TransactionItemViewModel> transactions)
         {
@@ -140,7 +140,7 @@ namespace Obleza.ViewModels.Tabs
             // added to DateItems afterwards.
             await Task.Run(() =>
             {
-                var dateItemsGrouped = dateItems.GroupBy(dateItem => dateItem.Date)
+                var dateItemsGrouped = dateItems.GroupBy(dateItem => dateItem.Date.Date)
                                                 .Select(dateItemGroup => new Grouping<DateTime, TransactionItemViewModel>(dateItemGroup.Key, dateItemGroup));
 
                 // UWP gets days in ascending order, every other platform gets the newest day
