@@ -204,19 +204,28 @@ namespace Obleza.ViewModels.Tools
         {
             IsBusy = true;
 
-            await Task.Delay(20);
-            // Auto sync is switched off before signing out so no sync is started for an account
-            // that is being removed.
-            IsAutoSyncEnabled = false;
+            try
+            {
+                await Task.Delay(20);
+                // Auto sync is switched off before signing out so no sync is started for an account
+                // that is being removed.
+                IsAutoSyncEnabled = false;
 
-            await GlobalData.OneDriveService.DoLogoutAsync();
+                await GlobalData.OneDriveService.DoLogoutAsync();
 
-            LoggedAccount = GlobalData.OneDriveService.LoggedAccount;
-            IsLoggedIn = GlobalData.OneDriveService.IsLoggedIn;
+                LoggedAccount = GlobalData.OneDriveService.LoggedAccount;
+                IsLoggedIn = GlobalData.OneDriveService.IsLoggedIn;
 
-            UpdateLoginStatus();
-
-            IsBusy = false;
+                UpdateLoginStatus();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
 
@@ -437,6 +446,8 @@ namespace Obleza.ViewModels.Tools
         {
             IsLoggedIn = message.IsLoggedIn;
             LoggedAccount = message.Account;
+
+            UpdateLoginStatus();
         }
 
         private void SettingsViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
