@@ -234,6 +234,8 @@ namespace Obleza.Tests
             await AddStoredExclusion(reminder, ExclusionType.Month, month: (Month)first.AddMonths(1).Month);
             await AddStoredExclusion(reminder, ExclusionType.DateRange, first.AddMonths(2), first.AddMonths(2));
             await AddStoredExclusion(reminder, ExclusionType.DateRangeNonRepetitive, first.AddMonths(3), first.AddMonths(3));
+            // A yearly range on a leap day, which other years end on 28 February
+            await AddStoredExclusion(reminder, ExclusionType.DateRange, new DateTime(2024, 2, 29), new DateTime(2024, 2, 29));
             var calendar = await OpenCalendar();
 
             var hidden = new List<int>();

@@ -33,7 +33,8 @@ namespace Obleza.Tests
             edit.RateString = "6";
             edit.NumberOfPaymentsString = "12";
             await AppHarness.WaitFor(() => edit.EstimatedAmount == 103.28);
-            await AppHarness.Run(edit.SaveCommand);
+            // A double tap on Save stores the loan once.
+            await Task.WhenAll(AppHarness.Run(edit.SaveCommand), AppHarness.Run(edit.SaveCommand));
 
             loans = await app.ViewModel<LoansViewModel>();
             await AppHarness.WaitFor(() => loans.Items?.Count == 1);
@@ -65,6 +66,14 @@ namespace Obleza.Tests
             await AppHarness.Run(loans.DeleteCommand, loans.Items[0]);
             Assert.Empty(loans.Items);
             Assert.Empty(await db.GetLoans(account.Id));
+
+            // The next payment follows each loan's own schedule from its first payment.
+            await db.AddItemAsync(new RecurringItem { RecurringType = RecurringType.Loan, AccountId = account.Id, LoanName = "Boat", LoanAmount = 900, NumberOfPayments = 9, Frequency = BillFrequency.Quarterly, InitialDate = DateTime.Today.AddMonths(-4) });
+            await db.AddItemAsync(new RecurringItem { RecurringType = RecurringType.Loan, AccountId = account.Id, LoanName = "Bike", LoanAmount = 300, NumberOfPayments = 30, Frequency = BillFrequency.Weekly, InitialDate = DateTime.Today.AddDays(-20) });
+            loans.ShowCompleted = false;
+            await AppHarness.WaitFor(() => loans.Items.Count == 2);
+            var next = loans.Items.Cast<RecurringItemViewModel>().ToDictionary(l => l.LoanName, l => l.Date);
+            Assert.Equal((DateTime.Today.AddMonths(-4).AddMonths(6), DateTime.Today.AddDays(1)), (next["Boat"], next["Bike"]));
         }
 
         [Fact]

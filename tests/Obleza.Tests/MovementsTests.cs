@@ -196,6 +196,12 @@ namespace Obleza.Tests
             await AppHarness.Run(movements.NextMonthCommand);
             Assert.Equal(3, movements.DateItems.Sum(g => g.Count()));
             Assert.Equal(month, GlobalData.SelectedDate);
+
+            // A transaction with a time of day joins its day's group.
+            await Add(new TransactionItem { CategoryId = _food.Id, Amount = 4, Date = month.AddHours(9) });
+            await AppHarness.Run(movements.PrevMonthCommand);
+            await AppHarness.Run(movements.NextMonthCommand);
+            Assert.Equal(new[] { 1, 3 }, movements.DateItems.Select(g => g.Count()));
         }
 
         [Fact]

@@ -67,7 +67,8 @@ namespace Obleza.Tests
             await using (var a = await new AppHarness(drive: drive).Start())
             {
                 folderA = a.DataFolder;
-                await AddAccount("From A");
+                var accountId = await AddAccount("From A");
+                await GlobalData.DatabaseService.AddItemAsync(new RecurringItem { RecurringType = RecurringType.Loan, AccountId = accountId, LoanName = "Car", LoanAmount = 900, NumberOfPayments = 9, Frequency = BillFrequency.Monthly, InitialDate = DateTime.Today });
                 await GlobalData.ImageDatabaseService.AddItemAsync(new ImageItem { ImageIndex = 100, IsAccountImage = true, ImageData = new byte[] { 1, 2 }, ImageFormat = "png" });
                 var progress = new List<SyncStatus>();
                 MessagingCenter.Subscribe<SyncService, SyncStatusMessage>(this, "Progress", (s, m) => progress.Add(m.Status));
@@ -88,6 +89,11 @@ namespace Obleza.Tests
 
                 var category = await GlobalData.DatabaseService.DB.Table<CategoryItem>().FirstAsync();
                 await GlobalData.DatabaseService.AddItemAsync(new TransactionItem { CategoryId = category.Id, Amount = 7, Date = DateTime.Today, Remarks = "From B" });
+                // The loan is renamed here, as its form saves it.
+                var loan = await GlobalData.DatabaseService.DB.Table<RecurringItem>().FirstAsync();
+                loan.LoanName = "Van";
+                loan.IsSynced = false;
+                await GlobalData.DatabaseService.UpdateItemAsync(loan);
                 await Sync(b);
             }
 
@@ -96,6 +102,8 @@ namespace Obleza.Tests
                 await Sync(a);
                 var transactions = await GlobalData.DatabaseService.DB.Table<TransactionItem>().ToListAsync();
                 Assert.Equal("From B", transactions.Single().Remarks);
+                var loans = await GlobalData.DatabaseService.DB.Table<RecurringItem>().Where(r => !r.IsDeleted).ToListAsync();
+                Assert.Equal("Van", loans.Single().LoanName);
             }
         }
 

@@ -141,6 +141,15 @@ namespace Obleza.Tests
             vm = await Back(app);
             _ = AppHarness.Run(vm.NavigateToBudgetDetailCommand, vm.Budgets.Single());
             Assert.Equal(new[] { 30d, 120 }, Amounts(await Detail(app)));
+
+            // A loan payment, stored as the form stores it (no category, no account), counts in
+            // the month's expense of the account whose loan it pays.
+            var car = await Add(new RecurringItem { AccountId = account, RecurringType = RecurringType.Loan, LoanName = "Car", LoanAmount = 5000, InitialDate = Day1, Frequency = BillFrequency.Monthly, IsActive = true });
+            await Add(new TransactionItem { RecurringId = car, Amount = 100, Date = Day1 });
+            vm = await Back(app);
+            await AppHarness.Run(vm.NextMonthCommand);
+            await AppHarness.Run(vm.PrevMonthCommand);
+            Assert.Equal(250, vm.Summary.MonthActualExpense);
         }
 
         static async Task<ReportsViewModel> OpenReports(AppHarness app)
