@@ -1092,7 +1092,7 @@ namespace Obleza.Services
                 transactions = await TransactionsHelper.GetTransactionViewModels(accountId, transactionModels, categories, rec, accounts);
             }
 
-            var groupedTransactions = transactions.GroupBy(t => t.Date);
+            var groupedTransactions = transactions.GroupBy(t => t.Date.Date);
             var groupedRecurrings = monthRecurrings.GroupBy(r => r.Date);
 
             var currentDate = startDate.Date;

@@ -67,7 +67,7 @@ namespace Obleza.ViewModels.Detail
             }
 
             DateItems = new ObservableRangeCollection<Grouping<DateTime, IDateItem>>(items
-                .GroupBy(i => i.Date)
+                .GroupBy(i => i.Date.Date)
                 .Select(g => new Grouping<DateTime, IDateItem>(g.Key, g))
                 .OrderByDescending(g => g.Key));
             IsItemsEmpty = DateItems.Count == 0;

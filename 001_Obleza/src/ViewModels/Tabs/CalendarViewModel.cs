@@ -402,8 +402,8 @@ namespace Obleza.ViewModels.Tabs
         }
 
         /// <summary>
-        /// Groups transactions by their exact Date value, so two times on the same day form
-        /// separate groups. UWP lists the oldest date first, other platforms the newest first.
+        /// Groups transactions by the calendar day of their Date value, whatever their time of
+        /// day. UWP lists the oldest date first, other platforms the newest first.
         /// </summary>
         private async Task<ObservableRangeCollection<Grouping<DateTime, TransactionItemViewModel>>> GetDateItems(IEnumerable<TransactionItemViewModel> transactions)
         {
@@ -416,7 +416,7 @@ namespace Obleza.ViewModels.Tabs
             // DateItems by the caller.
             await Task.Run(() =>
             {
-                var groups = dateItems.GroupBy(dateItem => dateItem.Date).Select(dateItemGroup => new Grouping<DateTime, TransactionItemViewModel>(dateItemGroup.Key, dateItemGroup));
+                var groups = dateItems.GroupBy(dateItem => dateItem.Date.Date).Select(dateItemGroup => new Grouping<DateTime, TransactionItemViewModel>(dateItemGroup.Key, dateItemGroup));
 
                 if (Device.RuntimePlatform == Device.UWP)
                 {

@@ -396,7 +396,7 @@ namespace Obleza.ViewModels.Tools
                     case GroupType.Day:
                         allSeries = transactions
                             .Where(t => FilterByTransactionType(transactionType, t.TransactionType))
-                            .GroupBy(t => t.Date)
+                            .GroupBy(t => t.Date.Date)
                             .Select(grouping => new ChartDataPoint(grouping.Key.ToString(System.Globalization.CultureInfo.CurrentUICulture.DateTimeFormat.ShortDatePattern), grouping.Sum(t => t.Amount)));
                         break;
                     case GroupType.Month:
@@ -486,7 +486,7 @@ namespace Obleza.ViewModels.Tools
             await Task.Run(() =>
             {
                 var allRecurrings = dateItems
-                .GroupBy(dateItem => dateItem.Date)
+                .GroupBy(dateItem => dateItem.Date.Date)
                 .Select(dateItemGroup => new Grouping<DateTime, IDateItem>(dateItemGroup.Key, dateItemGroup));
 
                 // Date groups come out oldest first on UWP and newest first on every other
