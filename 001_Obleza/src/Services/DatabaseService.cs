@@ -118,8 +118,8 @@ namespace Obleza.Services
                 var tableColumns = await db.GetTableInfoAsync("Recurrings");
                 if (tableColumns != null)
                 {
-                    var isNullable = tableColumns.FirstOrDefault(t => t.Name == "CategoryId")?.notnull == 1;
-                    if (isNullable)
+                    var isNotNull = tableColumns.FirstOrDefault(t => t.Name == "CategoryId")?.notnull == 1;
+                    if (isNotNull)
                     {
                         await UpdateRecurringsTableDefinition(db);
                     }
@@ -453,8 +453,8 @@ namespace Obleza.Services
 
             // todayEnd is today at 23:59:59, so everything dated today counts as past. The
             // forecast methods use the same bound with ">" so no transaction is counted twice.
-            var today = DateTime.Today.AddDays(1);
-            var todayEnd = today.AddSeconds(-1);
+            var tomorrow = DateTime.Today.AddDays(1);
+            var todayEnd = tomorrow.AddSeconds(-1);
 
             var sqlCommand = "select t.* from Transactions t inner join Categories c on t.CategoryId = c.Id ";
             sqlCommand += $"where t.IsDeleted = false and t.CategoryId IS NOT NULL and c.TransactionType = {(int)transactionType} ";
@@ -509,8 +509,8 @@ namespace Obleza.Services
             double ret = 0;
             var transactions = new List<TransactionItem>();
 
-            var today = DateTime.Today.AddDays(1);
-            var todayEnd = today.AddSeconds(-1);
+            var tomorrow = DateTime.Today.AddDays(1);
+            var todayEnd = tomorrow.AddSeconds(-1);
 
             var sqlCommand = "select t.* from Transactions t inner join Categories c on t.CategoryId = c.Id ";
             sqlCommand += $"where t.IsDeleted = false and t.CategoryId IS NOT NULL and c.TransactionType = {(int)transactionType} ";
@@ -583,8 +583,8 @@ namespace Obleza.Services
             var sqlCommand = "select count (*) from Transactions t left join Categories c on t.CategoryId = c.Id  ";
             sqlCommand += $"where t.IsSynced = false and (c.AccountId = {accountId} or t.DestinationAccountId = {accountId} " +
                 $"or t.SourceAccountId = {accountId})";
-            var accountsCount = await db.ExecuteScalarAsync<int>(sqlCommand);
-            return accountsCount > 0;
+            var unsyncedTransactionsCount = await db.ExecuteScalarAsync<int>(sqlCommand);
+            return unsyncedTransactionsCount > 0;
         }
 
         #endregion
@@ -966,8 +966,8 @@ namespace Obleza.Services
 
             if (date.Month == DateTime.Today.Month && date.Year == DateTime.Today.Year)
             {
-                var tomorow = DateTime.Today.AddDays(1);
-                lastDayOfMonth = tomorow.AddSeconds(-1);
+                var tomorrow = DateTime.Today.AddDays(1);
+                lastDayOfMonth = tomorrow.AddSeconds(-1);
             }
 
             var total = await GetDateRangeTotalAsync(firstDayOfMonth, lastDayOfMonth, transactionType, accountId);
@@ -1139,7 +1139,7 @@ namespace Obleza.Services
         /// </summary>
         private double GetRecurringAmount(RecurringItemViewModel recurring)
         {
-            double ret = recurring.EstimatedAmount; ;
+            double ret = recurring.EstimatedAmount;
             if (recurring.TransactionType == TransactionType.Expense || recurring.RecurringType == RecurringType.Loan)
             {
                 ret *= -1;
@@ -1149,7 +1149,7 @@ namespace Obleza.Services
 
         private double GetTransactionAmount(TransactionItemViewModel transaction, int accountId)
         {
-            double ret = transaction.Amount; ;
+            double ret = transaction.Amount;
             // A transfer is positive only for the account that receives it. Expenses, loan
             // payments and amortizations are negative. Example: a 50 transfer from this account
             // gives −50.
@@ -1193,8 +1193,8 @@ namespace Obleza.Services
         {
             #region GetDateRangeBudgetExpense
             await Init();
-            var firstDayOfMonth = new DateTime(startDate.Year, startDate.Month, startDate.Day, 0, 0, 0);
-            var lastDayOfMonth = new DateTime(endDate.Year, endDate.Month, endDate.Day, 23, 59, 59);
+            var rangeStart = new DateTime(startDate.Year, startDate.Month, startDate.Day, 0, 0, 0);
+            var rangeEnd = new DateTime(endDate.Year, endDate.Month, endDate.Day, 23, 59, 59);
 
             var sqlCommand = string.Empty;
 
@@ -1211,7 +1211,7 @@ namespace Obleza.Services
                 sqlCommand += $"and t.Date BETWEEN date(?) and date(?)";
             }
 
-            var total = await db.ExecuteScalarAsync<double>(sqlCommand, firstDayOfMonth, lastDayOfMonth.AddSeconds(1));
+            var total = await db.ExecuteScalarAsync<double>(sqlCommand, rangeStart, rangeEnd.AddSeconds(1));
 
             return total;
             #endregion GetDateRangeBudgetExpense
@@ -1230,10 +1230,10 @@ namespace Obleza.Services
             var ret = 0;
             await Init();
             var sqlCommand = "select Max(SyncId) from Syncs";
-            var sqlSuccess = await db.ExecuteScalarAsync<int?>(sqlCommand);
-            if (sqlSuccess != null)
+            var maxSyncId = await db.ExecuteScalarAsync<int?>(sqlCommand);
+            if (maxSyncId != null)
             {
-                ret = (int)sqlSuccess;
+                ret = (int)maxSyncId;
             }
             else
             {

@@ -226,7 +226,7 @@ namespace Obleza.Services
 
             try
             {
-                var r1 = await db.UpdateAsync(item);
+                await db.UpdateAsync(item);
                 id = item.Id;
 
             }
@@ -242,7 +242,7 @@ namespace Obleza.Services
         {
             var item = await GetImageAsync(imageIndex, isAccountImage);
             SetDeleted(item);
-            var r = await db.UpdateAsync(item);
+            await db.UpdateAsync(item);
         }
 
         private void SetDeleted(IModelBase item)
