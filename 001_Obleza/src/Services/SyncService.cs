@@ -243,12 +243,10 @@ namespace Obleza.Services
 
             try
             {
-                SyncStatus startStatus = SyncStatus.Started;
-
                 SendSyncMessage(
                         new SyncStatusMessage
                         {
-                            Status = startStatus
+                            Status = SyncStatus.Started
                         }
                     );
 
@@ -260,8 +258,6 @@ namespace Obleza.Services
             {
                 syncStatus = SyncStatus.GeneralError;
             }
-
-            DataUpdatedMessage message = new DataUpdatedMessage();
 
             //inform the screens a new sync occurred
             SendSyncMessage(
@@ -611,18 +607,14 @@ namespace Obleza.Services
             MessagingCenter.Send(this, "Progress", message);
         }
 
-        async Task<int> GetLastSyncID(DatabaseService imageDatabaseService)
+        async Task<int> GetLastSyncID(DatabaseService databaseService)
         {
-            int newSyncID = await imageDatabaseService.GetMaxSyncId();
-
-            return newSyncID;
+            return await databaseService.GetMaxSyncId();
         }
 
         async Task<int> GetLastImageSyncID(ImageDatabaseService imageDatabaseService)
         {
-            int newSyncID = await imageDatabaseService.GetMaxSyncId();
-
-            return newSyncID;
+            return await imageDatabaseService.GetMaxSyncId();
         }
 
         async Task<bool> SyncImageDatabases(int newSyncId, int localLastSyncID, int cloudLastSyncID)
@@ -746,18 +738,18 @@ namespace Obleza.Services
             // asked for. The direction only selects which column is matched and which is returned.
             if (direction == SyncDirection.LocalToSync)
             {
-                var keyChange = await _SyncLocalImageDBService.GetLocalToSyncRelation(itemType, searchedID);
-                if (keyChange != null)
+                var relation = await _SyncLocalImageDBService.GetLocalToSyncRelation(itemType, searchedID);
+                if (relation != null)
                 {
-                    relatedId = keyChange.SyncID;
+                    relatedId = relation.SyncID;
                 }
             }
             else
             {
-                var keyChange = await _SyncLocalImageDBService.GetSyncToLocalRelation(itemType, searchedID);
-                if (keyChange != null)
+                var relation = await _SyncLocalImageDBService.GetSyncToLocalRelation(itemType, searchedID);
+                if (relation != null)
                 {
-                    relatedId = keyChange.LocalID;
+                    relatedId = relation.LocalID;
                 }
             }
             return relatedId;
@@ -810,8 +802,6 @@ namespace Obleza.Services
                 destinationItem.IsSynced = true;
                 destinationItem.SyncID = newSyncId;
 
-                int originalItemId = item.Id;
-
                 await destinationImageDatabase.AddItemAsync(destinationItem);
 
                 // A relation is recorded only when the index differs between the two sides. When
@@ -835,7 +825,6 @@ namespace Obleza.Services
 
         async Task<bool> GetIsSyncInProgress(string folderID)
         {
-            string syncStatusFileId = string.Empty;
             var lastSyncInProgress = await _oneDriveService.GetSyncInProgressDate(folderID);
 
             // This returns true only while a status file younger than 3 minutes exists, matching
@@ -1127,9 +1116,9 @@ namespace Obleza.Services
         {
             //from cloud database
             #region Get key changes from cloud database
-            IEnumerable<AccountItemKeyChange> accountsKeyChages = await _SyncCloudDBService.GetAccountsKeyChanges(localLastSyncID);
+            IEnumerable<AccountItemKeyChange> accountsKeyChanges = await _SyncCloudDBService.GetAccountsKeyChanges(localLastSyncID);
 
-            foreach (var keyChange in accountsKeyChages)
+            foreach (var keyChange in accountsKeyChanges)
             {
                 AccountItem localMatch = null;
 
@@ -1290,8 +1279,8 @@ namespace Obleza.Services
             IEnumerable<CategoryItem> newCloudCategories = new List<CategoryItem>();
 
             //Get key changes
-            IEnumerable<CategoryItemKeyChange> categoriesKeyChages = await _SyncCloudDBService.GetCategoriesKeyChanges(localLastSyncID);
-            foreach (var keyChange in categoriesKeyChages)
+            IEnumerable<CategoryItemKeyChange> categoriesKeyChanges = await _SyncCloudDBService.GetCategoriesKeyChanges(localLastSyncID);
+            foreach (var keyChange in categoriesKeyChanges)
             {
                 CategoryItem localMatch = null;
 
@@ -1540,9 +1529,9 @@ namespace Obleza.Services
             IEnumerable<RecurringItem> newCloudRecurrings = new List<RecurringItem>();
 
             #region Get key changes
-            IEnumerable<RecurringItemKeyChange> recurringsKeyChages = await _SyncCloudDBService.GetRecurringsKeyChanges(localLastSyncID);
+            IEnumerable<RecurringItemKeyChange> recurringsKeyChanges = await _SyncCloudDBService.GetRecurringsKeyChanges(localLastSyncID);
 
-            foreach (var keyChange in recurringsKeyChages)
+            foreach (var keyChange in recurringsKeyChanges)
             {
                 RecurringItem localMatch = null;
 
@@ -1663,7 +1652,7 @@ namespace Obleza.Services
                 int? searchAccountId = await GetRelatedID(ItemType.Account, (int)accountId, targetDB == TargetDatabase.CloudSync ? SyncDirection.LocalToSync : SyncDirection.SyncToLocal);
                 if (searchAccountId >= 0)
                 {
-                    accountId = (int)searchAccountId;
+                    accountId = searchAccountId;
                 }
             }
 
@@ -1772,9 +1761,9 @@ namespace Obleza.Services
             IEnumerable<RecurringExclusionItem> newcloudExclusions = new List<RecurringExclusionItem>();
 
             #region Get key changes
-            IEnumerable<RecurringExclusionItemKeyChange> exclusionsKeyChages = await _SyncCloudDBService.GetExclusionsKeyChanges(localLastSyncID);
+            IEnumerable<RecurringExclusionItemKeyChange> exclusionsKeyChanges = await _SyncCloudDBService.GetExclusionsKeyChanges(localLastSyncID);
 
-            foreach (var keyChange in exclusionsKeyChages)
+            foreach (var keyChange in exclusionsKeyChanges)
             {
                 RecurringExclusionItem localMatch = null;
 
@@ -1959,16 +1948,16 @@ namespace Obleza.Services
             IEnumerable<BudgetItem> newCloudBudgets = new List<BudgetItem>();
 
             #region Get key changes
-            IEnumerable<BudgetItemKeyChange> budgetsKeyChages = await _SyncCloudDBService.GetBudgetsKeyChanges(localLastSyncID);
+            IEnumerable<BudgetItemKeyChange> budgetsKeyChanges = await _SyncCloudDBService.GetBudgetsKeyChanges(localLastSyncID);
 
-            foreach (var keyChange in budgetsKeyChages)
+            foreach (var keyChange in budgetsKeyChanges)
             {
                 BudgetItem localMatch = null;
 
                 // Budgets are keyed only by category. A budget whose category moved is found
                 // through its previous category ID.
                 int prevCategoryID = keyChange.PrevCategoryID;
-                int? relatedPrevCategory = await GetRelatedID(ItemType.Category, (int)keyChange.PrevCategoryID, SyncDirection.SyncToLocal);
+                int? relatedPrevCategory = await GetRelatedID(ItemType.Category, keyChange.PrevCategoryID, SyncDirection.SyncToLocal);
 
                 if (relatedPrevCategory != null)
                 {
@@ -1976,7 +1965,7 @@ namespace Obleza.Services
                 }
 
                 int newCategoryID = keyChange.NewCategoryID;
-                int? relatedNewCategory = await GetRelatedID(ItemType.Category, (int)keyChange.NewCategoryID, SyncDirection.SyncToLocal);
+                int? relatedNewCategory = await GetRelatedID(ItemType.Category, keyChange.NewCategoryID, SyncDirection.SyncToLocal);
 
                 if (relatedNewCategory != null)
                 {
@@ -2125,9 +2114,9 @@ namespace Obleza.Services
             IEnumerable<TransactionItem> newcloudTransactions = new List<TransactionItem>();
 
             #region Get key changes
-            IEnumerable<TransactionItemKeyChange> transactionsKeyChages = await _SyncCloudDBService.GetTransactionsKeyChanges(localLastSyncID);
+            IEnumerable<TransactionItemKeyChange> transactionsKeyChanges = await _SyncCloudDBService.GetTransactionsKeyChanges(localLastSyncID);
 
-            foreach (var keyChange in transactionsKeyChages)
+            foreach (var keyChange in transactionsKeyChanges)
             {
                 int? prevCategoryID = keyChange.PrevIDCategory;
                 if (prevCategoryID != null)
@@ -2135,7 +2124,7 @@ namespace Obleza.Services
                     int? relatedcategory = await GetRelatedID(ItemType.Category, (int)prevCategoryID, SyncDirection.SyncToLocal);
                     if (relatedcategory != null)
                     {
-                        prevCategoryID = (int)relatedcategory;
+                        prevCategoryID = relatedcategory;
                     }
                 }
 
@@ -2145,7 +2134,7 @@ namespace Obleza.Services
                     int? relatedcategory = await GetRelatedID(ItemType.Category, (int)newCategoryID, SyncDirection.SyncToLocal);
                     if (relatedcategory != null)
                     {
-                        newCategoryID = (int)relatedcategory;
+                        newCategoryID = relatedcategory;
                     }
                 }
 
@@ -2155,7 +2144,7 @@ namespace Obleza.Services
                     int? relatedAccount = await GetRelatedID(ItemType.Account, (int)prevDestinationAccountID, SyncDirection.SyncToLocal);
                     if (relatedAccount != null)
                     {
-                        prevDestinationAccountID = (int)relatedAccount;
+                        prevDestinationAccountID = relatedAccount;
                     }
                 }
 
@@ -2165,7 +2154,7 @@ namespace Obleza.Services
                     int? relatedAccount = await GetRelatedID(ItemType.Account, (int)newDestinationAccountID, SyncDirection.SyncToLocal);
                     if (relatedAccount != null)
                     {
-                        newDestinationAccountID = (int)relatedAccount;
+                        newDestinationAccountID = relatedAccount;
                     }
                 }
 
@@ -2198,9 +2187,9 @@ namespace Obleza.Services
             #region Get items inserted or modified on cloud database
             newcloudTransactions = await _SyncCloudDBService.GetNewCloudTransactions(localLastSyncID);
 
-            foreach (var budget in newcloudTransactions)
+            foreach (var transaction in newcloudTransactions)
             {
-                await TransferTransactionItem(newSyncId, budget, targetDB: TargetDatabase.LocalSync);
+                await TransferTransactionItem(newSyncId, transaction, targetDB: TargetDatabase.LocalSync);
                 _cancelToken.Token.ThrowIfCancellationRequested();
             }
             #endregion
@@ -2210,9 +2199,9 @@ namespace Obleza.Services
             #region Get items modified on the local DB
             localModifiedTransactions = await _SyncLocalDBService.GetUnsyncedTransactions();
 
-            foreach (var budget in localModifiedTransactions)
+            foreach (var transaction in localModifiedTransactions)
             {
-                await TransferTransactionItem(newSyncId, budget, targetDB: TargetDatabase.CloudSync);
+                await TransferTransactionItem(newSyncId, transaction, targetDB: TargetDatabase.CloudSync);
                 _cancelToken.Token.ThrowIfCancellationRequested();
             }
             #endregion
@@ -2240,7 +2229,7 @@ namespace Obleza.Services
                 int? relatedcategoryPrevious = await GetRelatedID(ItemType.Category, (int)prevCategoryId, targetDB == TargetDatabase.CloudSync ? SyncDirection.LocalToSync : SyncDirection.SyncToLocal);
                 if (relatedcategoryPrevious != null)
                 {
-                    prevCategoryId = (int)relatedcategoryPrevious;
+                    prevCategoryId = relatedcategoryPrevious;
                 }
             }
             if (newCategoryId != null)
@@ -2248,7 +2237,7 @@ namespace Obleza.Services
                 int? relatedcategory = await GetRelatedID(ItemType.Category, (int)newCategoryId, targetDB == TargetDatabase.CloudSync ? SyncDirection.LocalToSync : SyncDirection.SyncToLocal);
                 if (relatedcategory != null)
                 {
-                    newCategoryId = (int)relatedcategory;
+                    newCategoryId = relatedcategory;
                 }
             }
 
@@ -2260,7 +2249,7 @@ namespace Obleza.Services
                 int? relatedAccountPrevious = await GetRelatedID(ItemType.Account, (int)prevDestinationAccountId, targetDB == TargetDatabase.CloudSync ? SyncDirection.LocalToSync : SyncDirection.SyncToLocal);
                 if (relatedAccountPrevious != null)
                 {
-                    prevDestinationAccountId = (int)relatedAccountPrevious;
+                    prevDestinationAccountId = relatedAccountPrevious;
                 }
             }
             if (newDestinationAccountId != null)
@@ -2268,7 +2257,7 @@ namespace Obleza.Services
                 int? relatedAccount = await GetRelatedID(ItemType.Account, (int)newDestinationAccountId, targetDB == TargetDatabase.CloudSync ? SyncDirection.LocalToSync : SyncDirection.SyncToLocal);
                 if (relatedAccount != null)
                 {
-                    newDestinationAccountId = (int)relatedAccount;
+                    newDestinationAccountId = relatedAccount;
                 }
             }
 
@@ -2433,18 +2422,18 @@ namespace Obleza.Services
             {
                 // Relations are always read from the local sync data database. The direction only
                 // chooses which column is matched and which is returned.
-                var keyChange = await _SyncLocalDBService.GetLocalToSyncRelation(itemType, searchedID);
-                if (keyChange != null)
+                var relation = await _SyncLocalDBService.GetLocalToSyncRelation(itemType, searchedID);
+                if (relation != null)
                 {
-                    relatedId = keyChange.SyncID;
+                    relatedId = relation.SyncID;
                 }
             }
             else
             {
-                var keyChange = await _SyncLocalDBService.GetSyncToLocalRelation(itemType, searchedID);
-                if (keyChange != null)
+                var relation = await _SyncLocalDBService.GetSyncToLocalRelation(itemType, searchedID);
+                if (relation != null)
                 {
-                    relatedId = keyChange.LocalID;
+                    relatedId = relation.LocalID;
                 }
             }
             return relatedId;
