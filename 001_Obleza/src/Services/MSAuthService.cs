@@ -139,17 +139,16 @@ namespace Obleza.Services
         async Task InitializeGraphClientAsync()
         {
             var accounts = await _pca.GetAccountsAsync();
-            var currentAccounts = accounts;
             try
             {
-                if (currentAccounts.Count() > 0)
+                if (accounts.Count() > 0)
                 {
 
 
                     GraphClient = new GraphServiceClient(new DelegateAuthenticationProvider(async (requestMessage) =>
                     {
                         // Retrieve an access token for Microsoft Graph (gets a fresh token if needed).
-                        var authResult = await _pca.AcquireTokenSilent(Scopes, currentAccounts.FirstOrDefault())
+                        var authResult = await _pca.AcquireTokenSilent(Scopes, accounts.FirstOrDefault())
                             .ExecuteAsync();
 
                         // Add the access token in the Authorization header of the API request.

@@ -212,16 +212,16 @@ namespace Obleza.Services
             var shouldCheckOldDatabase = false;
             try
             {
-                var sync3File = await _oneDriveClient.Drive.Root.ItemWithPath("valrilin/obleza/" + Constants.SyncZipName).Content.Request().GetAsync();
+                var syncZipStream = await _oneDriveClient.Drive.Root.ItemWithPath("valrilin/obleza/" + Constants.SyncZipName).Content.Request().GetAsync();
 
-                if (sync3File != null)
+                if (syncZipStream != null)
                 {
-                    var memoryStreamSync3File = sync3File as MemoryStream;
+                    var syncZipMemoryStream = syncZipStream as MemoryStream;
 
                     // Content that is not a MemoryStream is skipped without error.
-                    if (memoryStreamSync3File != null)
+                    if (syncZipMemoryStream != null)
                     {
-                        _storageService.StoreDatabaseFile(memoryStreamSync3File, TargetDatabase.ZipSync);
+                        _storageService.StoreDatabaseFile(syncZipMemoryStream, TargetDatabase.ZipSync);
                         await UnZipDatabase(_storageService.GetDatabasePath(TargetDatabase.ZipSync), _storageService.LocalSyncFolderPath);
                     }
                 }
@@ -258,15 +258,15 @@ namespace Obleza.Services
         {
             try
             {
-                var sync3File = await _oneDriveClient.Drive.Root.ItemWithPath("valrilin/obleza/" + Constants.SyncImagesZipName).Content.Request().GetAsync();
+                var syncImagesZipStream = await _oneDriveClient.Drive.Root.ItemWithPath("valrilin/obleza/" + Constants.SyncImagesZipName).Content.Request().GetAsync();
 
-                if (sync3File != null)
+                if (syncImagesZipStream != null)
                 {
-                    var memoryStreamSync3File = sync3File as MemoryStream;
+                    var syncImagesZipMemoryStream = syncImagesZipStream as MemoryStream;
 
-                    if (memoryStreamSync3File != null)
+                    if (syncImagesZipMemoryStream != null)
                     {
-                        _storageService.StoreImageDatabaseFile(memoryStreamSync3File, TargetDatabase.ZipSync);
+                        _storageService.StoreImageDatabaseFile(syncImagesZipMemoryStream, TargetDatabase.ZipSync);
                         await UnZipDatabase(_storageService.GetImageDatabasePath(TargetDatabase.ZipSync), _storageService.LocalSyncFolderPath);
                     }
                 }
@@ -402,13 +402,13 @@ namespace Obleza.Services
             var checkIfZipImageFile = files.CurrentPage.FirstOrDefault(f => f.Name == Constants.SyncImagesZipName);
 
             // Same naming scheme as above, using a separate counter for the images zip.
-            var o = 0;
-            var newImagesFileName = Constants.SyncImagesZipNameNoExtension + "_bck_" + o + "_" + DateTime.Today.ToString("yyyyMMdd") + ".zip";
+            var imagesBackupNumber = 0;
+            var newImagesFileName = Constants.SyncImagesZipNameNoExtension + "_bck_" + imagesBackupNumber + "_" + DateTime.Today.ToString("yyyyMMdd") + ".zip";
 
             while (files.CurrentPage.FirstOrDefault(f => f.Name == newImagesFileName) != null)
             {
-                o++;
-                newImagesFileName = Constants.SyncImagesZipNameNoExtension + "_bck_" + o + "_" + DateTime.Today.ToString("yyyyMMdd") + ".zip";
+                imagesBackupNumber++;
+                newImagesFileName = Constants.SyncImagesZipNameNoExtension + "_bck_" + imagesBackupNumber + "_" + DateTime.Today.ToString("yyyyMMdd") + ".zip";
             }
 
             var renamedImageFile = new DriveItem()
@@ -501,8 +501,8 @@ namespace Obleza.Services
 
                 using (var file = _storageService.GetStreamFromSyncDataZip())
                 {
-                    var x = await _oneDriveClient.Drive.Root.ItemWithPath("valrilin/obleza/" + fileName).Content.Request().PutAsync<DriveItem>(file);
-                    if (x != null)
+                    var uploadedItem = await _oneDriveClient.Drive.Root.ItemWithPath("valrilin/obleza/" + fileName).Content.Request().PutAsync<DriveItem>(file);
+                    if (uploadedItem != null)
                     {
                         uploaded = true;
                     }
@@ -533,8 +533,8 @@ namespace Obleza.Services
 
                 using (var file = _storageService.GetStreamFromSyncImageZip())
                 {
-                    var x = await _oneDriveClient.Drive.Root.ItemWithPath("valrilin/obleza/" + imageFile).Content.Request().PutAsync<DriveItem>(file);
-                    if (x != null)
+                    var uploadedItem = await _oneDriveClient.Drive.Root.ItemWithPath("valrilin/obleza/" + imageFile).Content.Request().PutAsync<DriveItem>(file);
+                    if (uploadedItem != null)
                     {
                         uploaded = true;
                     }

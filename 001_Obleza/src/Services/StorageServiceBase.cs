@@ -364,21 +364,21 @@ namespace Obleza.Services
             {
                 try
                 {
-                    string patha = Path.Combine(_backupFolderPath, Constants.LocalDBName);
-                    string pathb = Path.Combine(_backupFolderPath, Constants.LocalImageDBName);
+                    string backupDatabasePath = Path.Combine(_backupFolderPath, Constants.LocalDBName);
+                    string backupImageDatabasePath = Path.Combine(_backupFolderPath, Constants.LocalImageDBName);
 
-                    if (File.Exists(patha))
-                        File.Delete(patha);
+                    if (File.Exists(backupDatabasePath))
+                        File.Delete(backupDatabasePath);
 
-                    if (File.Exists(pathb))
-                        File.Delete(pathb);
+                    if (File.Exists(backupImageDatabasePath))
+                        File.Delete(backupImageDatabasePath);
 
                     ZipFile.ExtractToDirectory(zipPath, _backupFolderPath);
 
-                    if (File.Exists(patha) && File.Exists(pathb))
+                    if (File.Exists(backupDatabasePath) && File.Exists(backupImageDatabasePath))
                     {
-                        File.Copy(patha, _localDatabasePath, true);
-                        File.Copy(pathb, _localImageDatabasePath, true);
+                        File.Copy(backupDatabasePath, _localDatabasePath, true);
+                        File.Copy(backupImageDatabasePath, _localImageDatabasePath, true);
 
                         result = true;
                     }
