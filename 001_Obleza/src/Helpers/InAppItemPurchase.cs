@@ -8,17 +8,17 @@ namespace Obleza.Helpers
     /// </summary>
     public class InAppItemPurchase : ViewModelBase
     {
-        private InAppBillingProduct _inAppBilling;
+        private InAppBillingProduct _product;
 
         public InAppBillingProduct Product
         {
             get
             {
-                return _inAppBilling;
+                return _product;
             }
             set
             {
-                SetProperty(ref _inAppBilling, value);
+                SetProperty(ref _product, value);
             }
         }
 

@@ -134,7 +134,7 @@ namespace Obleza.Services
             }
             get
             {
-                return (Theme)Preferences.Get(nameof(ThemeOption), HasDefaultThemeOption ? 0 : 1);
+                return (Theme)Preferences.Get(nameof(ThemeOption), (int)(HasDefaultThemeOption ? Theme.Default : Theme.Light));
             }
         }
 

@@ -14,7 +14,7 @@ namespace Obleza.Droid.Helpers
         public void SetStatusBarColor(Color color, bool darkStatusBarTint)
         {
             // Below API 21 the window is left untouched.
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 return; // StatusBar color setting is only supported in Android 5 (Lollipop) and later.
             }
@@ -28,7 +28,7 @@ namespace Obleza.Droid.Helpers
             window.SetStatusBarColor(color.ToAndroid());
             window.SetNavigationBarColor(color.ToAndroid());
 
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 // These are the light status bar and light navigation bar flags, passed as raw
                 // values.

@@ -13,12 +13,10 @@ namespace Obleza.Droid.Helpers
         /// </summary>
         public async Task<string> Save(string filename, string contentType, MemoryStream stream)
         {
-            var message = string.Empty;
+            var savedFilePath = string.Empty;
 
             try
             {
-                var path = string.Empty;
-
                 string exPath = null;
 
                 // When external storage is emulated, its root is used. Otherwise the file goes
@@ -29,8 +27,8 @@ namespace Obleza.Droid.Helpers
                 }
                 else
                 {
-                    System.Environment.SpecialFolder format = System.Environment.SpecialFolder.MyDocuments;
-                    exPath = System.Environment.GetFolderPath(format);
+                    System.Environment.SpecialFolder folder = System.Environment.SpecialFolder.MyDocuments;
+                    exPath = System.Environment.GetFolderPath(folder);
                 }
 
                 Java.IO.File directory = new Java.IO.File(exPath + "/OblezaExport");
@@ -49,14 +47,14 @@ namespace Obleza.Droid.Helpers
                 outputStream.Flush();
                 outputStream.Close();
 
-                message = file.Path;
+                savedFilePath = file.Path;
             }
             catch (Exception)
             {
 
             }
 
-            return message;
+            return savedFilePath;
         }
     }
 }

@@ -20,15 +20,14 @@ namespace Obleza.Droid.Services
         public StorageService()
         {
             // Local sync and database paths are rooted in the app's ApplicationData folder.
-            var format = Environment.SpecialFolder.ApplicationData;
-            var path = Environment.GetFolderPath(format);
+            var folder = Environment.SpecialFolder.ApplicationData;
+            var path = Environment.GetFolderPath(folder);
 
             InitLocalPaths(path);
         }
 
         public async Task<string> SaveExportData(string data, string suggestedFileName)
         {
-            var message = string.Empty;
             // Exports go into the app-specific external Documents directory, which is a different
             // location from the one CreateDatabaseBackupAsync uses.
             var path = global::Android.App.Application.Context.GetExternalFilesDir(global::Android.OS.Environment.DirectoryDocuments) + "/OblezaExport";
@@ -58,8 +57,6 @@ namespace Obleza.Droid.Services
 
         public async Task<string> CreateDatabaseBackupAsync(string suggestedFileName)
         {
-            var message = string.Empty;
-
             // Backups go under MyDocuments, not the external Documents directory used for CSV
             // exports.
             var path = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "/OblezaExport";
@@ -84,7 +81,7 @@ namespace Obleza.Droid.Services
         /// </summary>
         public async Task<string> RestoreDatabaseBackupAsync()
         {
-            var message = string.Empty;
+            var restoredFilePath = string.Empty;
 
             try
             {
@@ -121,15 +118,15 @@ namespace Obleza.Droid.Services
 
                 if (success)
                 {
-                    message = fileData.FullPath;
+                    restoredFilePath = fileData.FullPath;
                 }
             }
             catch (Exception)
             {
-                message = string.Empty;
+                restoredFilePath = string.Empty;
             }
 
-            return message;
+            return restoredFilePath;
         }
 
         string IStorageService.LocalSyncFolderPath => base.LocalSyncFolderPath;

@@ -69,10 +69,10 @@ namespace Obleza.Helpers.ModelHelpers
 			if (populateAmounts)
 			{
 				double totalIncome = await GlobalData.DatabaseService.GetAccountTotal(account.Id, TransactionType.Income);
-				double totalOutcome = await GlobalData.DatabaseService.GetAccountTotal(account.Id, TransactionType.Expense);
+				double totalExpense = await GlobalData.DatabaseService.GetAccountTotal(account.Id, TransactionType.Expense);
 
 				// Example: initial 100, income 50, expense 30 gives a current balance of 120.
-				accountVM.CurrentBalance = account.InitialBalance + totalIncome - totalOutcome;
+				accountVM.CurrentBalance = account.InitialBalance + totalIncome - totalExpense;
 
 				var categories = await GlobalData.DatabaseService.GetCategories(true, account.Id);
 				var categoryVMs = CategoriesHelper.GetCategoryViewModels(categories);

@@ -86,10 +86,10 @@ namespace Obleza.Helpers.ModelHelpers
             // For the current month the period is found from today; for any other month it is
             // found from that month's last day, e.g. a chosen 10 March in another year gives 31
             // March.
-            DateTime nextDate = DateTime.Today;
-            if (date.Month != nextDate.Month || date.Year != nextDate.Year)
+            DateTime referenceDate = DateTime.Today;
+            if (date.Month != referenceDate.Month || date.Year != referenceDate.Year)
             {
-                nextDate = new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month));
+                referenceDate = new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month));
             }
 
             DateTime startDate, endDate;
@@ -115,7 +115,7 @@ namespace Obleza.Helpers.ModelHelpers
                 // start 1 Jan, weekly, reference 10 Jan gives 8 Jan to 14 Jan. If the start lies
                 // after the reference date the loop never runs and the period begins at the start
                 // date.
-                while (tempDate <= nextDate)
+                while (tempDate <= referenceDate)
                 {
                     lastDate = tempDate;
                     tempDate = tempDate.AddDays(frequencyDays);
@@ -158,7 +158,7 @@ namespace Obleza.Helpers.ModelHelpers
 
                 // As in the day-based loop, a reference date equal to a period start begins a new
                 // period. Example: start 15 Jan, monthly, reference 15 Mar gives 15 Mar to 14 Apr.
-                while (tempDate <= nextDate)
+                while (tempDate <= referenceDate)
                 {
                     lastDate = tempDate;
                     tempDate = tempDate.AddMonths(monthDuration);
