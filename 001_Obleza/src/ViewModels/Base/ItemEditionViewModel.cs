@@ -74,13 +74,11 @@ namespace Obleza.ViewModels.Base
             IsBusy = true;
             // Awaiting the delay yields control after IsBusy is set and before DoSave runs.
             await Task.Delay(20);
-            var performed = await DoSave();
             // Id takes the value DoSave returns. The base returns 0, which leaves IsEditMode
             // false.
-            this.Id = performed;
+            this.Id = await DoSave();
             GlobalData.IsNewDataAvailable = true;
-            DataUpdatedMessage m = new DataUpdatedMessage();
-            MessagingCenter.Send<DatabaseService, DataUpdatedMessage>(GlobalData.DatabaseService, "DataUpdated", m);
+            MessagingCenter.Send<DatabaseService, DataUpdatedMessage>(GlobalData.DatabaseService, "DataUpdated", new DataUpdatedMessage());
             await ReturnValue();
             IsBusy = false;
             _isSaving = false;
@@ -234,9 +232,9 @@ namespace Obleza.ViewModels.Base
         private void HandleValidationResults(List<ValidationResult> validationResults)
         {
             // A result that names several members is grouped under each of them.
-            var resultsByPropertyName = from results in validationResults
-                                        from memberNames in results.MemberNames
-                                        group results by memberNames into groups
+            var resultsByPropertyName = from result in validationResults
+                                        from memberName in result.MemberNames
+                                        group result by memberName into groups
                                         select groups;
 
             foreach (var property in resultsByPropertyName)

@@ -141,11 +141,10 @@ namespace Obleza.ViewModels.Base
                     await LoadData();
 
                     // Notify change
-                    var dataUpdatedMessage = new DataUpdatedMessage();
                     // The sender is the database service, not this view model, so every list
                     // screen subscribed with a DatabaseService sender reloads, this one included,
                     // even though LoadData already ran just above.
-                    MessagingCenter.Send(GlobalData.DatabaseService, "DataUpdated", dataUpdatedMessage);
+                    MessagingCenter.Send(GlobalData.DatabaseService, "DataUpdated", new DataUpdatedMessage());
                 }
 
             }
@@ -171,10 +170,10 @@ namespace Obleza.ViewModels.Base
             return Task.FromResult(true);
         }
 
-        private string GetEditionPage(ItemType _itemType)
+        private string GetEditionPage(ItemType itemType)
         {
             string destinationPage = string.Empty;
-            switch (_itemType)
+            switch (itemType)
             {
                 case ItemType.Account:
                     destinationPage = "AccountEditionPage";
@@ -221,7 +220,7 @@ namespace Obleza.ViewModels.Base
                 await GlobalData.AccountSelector.Initialize();
                 // This handler must be removed in Finalize, because the selector is global and
                 // outlives this view model.
-                GlobalData.AccountSelector.PropertyChanged += AcountSelectorViewModel_PropertyChanged;
+                GlobalData.AccountSelector.PropertyChanged += AccountSelectorViewModel_PropertyChanged;
             }
 
             // The subscription is keyed to this instance and "DataUpdated"; Finalize removes it,
@@ -236,7 +235,7 @@ namespace Obleza.ViewModels.Base
 
             if (GlobalData.AccountSelector != null)
             {
-                GlobalData.AccountSelector.PropertyChanged -= AcountSelectorViewModel_PropertyChanged;
+                GlobalData.AccountSelector.PropertyChanged -= AccountSelectorViewModel_PropertyChanged;
                 // Leaving the list hides the shared account selector for the next screen.
                 GlobalData.AccountSelector.ShowAccountSelector = false;
             }
@@ -247,12 +246,12 @@ namespace Obleza.ViewModels.Base
         /// <summary>
         /// async void: an exception thrown in LoadData here is not caught by any caller.
         /// </summary>
-        private async void OnDataUpdate(DatabaseService sender, DataUpdatedMessage arg2)
+        private async void OnDataUpdate(DatabaseService sender, DataUpdatedMessage message)
         {
             await LoadData();
         }
 
-        private async void AcountSelectorViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private async void AccountSelectorViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Only a change of the selected account triggers a reload; other selector properties
             // are ignored.

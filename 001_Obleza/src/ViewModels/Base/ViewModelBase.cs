@@ -34,7 +34,7 @@ namespace Obleza.ViewModels.Base
         /// </summary>
         bool _isWindows = Device.RuntimePlatform == "UWP";
         bool _isIOs = Device.RuntimePlatform == "iOS";
-        Thickness _topMargin;
+        Thickness _gridMargin;
         bool _isWide;
         bool _newImagesFound;
 
@@ -217,8 +217,8 @@ namespace Obleza.ViewModels.Base
 
         public Thickness GridMargin
         {
-            get { return _topMargin; }
-            set { SetProperty(ref _topMargin, value); }
+            get { return _gridMargin; }
+            set { SetProperty(ref _gridMargin, value); }
         }
 
         public bool IsWide
@@ -363,8 +363,7 @@ namespace Obleza.ViewModels.Base
                         await GlobalData.ImageDatabaseService.PopulateGlobalImages();
                     }
 
-                    DataUpdatedMessage updatedMessage = new DataUpdatedMessage();
-                    MessagingCenter.Send<DatabaseService, DataUpdatedMessage>(GlobalData.DatabaseService, "DataUpdated", updatedMessage);
+                    MessagingCenter.Send<DatabaseService, DataUpdatedMessage>(GlobalData.DatabaseService, "DataUpdated", new DataUpdatedMessage());
                 }
             }
         }
