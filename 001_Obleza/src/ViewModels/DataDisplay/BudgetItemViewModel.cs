@@ -167,7 +167,7 @@ namespace Obleza.ViewModels.DataDisplay
         /// </summary>
         public double GetMonthRemainingBudget(DateTime date)
         {
-            double months = 0;
+            double remainingBudget = 0;
             // Counts today: a 30-day month viewed on the 10th gives 30 - 10 + 1 = 21.
             int remainingDaysMonth = DateTime.DaysInMonth(date.Year, date.Month) - DateTime.Today.Day + 1;
             // Counts today. Convert.ToInt32 rounds to the nearest day, so a time part on
@@ -191,7 +191,7 @@ namespace Obleza.ViewModels.DataDisplay
 
                     // Daily rate times month days: 110 left over 11 budget days, with 21 month
                     // days, gives 110 / 11 * 21 = 210.
-                    months = CurrentAvailable / remainingDaysBudget * remainingDaysMonth;
+                    remainingBudget = CurrentAvailable / remainingDaysBudget * remainingDaysMonth;
                 }
                 else
                 {
@@ -201,16 +201,16 @@ namespace Obleza.ViewModels.DataDisplay
                         // / PeriodDays. For example, 70 / 7 over 10 extra days adds 100 to
                         // CurrentAvailable. A PeriodDays of 0 gives Infinity or NaN.
                         var adjustDays = remainingDaysMonth - remainingDaysBudget;
-                        months = CurrentAvailable + ((Amount / PeriodDays) * adjustDays);
+                        remainingBudget = CurrentAvailable + ((Amount / PeriodDays) * adjustDays);
                     }
                     else
                     {
-                        months = CurrentAvailable / remainingDaysBudget * remainingDaysMonth;
+                        remainingBudget = CurrentAvailable / remainingDaysBudget * remainingDaysMonth;
                     }
                 }
             }
 
-            return months;
+            return remainingBudget;
         }
     }
 
