@@ -154,8 +154,8 @@ namespace Obleza.ViewModels.ItemEdition
         public ICommand SelectImageCommand => _selectImageCommand ?? (_selectImageCommand = new AsyncCommand(DoSelectImage));
         private ICommand _selectImageCommand;
 
-        public ICommand ToggleInitalBalanceSignCommand => toggleInitalBalanceSignCommand ?? (toggleInitalBalanceSignCommand = new Command(DoToggleInitialBalanceSign));
-        private ICommand toggleInitalBalanceSignCommand;
+        public ICommand ToggleInitalBalanceSignCommand => _toggleInitialBalanceSignCommand ?? (_toggleInitialBalanceSignCommand = new Command(DoToggleInitialBalanceSign));
+        private ICommand _toggleInitialBalanceSignCommand;
 
         private void SetLocalVariables(AccountItem account)
         {
@@ -309,19 +309,18 @@ namespace Obleza.ViewModels.ItemEdition
         }
         private async Task DoSelectImage()
         {
-            var fullRoute = $"ImageSelectionPage?IsAccount=true";
-            await Shell.Current.GoToAsync(fullRoute);
+            await Shell.Current.GoToAsync("ImageSelectionPage?IsAccount=true");
 
         }
         private void DoToggleInitialBalanceSign(object obj)
         {
-            if (double.TryParse(InitialBalanceString, out double dbl))
+            if (double.TryParse(InitialBalanceString, out double initialBalance))
             {
-                dbl = dbl * -1;
+                initialBalance = initialBalance * -1;
             }
-            // When parsing fails, dbl is 0, so unparsable text is replaced with "0". For example,
+            // When parsing fails, initialBalance is 0, so unparsable text is replaced with "0". For example,
             // "12.5" becomes "-12.5".
-            InitialBalanceString = dbl.ToString();
+            InitialBalanceString = initialBalance.ToString();
         }
         public override async Task Initialize()
         {
@@ -507,8 +506,7 @@ namespace Obleza.ViewModels.ItemEdition
 
                 foreach (var category in group.Items)
                 {
-                    var item = GetCategoryViewModel(category, parentCategory);
-                    subcategories.Add(item);
+                    subcategories.Add(GetCategoryViewModel(category, parentCategory));
                 }
                 result.Add(new Grouping<AccountCategoryViewModel, AccountCategoryViewModel>(parentCategory, subcategories));
             }
@@ -516,7 +514,7 @@ namespace Obleza.ViewModels.ItemEdition
         }
         private AccountCategoryViewModel GetCategoryViewModel(CategoryItem category, AccountCategoryViewModel parentCategory)
         {
-            var item = new AccountCategoryViewModel
+            return new AccountCategoryViewModel
             {
                 IsParentCategory = parentCategory == null,
                 ParentCategory = parentCategory,
@@ -526,7 +524,6 @@ namespace Obleza.ViewModels.ItemEdition
                 Image = (ImageSource)categoryImageConverter.Convert(category.ImageIndex, typeof(int), null, System.Globalization.CultureInfo.CurrentCulture)
 
             };
-            return item;
         }
 
     }

@@ -395,8 +395,7 @@ namespace Obleza.ViewModels.ItemEdition
 
         private async Task DoSelectImage()
         {
-            string navigationLine = nameof(Views.Selection.ImageSelectionPage);
-            await Shell.Current.GoToAsync(navigationLine);
+            await Shell.Current.GoToAsync(nameof(Views.Selection.ImageSelectionPage));
         }
 
         #region TransactionType

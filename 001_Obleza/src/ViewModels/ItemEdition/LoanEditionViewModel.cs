@@ -195,15 +195,15 @@ namespace Obleza.ViewModels.ItemEdition
             int numPayments = 0;
             int.TryParse(NumberOfPaymentsString, out numPayments);
 
-            var incomeOutcome = new RecurringItem() { RecurringType = RecurringType.Loan, AccountId = _account.Id, Id = this.Id, IsSynced = false, IsDeleted = _isDeleted, DeletedId = _deletedId, InitialDate = _initialDate, Frequency = _frequency, FrequencyDays = daysInt, Remarks = _remarks, LoanName = _loanName, LoanAmount = loanAmount, Rate = rate, NumberOfPayments = numPayments, PrevCategoryId = _prevCategoryId, PrevFrequency = _prevFrequency, PrevInitialDate = _prevInitialDate, PrevLoanName = _prevLoanName };
+            var loan = new RecurringItem() { RecurringType = RecurringType.Loan, AccountId = _account.Id, Id = this.Id, IsSynced = false, IsDeleted = _isDeleted, DeletedId = _deletedId, InitialDate = _initialDate, Frequency = _frequency, FrequencyDays = daysInt, Remarks = _remarks, LoanName = _loanName, LoanAmount = loanAmount, Rate = rate, NumberOfPayments = numPayments, PrevCategoryId = _prevCategoryId, PrevFrequency = _prevFrequency, PrevInitialDate = _prevInitialDate, PrevLoanName = _prevLoanName };
 
-            if (incomeOutcome.Id == 0)
+            if (loan.Id == 0)
             {
-                result = await GlobalData.DatabaseService.AddItemAsync(incomeOutcome);
+                result = await GlobalData.DatabaseService.AddItemAsync(loan);
             }
             else
             {
-                result = await GlobalData.DatabaseService.UpdateItemAsync(incomeOutcome);
+                result = await GlobalData.DatabaseService.UpdateItemAsync(loan);
             }
 
             return result;
@@ -213,8 +213,8 @@ namespace Obleza.ViewModels.ItemEdition
         {
             base.ClearData();
 
-            var incomeOutcome = new RecurringItem() { InitialDate = DateTime.Today, Frequency = _frequency, EstimatedAmount = 0, Rate = 0, NumberOfPayments = 0 };
-            SetLocalVariables(incomeOutcome);
+            var loan = new RecurringItem() { InitialDate = DateTime.Today, Frequency = _frequency, EstimatedAmount = 0, Rate = 0, NumberOfPayments = 0 };
+            SetLocalVariables(loan);
         }
 
         public override async Task Initialize()
@@ -228,20 +228,20 @@ namespace Obleza.ViewModels.ItemEdition
 
                 if (Id == 0)
                 {
-                    RecurringItem newClient = new RecurringItem() { Frequency = BillFrequency.Monthly, AccountId = _account.Id };
+                    RecurringItem newLoan = new RecurringItem() { Frequency = BillFrequency.Monthly, AccountId = _account.Id };
                     if (!string.IsNullOrEmpty(this.Date))
                     {
                         if (DateTime.TryParse(Date, out DateTime initialDateTime))
                         {
-                            newClient.InitialDate = initialDateTime;
+                            newLoan.InitialDate = initialDateTime;
                         }
                     }
                     else
                     {
-                        newClient.InitialDate = DateTime.Today;
+                        newLoan.InitialDate = DateTime.Today;
                     }
 
-                    SetLocalVariables(newClient);
+                    SetLocalVariables(newLoan);
                 }
                 else
                 {
@@ -252,17 +252,17 @@ namespace Obleza.ViewModels.ItemEdition
                 await UpdateEstimatedAmount();
             }
 
-            this.PropertyChanged += ItemEditionViewModel_PropertyChanged;
+            this.PropertyChanged += LoanEditionViewModel_PropertyChanged;
         }
 
         public override async Task Finalize()
         {
             await base.Finalize();
 
-            this.PropertyChanged -= ItemEditionViewModel_PropertyChanged;
+            this.PropertyChanged -= LoanEditionViewModel_PropertyChanged;
         }
 
-        private async void ItemEditionViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private async void LoanEditionViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(Frequency))
             {
@@ -305,8 +305,7 @@ namespace Obleza.ViewModels.ItemEdition
                 {
                     amortization = await GlobalData.DatabaseService.GetLoanTotalAmortization(Id);
                 }
-                var amount = await LoansHelper.CalculateLoanAmountAsync(recurring, amortization);
-                this.EstimatedAmount = amount;
+                this.EstimatedAmount = await LoansHelper.CalculateLoanAmountAsync(recurring, amortization);
             }
         }
     }
