@@ -68,8 +68,7 @@ namespace Obleza.ViewModels.ItemManagement
             var images = await GlobalData.ImageDatabaseService.GetAccountImages();
 
             //get all accounts
-            var dbAccounts = await GlobalData.DatabaseService.GetAccounts(true);
-            var accounts = dbAccounts;
+            var accounts = await GlobalData.DatabaseService.GetAccounts(true);
 
             var imageConverter = new AccountImageIndexToImageSourceConverter();
             result = images.Select(a => new ImageItemViewModel
@@ -168,7 +167,7 @@ namespace Obleza.ViewModels.ItemManagement
             FileResult fileData = await MediaPicker.PickPhotoAsync(new MediaPickerOptions
             {
                 Title = AppResources.SelectImageString
-            }); ;
+            });
 
             // Cancelling the picker leaves the existing image unchanged.
             if (fileData == null) { return; }
@@ -246,9 +245,9 @@ namespace Obleza.ViewModels.ItemManagement
         /// Returns the names of the accounts using this image, joined by ", ", or the localized
         /// "none" text when no account uses it.
         /// </summary>
-        private string GetUsedAccounts(int id, IEnumerable<AccountItem> accounts)
+        private string GetUsedAccounts(int imageIndex, IEnumerable<AccountItem> accounts)
         {
-            var imageAccounts = accounts.Where(a => a.ImageIndex == id);
+            var imageAccounts = accounts.Where(a => a.ImageIndex == imageIndex);
             var result = string.Empty;
 
             foreach (var account in imageAccounts)

@@ -76,13 +76,13 @@ namespace Obleza.ViewModels.ItemManagement
                 // assigned back to items.
                 await Task.Run(() =>
                 {
-                    var sortedAccounts = accounts.GroupBy(account => account.AccountType).Select(dateItemGroup => new Grouping<AccountType, AccountItemViewModel>(dateItemGroup.Key, dateItemGroup));
+                    var accountTypeGroups = accounts.GroupBy(account => account.AccountType).Select(accountTypeGroup => new Grouping<AccountType, AccountItemViewModel>(accountTypeGroup.Key, accountTypeGroup));
                     // Group order is by AccountType key, descending on UWP and ascending on every
                     // other platform.
                     if (Device.RuntimePlatform == Device.UWP)
-                        items = new ObservableRangeCollection<Grouping<AccountType, AccountItemViewModel>>(sortedAccounts.OrderByDescending(s => s.Key));
+                        items = new ObservableRangeCollection<Grouping<AccountType, AccountItemViewModel>>(accountTypeGroups.OrderByDescending(s => s.Key));
                     else
-                        items = new ObservableRangeCollection<Grouping<AccountType, AccountItemViewModel>>(sortedAccounts.OrderBy(s => s.Key));
+                        items = new ObservableRangeCollection<Grouping<AccountType, AccountItemViewModel>>(accountTypeGroups.OrderBy(s => s.Key));
                 });
             }
             return items;

@@ -95,7 +95,7 @@ namespace Obleza.ViewModels.ItemManagement
             var startDate = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
 
             var converter = new CategoryImageIndexToImageSourceConverter();
-            var budget1 = new BudgetItemViewModel()
+            var groceriesBudget = new BudgetItemViewModel()
             {
                 Amount = 500,
                 CategoryName = AppResources.GroceriesString,
@@ -109,14 +109,14 @@ namespace Obleza.ViewModels.ItemManagement
             };
             // Progress is the percentage spent, guarded against a zero amount. Here 125.70 / 500 *
             // 100 = 25.14, leaving 374.30 available.
-            budget1.CurrentAvailable = budget1.Amount - budget1.CurrentExpense;
-            budget1.Progress = budget1.Amount > 0 ? (budget1.CurrentExpense / budget1.Amount * 100) : 0;
-            budget1.CurrentPeriod = budget1.CurrentStartDate.ToShortDateString() + " - " + budget1.CurrentEndDate.ToShortDateString();
-            items.Add(budget1);
+            groceriesBudget.CurrentAvailable = groceriesBudget.Amount - groceriesBudget.CurrentExpense;
+            groceriesBudget.Progress = groceriesBudget.Amount > 0 ? (groceriesBudget.CurrentExpense / groceriesBudget.Amount * 100) : 0;
+            groceriesBudget.CurrentPeriod = groceriesBudget.CurrentStartDate.ToShortDateString() + " - " + groceriesBudget.CurrentEndDate.ToShortDateString();
+            items.Add(groceriesBudget);
 
             // This sample is overspent: 47 of 40 gives a progress of 117.5 and an available amount
             // of -7.
-            var budget2 = new BudgetItemViewModel()
+            var houseCleaningBudget = new BudgetItemViewModel()
             {
                 Amount = 40,
                 CategoryName = AppResources.HouseCleaningString,
@@ -128,30 +128,30 @@ namespace Obleza.ViewModels.ItemManagement
                 CurrentExpense = 47,
                 IsSynced = true
             };
-            budget2.CurrentAvailable = budget2.Amount - budget2.CurrentExpense;
-            budget2.Progress = budget2.Amount > 0 ? (budget2.CurrentExpense / budget2.Amount * 100) : 0;
-            budget2.CurrentPeriod = budget2.CurrentStartDate.ToShortDateString() + " - " + budget2.CurrentEndDate.ToShortDateString();
-            items.Add(budget2);
+            houseCleaningBudget.CurrentAvailable = houseCleaningBudget.Amount - houseCleaningBudget.CurrentExpense;
+            houseCleaningBudget.Progress = houseCleaningBudget.Amount > 0 ? (houseCleaningBudget.CurrentExpense / houseCleaningBudget.Amount * 100) : 0;
+            houseCleaningBudget.CurrentPeriod = houseCleaningBudget.CurrentStartDate.ToShortDateString() + " - " + houseCleaningBudget.CurrentEndDate.ToShortDateString();
+            items.Add(houseCleaningBudget);
 
             // The annual sample starts on 1 January of the current year and ends on 31 December.
-            var startDate2 = new DateTime(DateTime.Today.Year, 1, 1);
-            var budget3 = new BudgetItemViewModel()
+            var yearStartDate = new DateTime(DateTime.Today.Year, 1, 1);
+            var vacationsBudget = new BudgetItemViewModel()
             {
                 Amount = 2000,
                 CategoryName = AppResources.VacationsString,
                 CategoryImage = (ImageSource)converter.Convert(32, typeof(int), null, System.Globalization.CultureInfo.CurrentCulture),
                 Frequency = BillFrequency.Annual,
-                StartDate = startDate2,
-                CurrentStartDate = startDate2,
-                CurrentEndDate = startDate2.AddYears(1).AddDays(-1),
+                StartDate = yearStartDate,
+                CurrentStartDate = yearStartDate,
+                CurrentEndDate = yearStartDate.AddYears(1).AddDays(-1),
                 CurrentExpense = 1150,
                 IsSynced = true
             };
-            budget3.CurrentAvailable = budget3.Amount - budget3.CurrentExpense;
+            vacationsBudget.CurrentAvailable = vacationsBudget.Amount - vacationsBudget.CurrentExpense;
             // 1150 / 2000 * 100 = 57.5 percent, with 850 available.
-            budget3.Progress = budget3.Amount > 0 ? (budget3.CurrentExpense / budget3.Amount * 100) : 0;
-            budget3.CurrentPeriod = budget3.CurrentStartDate.ToShortDateString() + " - " + budget3.CurrentEndDate.ToShortDateString();
-            items.Add(budget3);
+            vacationsBudget.Progress = vacationsBudget.Amount > 0 ? (vacationsBudget.CurrentExpense / vacationsBudget.Amount * 100) : 0;
+            vacationsBudget.CurrentPeriod = vacationsBudget.CurrentStartDate.ToShortDateString() + " - " + vacationsBudget.CurrentEndDate.ToShortDateString();
+            items.Add(vacationsBudget);
 
             return items;
         }

@@ -231,16 +231,13 @@ namespace Obleza.ViewModels.ItemManagement
         {
             await base.LoadData();
 
-            ObservableRangeCollection<Grouping<CategoryItemViewModel, CategoryItemViewModel>> groupedCategories;
-
             if (IsAccountSet)
             {
                 var categories = await GlobalData.DatabaseService.GetCategories(ShowDeleted, GlobalData.AccountSelector.Account.Id);
 
                 var categoriesVM = categories.GetCategoryViewModels();
 
-                groupedCategories = await GetCategoryGroups(categoriesVM, TransactionType);
-                Categories = groupedCategories;
+                Categories = await GetCategoryGroups(categoriesVM, TransactionType);
 
                 // The flags are worked out from all loaded categories, not just the filtered
                 // groups, so the legend reflects the account as a whole and not the current search
@@ -262,8 +259,7 @@ namespace Obleza.ViewModels.ItemManagement
                 var newList = new List<CategoryItemViewModel>();
                 newList.Add(new CategoryItemViewModel { Name = AppResources.NoneString });
 
-                groupedCategories = await GetCategoryGroups(newList, TransactionType);
-                Categories = groupedCategories;
+                Categories = await GetCategoryGroups(newList, TransactionType);
             }
         }
 

@@ -204,8 +204,7 @@ namespace Obleza.ViewModels.ItemManagement
                 ImageItemViewModel vm = item as ImageItemViewModel;
                 if (vm is not null)
                 {
-                    var imageModel = await GlobalData.ImageDatabaseService.GetImageAsync(vm.ImageIndex, false);
-                    var image = imageModel as ImageItem;
+                    var image = await GlobalData.ImageDatabaseService.GetImageAsync(vm.ImageIndex, false) as ImageItem;
                     var imageData = await fileData.OpenReadAsync();
 
                     var imageByteArray = new byte[imageData.Length];
@@ -275,14 +274,14 @@ namespace Obleza.ViewModels.ItemManagement
         }
 
         /// <summary>
-        /// Returns the names of categories whose ImageIndex equals id, joined with ", ", or the
+        /// Returns the names of categories whose ImageIndex equals imageIndex, joined with ", ", or the
         /// localized "none" text when no category uses it.
         /// </summary>
-        private string GetUsedCategories(int id, IEnumerable<CategoryItem> categories)
+        private string GetUsedCategories(int imageIndex, IEnumerable<CategoryItem> categories)
         {
             string categoriesNames = string.Empty;
 
-            var usedInCategories = categories.Where(a => a.ImageIndex == id);
+            var usedInCategories = categories.Where(a => a.ImageIndex == imageIndex);
 
             foreach (var category in usedInCategories)
             {

@@ -122,7 +122,7 @@ namespace Obleza.ViewModels.ItemManagement
             var startDate = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-7);
 
             // Add monthly loan
-            var l1 = await RecurringsHelper.GetLoanViewModel(new RecurringItem
+            var monthlyLoan = await RecurringsHelper.GetLoanViewModel(new RecurringItem
                 {
                     Frequency = BillFrequency.Monthly,
                     LoanName = AppResources.LoanString,
@@ -134,16 +134,16 @@ namespace Obleza.ViewModels.ItemManagement
             
             // Monthly sample: 24 payments, 7 done and 17 pending, so progress is 7 / 24 * 100 ≈
             // 29.2 and the text reads "7 / 24".
-            l1.LoanPendingAmount = l1.EstimatedAmount * 17;
-            l1.PaidAmount = l1.EstimatedAmount * 7;
-            l1.PaymentsDone = 7;
-            l1.Progress = ((double)l1.PaymentsDone / l1.NumberOfPayments.Value) * 100;
-            l1.ProgressText = string.Format("{0} / {1}", l1.PaymentsDone, l1.NumberOfPayments);
+            monthlyLoan.LoanPendingAmount = monthlyLoan.EstimatedAmount * 17;
+            monthlyLoan.PaidAmount = monthlyLoan.EstimatedAmount * 7;
+            monthlyLoan.PaymentsDone = 7;
+            monthlyLoan.Progress = ((double)monthlyLoan.PaymentsDone / monthlyLoan.NumberOfPayments.Value) * 100;
+            monthlyLoan.ProgressText = string.Format("{0} / {1}", monthlyLoan.PaymentsDone, monthlyLoan.NumberOfPayments);
 
-            items.Add(l1);
+            items.Add(monthlyLoan);
 
             // Add fortnightly loan
-            var l2 = await RecurringsHelper.GetLoanViewModel(new RecurringItem
+            var fortnightlyLoan = await RecurringsHelper.GetLoanViewModel(new RecurringItem
             {
                 Frequency = BillFrequency.Fortnightly,
                 LoanName = AppResources.LoanString,
@@ -155,13 +155,13 @@ namespace Obleza.ViewModels.ItemManagement
 
             // Fortnightly sample: 12 payments, 8 done and 4 pending, giving progress 8 / 12 * 100
             // ≈ 66.7; the start is 56 days, four fortnights, before the first of the month.
-            l2.LoanPendingAmount = l2.EstimatedAmount * 4;
-            l2.PaidAmount = l2.EstimatedAmount * 8;
-            l2.PaymentsDone = 8;
-            l2.Progress = ((double)l2.PaymentsDone / l2.NumberOfPayments.Value) * 100;
-            l2.ProgressText = string.Format("{0} / {1}", l2.PaymentsDone, l2.NumberOfPayments);
+            fortnightlyLoan.LoanPendingAmount = fortnightlyLoan.EstimatedAmount * 4;
+            fortnightlyLoan.PaidAmount = fortnightlyLoan.EstimatedAmount * 8;
+            fortnightlyLoan.PaymentsDone = 8;
+            fortnightlyLoan.Progress = ((double)fortnightlyLoan.PaymentsDone / fortnightlyLoan.NumberOfPayments.Value) * 100;
+            fortnightlyLoan.ProgressText = string.Format("{0} / {1}", fortnightlyLoan.PaymentsDone, fortnightlyLoan.NumberOfPayments);
 
-            items.Add(l2);
+            items.Add(fortnightlyLoan);
             
             return items;
         }

@@ -127,7 +127,7 @@ namespace Obleza.ViewModels.ItemManagement
             // Recurrings only after the await returns.
             await Task.Run(() =>
             {
-                var sortedList = recurrings
+                var frequencyGroups = recurrings
                                 .Where(r => r.RecurringType ==  RecurringType.Reminder)
                                 .GroupBy(recurring => recurring.Frequency)
                                 .Select(recurringGroup => new Grouping<BillFrequency, RecurringItemViewModel>(recurringGroup.Key, recurringGroup));
@@ -135,7 +135,7 @@ namespace Obleza.ViewModels.ItemManagement
 
                 // Groups are ordered by BillFrequency value, not by the order entries came from
                 // the database.
-                recurringGroups = new ObservableRangeCollection<Grouping<BillFrequency, RecurringItemViewModel>>(sortedList.OrderBy(s => s.Key));
+                recurringGroups = new ObservableRangeCollection<Grouping<BillFrequency, RecurringItemViewModel>>(frequencyGroups.OrderBy(s => s.Key));
             });
 
             return recurringGroups;
