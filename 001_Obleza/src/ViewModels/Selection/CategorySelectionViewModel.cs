@@ -191,9 +191,9 @@ namespace Obleza.ViewModels.Selection
         {
             // Detaching the handler while clearing keeps the FilterText change from also queuing a
             // delayed reload on top of the immediate one below.
-            PropertyChanged -= CategoriesViewModel_PropertyChanged;
+            PropertyChanged -= CategorySelectionViewModel_PropertyChanged;
             FilterText = string.Empty;
-            PropertyChanged += CategoriesViewModel_PropertyChanged;
+            PropertyChanged += CategorySelectionViewModel_PropertyChanged;
             await LoadData();
         }
 
@@ -253,15 +253,14 @@ namespace Obleza.ViewModels.Selection
 
             // The filter handler is attached after the base initialization so loading done there
             // does not trigger a delayed reload.
-            PropertyChanged += CategoriesViewModel_PropertyChanged;
+            PropertyChanged += CategorySelectionViewModel_PropertyChanged;
 
-            var msg = new FocusMessage();
-            MessagingCenter.Send<ItemsViewModelBase, FocusMessage>(this, "Focus", msg);
+            MessagingCenter.Send<ItemsViewModelBase, FocusMessage>(this, "Focus", new FocusMessage());
         }
 
         public override async Task Finalize()
         {
-            PropertyChanged -= CategoriesViewModel_PropertyChanged;
+            PropertyChanged -= CategorySelectionViewModel_PropertyChanged;
             await base.Finalize();
         }
 
@@ -390,7 +389,7 @@ namespace Obleza.ViewModels.Selection
             return recentCategories.OrderByDescending(c => c.UseCount).Take(8);
         }
 
-        private void CategoriesViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void CategorySelectionViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "FilterText")
             {
