@@ -82,8 +82,7 @@ namespace Obleza.ViewModels.Tabs
 
             await ShowAds();
 
-            var navigationParameter = $"TransactionEditionPage";
-            await Shell.Current.GoToAsync(navigationParameter);
+            await Shell.Current.GoToAsync("TransactionEditionPage");
         }
 
         async Task DoAddAccount()
@@ -93,8 +92,7 @@ namespace Obleza.ViewModels.Tabs
 
             await ShowAds();
 
-            var navigationParameter = $"AccountEditionPage";
-            await Shell.Current.GoToAsync(navigationParameter);
+            await Shell.Current.GoToAsync("AccountEditionPage");
         }
 
         async Task DoItemTapped(IItemDisplayBase item)
@@ -137,11 +135,11 @@ namespace Obleza.ViewModels.Tabs
                 // dictionary is found, the color is left unchanged.
                 if (IsWelcomeActive && Device.RuntimePlatform == Device.Android)
                 {
-                    var android_welcome_color_value = Application.Current.Resources.MergedDictionaries.Where(md => md.Source.OriginalString.Contains("Styles/Colors.xaml"))
+                    var colorsDictionary = Application.Current.Resources.MergedDictionaries.Where(md => md.Source.OriginalString.Contains("Styles/Colors.xaml"))
                                                                                                                        .FirstOrDefault();
-                    if (android_welcome_color_value != null)
+                    if (colorsDictionary != null)
                     {
-                        DependencyService.Get<IEnvironment>()?.SetStatusBarColor((Color)android_welcome_color_value["WelcomeColor"]);
+                        DependencyService.Get<IEnvironment>()?.SetStatusBarColor((Color)colorsDictionary["WelcomeColor"]);
                     }
                 }
             }
@@ -194,11 +192,11 @@ namespace Obleza.ViewModels.Tabs
             {
                 await Task.Run(() =>
                 {
-                    IEnumerable<Grouping<AccountType, AccountItemViewModel>> sortedGroups = accounts.GroupBy(account => account.AccountType).Select(dateItemGroup => new Grouping<AccountType, AccountItemViewModel>(dateItemGroup.Key, dateItemGroup));
+                    IEnumerable<Grouping<AccountType, AccountItemViewModel>> accountTypeGroups = accounts.GroupBy(account => account.AccountType).Select(accountTypeGroup => new Grouping<AccountType, AccountItemViewModel>(accountTypeGroup.Key, accountTypeGroup));
 
                     // The collection is built on a worker thread and returned whole, so nothing
                     // bound to it is modified there.
-                    items = new ObservableRangeCollection<Grouping<AccountType, AccountItemViewModel>>(sortedGroups.OrderBy(s => s.Key));
+                    items = new ObservableRangeCollection<Grouping<AccountType, AccountItemViewModel>>(accountTypeGroups.OrderBy(s => s.Key));
                 });
             }
             return items;

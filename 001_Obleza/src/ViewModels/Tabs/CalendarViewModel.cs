@@ -304,7 +304,7 @@ namespace Obleza.ViewModels.Tabs
 
             // Reminders with the default RecurringType open the reminder editor; every other type
             // opens the loan editor.
-            if (recurring.RecurringType == default(RecurringType))
+            if (recurring.RecurringType == RecurringType.Reminder)
             {
                 var href = string.Format("{0}?ItemId={1}", "RecurringEditionPage", recurring.Id);
 

@@ -133,8 +133,7 @@ namespace Obleza.ViewModels.Tabs
                     IsBudgetsEmpty = Budgets is null || Budgets.Count == 0;
 
                     // SUMMARY
-                    var summary = await GetSummaryDataAsync(accountId, GlobalData.SelectedDate, monthRecurrings, categories, transactions, budgetViews);
-                    Summary = summary;
+                    Summary = await GetSummaryDataAsync(accountId, GlobalData.SelectedDate, monthRecurrings, categories, transactions, budgetViews);
 
                     categoryItems = null;
                     recurringItems = null;
@@ -183,15 +182,15 @@ namespace Obleza.ViewModels.Tabs
                 // This adds transactions dated from tomorrow to the end of the month. It is based
                 // on today, not on the selected month. For a past month the start is after the
                 // end, so the range is empty. For a future month it covers the whole month.
-                var tomorrowReminderDaysIncome = await GlobalData.DatabaseService.GetDateRangeTotalAsync(DateTime.Today.AddDays(1), monthEndDate, TransactionType.Income, accountId);
-                summaryData.MonthPendingRecurringIncome = recurringsPendingIncome + tomorrowReminderDaysIncome;
+                var transactionsPendingIncome = await GlobalData.DatabaseService.GetDateRangeTotalAsync(DateTime.Today.AddDays(1), monthEndDate, TransactionType.Income, accountId);
+                summaryData.MonthPendingRecurringIncome = recurringsPendingIncome + transactionsPendingIncome;
 
                 // The parentheses make every unpaid loan count as pending expense, whatever its
                 // TransactionType. Unpaid non-loan expense recurrings count whether or not they
                 // are reminders. The income sum above only takes reminders.
                 var recurringsPendingExpense = monthRecurrings.Where(r => (r.RecurringType == RecurringType.Loan || r.TransactionType == TransactionType.Expense) && !r.IsPaid).Sum(r => r.EstimatedAmount);
-                var tomorrowReminderDaysExpense = await GlobalData.DatabaseService.GetDateRangeTotalAsync(DateTime.Today.AddDays(1), monthEndDate, TransactionType.Expense, accountId);
-                summaryData.MonthPendingRecurringExpense = recurringsPendingExpense + tomorrowReminderDaysExpense;
+                var transactionsPendingExpense = await GlobalData.DatabaseService.GetDateRangeTotalAsync(DateTime.Today.AddDays(1), monthEndDate, TransactionType.Expense, accountId);
+                summaryData.MonthPendingRecurringExpense = recurringsPendingExpense + transactionsPendingExpense;
 
                 // This assumes GetMonthRemainingBudget returns the amount still expected to be
                 // spent this month. It is added to pending expense, so it lowers the forecast
