@@ -97,7 +97,7 @@ namespace Obleza.ViewModels.Tools
             FieldSeparator = SettingsService.FieldSeparator;
             // The handler is attached after the defaults are set, so the assignments above do not
             // trigger it. That is why FromDate and ToDate are computed here directly.
-            PropertyChanged += ReportsViewModel_PropertyChanged;
+            PropertyChanged += ExportDataViewModel_PropertyChanged;
 
             await base.Initialize();
         }
@@ -106,7 +106,7 @@ namespace Obleza.ViewModels.Tools
         {
             // Detach so that a later Initialize does not attach the handler a second time, which
             // would make every change run twice.
-            PropertyChanged -= ReportsViewModel_PropertyChanged;
+            PropertyChanged -= ExportDataViewModel_PropertyChanged;
             await base.Finalize();
         }
 
@@ -136,7 +136,7 @@ namespace Obleza.ViewModels.Tools
             }
         }
 
-        private void ReportsViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        private void ExportDataViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(this.IsCategoriesToggled))
             {
@@ -230,7 +230,7 @@ namespace Obleza.ViewModels.Tools
             await Task.Delay(20);
             try
             {
-                var service = DependencyService.Get<IStorageService>();
+                var storageService = DependencyService.Get<IStorageService>();
 
                 string fileName = ExportFileName();
                 var items = ToExportTransactions(ExportItems);
@@ -248,9 +248,9 @@ namespace Obleza.ViewModels.Tools
                 }
 
                 // Export(true) is given the items built above with the chosen separator and quote.
-                var service2 = new CsvExportService<ExportTransaction>(items, FieldSeparator, FieldQuote);
-                string csvdata = service2.Export(true);
-                string path = await service.SaveExportData(csvdata, fileName);
+                var csvExportService = new CsvExportService<ExportTransaction>(items, FieldSeparator, FieldQuote);
+                string csvData = csvExportService.Export(true);
+                string path = await storageService.SaveExportData(csvData, fileName);
                 // The notification is sent only when a non-empty path comes back.
                 if (!string.IsNullOrEmpty(path))
                 {
@@ -322,14 +322,14 @@ namespace Obleza.ViewModels.Tools
         private static List<ExportTransaction> ToExportTransactions(IEnumerable<ExportItem> exportItems)
         {
             var items = new List<ExportTransaction>();
-            var account = GlobalData.AccountSelector.Account.Name;
+            var accountName = GlobalData.AccountSelector.Account.Name;
             foreach (var item in exportItems)
             {
                 items.Add(
                     new ExportTransaction
                     {
                         Date = item.Transaction.Date,
-                        AccountName = account,
+                        AccountName = accountName,
                         TransactionType = item.TransactionTypeString,
                         CategoryName = item.ExportDetails,
                         Amount = item.Transaction.Amount,

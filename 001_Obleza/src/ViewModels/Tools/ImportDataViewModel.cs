@@ -372,7 +372,7 @@ namespace Obleza.ViewModels.Tools
         {
             // Moves one step at a time. The bounds come only from IsPrevEnabled and IsNextEnabled
             // via CanExecute.
-            await Task.Run(() => { CurrentStep = (ImportStep)((int)_currentStep - 1); });
+            await Task.Run(() => { CurrentStep = _currentStep - 1; });
         }
 
         private bool CanExecutePrev(object arg)
@@ -382,7 +382,7 @@ namespace Obleza.ViewModels.Tools
 
         private async Task DoNextStep()
         {
-            await Task.Run(() => { CurrentStep = (ImportStep)((int)_currentStep + 1); });
+            await Task.Run(() => { CurrentStep = _currentStep + 1; });
         }
 
         private bool CanExecuteNext(object arg)
@@ -426,8 +426,7 @@ namespace Obleza.ViewModels.Tools
                     await GlobalData.DatabaseService.AddItemAsync(newTransaction);
                 }
 
-                var message = new DataUpdatedMessage();
-                MessagingCenter.Send(GlobalData.DatabaseService, "DataUpdated", message);
+                MessagingCenter.Send(GlobalData.DatabaseService, "DataUpdated", new DataUpdatedMessage());
 
                 await GlobalData.NotificationManager.Send(
                         AppResources.ImportDataString,
@@ -456,9 +455,9 @@ namespace Obleza.ViewModels.Tools
             return !_isDataImported && (_importTransactions != null && _importTransactions.Count() > 0);
         }
 
-        private async Task DoAddCategory(CategoryMapping sender)
+        private async Task DoAddCategory(CategoryMapping categoryMapping)
         {
-            _selectingCategoryMapping = sender;
+            _selectingCategoryMapping = categoryMapping;
 
             string navtoPage = "CategoryEditionPage";
             // An All-type mapping opens the editor with no preset type.
@@ -662,8 +661,8 @@ namespace Obleza.ViewModels.Tools
 
                 // This needs a selected account; with none, the line throws inside the async
                 // chain.
-                int accoundId = GlobalData.AccountSelector.Account.Id;
-                var dbTransactions = await GlobalData.DatabaseService.GetTransactions(accoundId, from, to);
+                int accountId = GlobalData.AccountSelector.Account.Id;
+                var dbTransactions = await GlobalData.DatabaseService.GetTransactions(accountId, from, to);
 
                 // Select is lazy. ToList forces the setter on every item; dropping it would leave
                 // IsDuplicated unchanged. An entry counts as duplicated when a stored transaction
@@ -704,7 +703,7 @@ namespace Obleza.ViewModels.Tools
                     ImageSource image = null;
                     string categoryName = string.Empty;
                     string categoryParentName = string.Empty;
-                    TransactionType location = TransactionType.Expense;
+                    TransactionType transactionType = TransactionType.Expense;
 
                     // An error while reading one row is logged and leaves the row partly filled;
                     // the rows after it are still processed.
@@ -747,7 +746,7 @@ namespace Obleza.ViewModels.Tools
                                 image = category.Image;
                                 categoryName = category.Name;
                                 categoryParentName = category.ParentCategoryName;
-                                location = category.TransactionType;
+                                transactionType = category.TransactionType;
                             }
                         }
                     }
@@ -768,7 +767,7 @@ namespace Obleza.ViewModels.Tools
                             CategoryImage = image,
                             CategoryName = categoryName,
                             ParentCategoryName = categoryParentName,
-                            TransactionType = location,
+                            TransactionType = transactionType,
                             Date = transaction.Date,
                             Amount = transaction.Amount,
                             IsAmortization = transaction.IsAmortization,
@@ -821,19 +820,17 @@ namespace Obleza.ViewModels.Tools
             }
         }
 
-        private async Task<IEnumerable<IDictionary<string, string>>> ParseData(string data, char fieldseparator, char fieldquote)
+        private async Task<IEnumerable<IDictionary<string, string>>> ParseData(string data, char fieldSeparator, char fieldQuote)
         {
             var parser = new CSVParser
             {
                 HasHeaderRow = _containsFieldTitle,
-                Quote = fieldquote,
-                Delimiter = fieldseparator,
+                Quote = fieldQuote,
+                Delimiter = fieldSeparator,
                 RawText = data
             };
 
-            var result = await parser.Parse();
-
-            return result;
+            return await parser.Parse();
         }
 
         /// <summary>
@@ -986,13 +983,13 @@ namespace Obleza.ViewModels.Tools
         /// A value with one separator and three digits after it, such as "1,234", is read as 1.234.
         /// Null gives "0".
         /// </summary>
-        private string NormalizeAmount(string Value)
+        private string NormalizeAmount(string value)
         {
             string result;
 
-            if (Value != null)
+            if (value != null)
             {
-                result = Value.Trim().Replace(" ", "").Replace(",", ".");
+                result = value.Trim().Replace(" ", "").Replace(",", ".");
                 var decimalsplit = result.Split('.');
 
                 // With no separator the text is returned trimmed and without spaces, and is left

@@ -144,8 +144,8 @@ namespace Obleza.ViewModels.Tools
         ICommand _goToSettingsCommand;
         public ICommand GoToSettingsCommand => _goToSettingsCommand ?? (_goToSettingsCommand = new Command(DoGoToSettings));
 
-        ICommand _goToChatsCommand;
-        public ICommand GoToChartsCommand => _goToChatsCommand ?? (_goToChatsCommand = new AsyncCommand(DoGoToCharts));
+        ICommand _goToChartsCommand;
+        public ICommand GoToChartsCommand => _goToChartsCommand ?? (_goToChartsCommand = new AsyncCommand(DoGoToCharts));
 
         ICommand _goToDataCommand;
         public ICommand GoToDataCommand => _goToDataCommand ?? (_goToDataCommand = new AsyncCommand(DoGoToData));
@@ -460,17 +460,17 @@ namespace Obleza.ViewModels.Tools
             }
             else if (idCategory > 0)
             {
-                var iCat = _categories.FirstOrDefault(c => c.Id == idCategory);
-                if (iCat != null)
-                    categoryName = iCat.Name;
+                var category = _categories.FirstOrDefault(c => c.Id == idCategory);
+                if (category != null)
+                    categoryName = category.Name;
             }
             else if (idCategory < 0 && _loans != null)
             {
                 // A negative id is read as a negated loan id, so -7 looks up the loan with Id 7.
                 // Nothing is looked up while _loans is null, and the name stays empty.
-                var iLoan = _loans.FirstOrDefault(c => c.Id == idCategory * -1);
-                if (iLoan != null)
-                    categoryName = iLoan.LoanName;
+                var loan = _loans.FirstOrDefault(c => c.Id == idCategory * -1);
+                if (loan != null)
+                    categoryName = loan.LoanName;
             }
 
             return categoryName;
@@ -485,16 +485,16 @@ namespace Obleza.ViewModels.Tools
 
             await Task.Run(() =>
             {
-                var allRecurrings = dateItems
+                var dateGroups = dateItems
                 .GroupBy(dateItem => dateItem.Date.Date)
                 .Select(dateItemGroup => new Grouping<DateTime, IDateItem>(dateItemGroup.Key, dateItemGroup));
 
                 // Date groups come out oldest first on UWP and newest first on every other
                 // platform.
                 if (Device.RuntimePlatform == "UWP")
-                    items = new ObservableRangeCollection<Grouping<DateTime, IDateItem>>(allRecurrings.OrderBy(s => s.Key));
+                    items = new ObservableRangeCollection<Grouping<DateTime, IDateItem>>(dateGroups.OrderBy(s => s.Key));
                 else
-                    items = new ObservableRangeCollection<Grouping<DateTime, IDateItem>>(allRecurrings.OrderByDescending(s => s.Key));
+                    items = new ObservableRangeCollection<Grouping<DateTime, IDateItem>>(dateGroups.OrderByDescending(s => s.Key));
             });
 
             return items;

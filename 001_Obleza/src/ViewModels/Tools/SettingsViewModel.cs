@@ -89,7 +89,7 @@ namespace Obleza.ViewModels.Tools
 
         private async Task<ObservableCollection<CurrencyItem>> CreateCurrenciesList()
         {
-            var CurrenciesList = new ObservableCollection<CurrencyItem>();
+            var currencies = new ObservableCollection<CurrencyItem>();
 
             await Task.Run(() =>
             {
@@ -114,7 +114,7 @@ namespace Obleza.ViewModels.Tools
 
                 foreach (var item in culturesRegion)
                 {
-                    CurrenciesList.Add(new CurrencyItem
+                    currencies.Add(new CurrencyItem
                     {
                         CultureNames = item.ToList().ConvertAll(t => t.Item1).Distinct(),
                         Name = $"{item.First().Item2.ISOCurrencySymbol} \t {item.First().Item2.CurrencyEnglishName}"
@@ -124,10 +124,10 @@ namespace Obleza.ViewModels.Tools
                 // The list is built on a worker thread and replaced with a sorted copy; because it
                 // is a new collection assigned before any binding sees it, no UI change
                 // notifications are raised from the background thread.
-                CurrenciesList = new ObservableCollection<CurrencyItem>(CurrenciesList.OrderBy(c => c.Name));
+                currencies = new ObservableCollection<CurrencyItem>(currencies.OrderBy(c => c.Name));
             });
 
-            return CurrenciesList;
+            return currencies;
         }
 
         public bool IsUseLocalCurrencySet
@@ -250,9 +250,9 @@ namespace Obleza.ViewModels.Tools
 
         private async Task DoRestoreOneDriveData()
         {
-            var message = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(AppResources.RestoreOneDriveString, AppResources.RestoreOneDriveMessageString, AppResources.YesString, AppResources.NoString);
+            var confirmed = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(AppResources.RestoreOneDriveString, AppResources.RestoreOneDriveMessageString, AppResources.YesString, AppResources.NoString);
 
-            if (!message)
+            if (!confirmed)
                 return;
 
             IsBusy = true;
@@ -317,11 +317,11 @@ namespace Obleza.ViewModels.Tools
             set => SetProperty(ref _isLoggedIn, value);
         }
 
-        bool _isloadingAccount;
+        bool _isLoadingAccount;
         public bool IsLoadingAccount
         {
-            get => _isloadingAccount;
-            set => SetProperty(ref _isloadingAccount, value);
+            get => _isLoadingAccount;
+            set => SetProperty(ref _isLoadingAccount, value);
         }
 
 
@@ -428,8 +428,7 @@ namespace Obleza.ViewModels.Tools
             if (IsPasswordSet && string.IsNullOrEmpty(SettingsService.Password))
             {
                 _isSettingPassword = true;
-                string path = $"{nameof(Views.ItemEdition.PasswordEditionPage)}";
-                await Shell.Current.GoToAsync(path);
+                await Shell.Current.GoToAsync(nameof(Views.ItemEdition.PasswordEditionPage));
             }
             else
             {
