@@ -14,7 +14,7 @@ namespace Obleza.ViewModels.UserControls
     {
         ObservableRangeCollection<AccountItemViewModel> _accounts;
         bool _showAccountSelector;
-        ICommand _selectAccountCommand, _closeselectAccountCommand, setSelectedAccountCommand;
+        ICommand _selectAccountCommand, _closeSelectAccountCommand, setSelectedAccountCommand;
         AccountItemViewModel _account;
 
         public ObservableRangeCollection<AccountItemViewModel> Accounts
@@ -42,8 +42,8 @@ namespace Obleza.ViewModels.UserControls
         }
 
         public ICommand CloseSelectAccountCommand =>
-            _closeselectAccountCommand
-            ?? (_closeselectAccountCommand = new Command(DoCloseSelectAccount));
+            _closeSelectAccountCommand
+            ?? (_closeSelectAccountCommand = new Command(DoCloseSelectAccount));
         void DoCloseSelectAccount()
         {
             ShowAccountSelector = false;
