@@ -31,12 +31,12 @@ namespace Obleza.Views.Detail
 		{
 			if (e.SelectedSeries != null && e.SelectedSeries.SelectedDataPointIndex >= 0)
 			{
-				var prestations = (e.SelectedSeries.ItemsSource as ObservableRangeCollection<ChartDataPoint>);
-				if (prestations != null)
+				var dataPoints = (e.SelectedSeries.ItemsSource as ObservableRangeCollection<ChartDataPoint>);
+				if (dataPoints != null)
 				{
 					try
 					{
-						var day = prestations
+						var day = dataPoints
 							.ElementAt(e.SelectedDataPointIndex)
 							.XValue;
 
@@ -61,9 +61,9 @@ namespace Obleza.Views.Detail
 								if (first != null)
 								{
 									// An empty group throws here and the error is only logged.
-									var currentPrestation = first[0];
+									var firstItem = first[0];
 
-									transactionsCollectionView.ScrollTo(currentPrestation, null, ScrollToPosition.Center, true);
+									transactionsCollectionView.ScrollTo(firstItem, null, ScrollToPosition.Center, true);
 								}
 							}
 						}

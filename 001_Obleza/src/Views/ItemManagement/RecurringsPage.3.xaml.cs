@@ -20,7 +20,7 @@ namespace Obleza.Views.ItemManagement
 		{
 			get
 			{
-				var dataTemplate = new DataTemplate(() =>
+				return new DataTemplate(() =>
 				{
 					var swipeView = new SwipeView();
 					// Drag moves the row content with the finger while the items are revealed,
@@ -158,8 +158,6 @@ namespace Obleza.Views.ItemManagement
 					swipeView.Content = mainGrid;
 					return swipeView;
 				});
-
-				return dataTemplate;
 			}
 		}
 

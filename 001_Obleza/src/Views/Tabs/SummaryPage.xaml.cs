@@ -22,7 +22,7 @@ namespace Obleza.Views.Tabs
 			BindableLayout.SetItemTemplate(budgetsLayout, CreateBudgetItemTemplate());
 
 			// The dictionary is found by matching the text of its source path.
-			var shellColors = Application.Current.Resources.MergedDictionaries.Where(md => md.Source.OriginalString.Contains("Styles/Colors.xaml")).FirstOrDefault();
+			var colorsDictionary = Application.Current.Resources.MergedDictionaries.Where(md => md.Source.OriginalString.Contains("Styles/Colors.xaml")).FirstOrDefault();
 
 			string settingColorTheme = string.Empty;
 			if (Application.Current.RequestedTheme == OSAppTheme.Dark)
@@ -37,12 +37,12 @@ namespace Obleza.Views.Tabs
 
 			// Without the merged colour dictionary the income and expense fields keep their
 			// existing values.
-			if (shellColors != null)
+			if (colorsDictionary != null)
 			{
 				// The key is built from the theme name, for example "ChartIncomeColor_Dark", so
 				// Colors.xaml must define both the _Light and _Dark variants.
-				this._incomeColor = (Color)shellColors[$"ChartIncomeColor_{ settingColorTheme }"];
-				this._expenseColor = (Color)shellColors[$"ChartExpenseColor_{ settingColorTheme }"];
+				this._incomeColor = (Color)colorsDictionary[$"ChartIncomeColor_{ settingColorTheme }"];
+				this._expenseColor = (Color)colorsDictionary[$"ChartExpenseColor_{ settingColorTheme }"];
 			}
 
 

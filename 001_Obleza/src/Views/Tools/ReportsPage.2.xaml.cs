@@ -79,7 +79,7 @@ namespace Obleza.Views.Tools
 			var categoriesSwitch = new Switch();
 			categoriesSwitch.SetBinding(Switch.IsToggledProperty, nameof(ReportsViewModel.IsCategoriesToggled), BindingMode.TwoWay);
 
-			var categoriesView = new CollectionView { ItemTemplate = new DataTemplate(() => new ad { parentValues = new object[] { this } }.LoadDataTemplate()) };
+			var categoriesView = new CollectionView { ItemTemplate = new DataTemplate(() => new CategoryItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate()) };
 			categoriesView.SetBinding(ItemsView.ItemsSourceProperty, nameof(ReportsViewModel.Categories), BindingMode.TwoWay);
 
 			var incomeTitle = new Label();
@@ -118,15 +118,15 @@ namespace Obleza.Views.Tools
 			expensePieChart.Series.Add(expenseSerie);
 			expensePieChart.SetBinding(VisualElement.HeightRequestProperty, nameof(ReportsViewModel.ExpenseHeightRequest), BindingMode.TwoWay);
 
-			expenseBaSeries = new BarSeries();
-			expenseBaSeries.SetBinding(ChartSeries.ItemsSourceProperty, nameof(ReportsViewModel.ExpenseSeries), BindingMode.TwoWay);
+			expenseBarSeries = new BarSeries();
+			expenseBarSeries.SetBinding(ChartSeries.ItemsSourceProperty, nameof(ReportsViewModel.ExpenseSeries), BindingMode.TwoWay);
 
 			var expenseBarChart = new SfChart
 			{
 				PrimaryAxis = new CategoryAxis(),
 				SecondaryAxis = new NumericalAxis()
 			};
-			expenseBarChart.Series.Add(expenseBaSeries);
+			expenseBarChart.Series.Add(expenseBarSeries);
 			expenseBarChart.SetBinding(VisualElement.HeightRequestProperty, nameof(ReportsViewModel.ExpenseHeightRequest), BindingMode.TwoWay);
 
 			var dataView = new CollectionView

@@ -14,7 +14,7 @@ namespace Obleza.Views.Tools
         private PieSeries incomeSerie;
         private PieSeries expenseSerie;
         private BarSeries incomeBarSeries;
-        private BarSeries expenseBaSeries;
+        private BarSeries expenseBarSeries;
 
         #region Constructors
 
@@ -85,7 +85,7 @@ namespace Obleza.Views.Tools
             // colour in the pie and bar charts. SfChart repeats the palette when a series has more
             // than 19 points.
             incomeSerie.ColorModel = new Syncfusion.SfChart.XForms.ChartColorModel() { Palette = Syncfusion.SfChart.XForms.ChartColorPalette.Custom, CustomBrushes = brushes };
-            expenseBaSeries.ColorModel = new Syncfusion.SfChart.XForms.ChartColorModel() { Palette = Syncfusion.SfChart.XForms.ChartColorPalette.Custom, CustomBrushes = brushes };
+            expenseBarSeries.ColorModel = new Syncfusion.SfChart.XForms.ChartColorModel() { Palette = Syncfusion.SfChart.XForms.ChartColorPalette.Custom, CustomBrushes = brushes };
             incomeBarSeries.ColorModel = new Syncfusion.SfChart.XForms.ChartColorModel() { Palette = Syncfusion.SfChart.XForms.ChartColorPalette.Custom, CustomBrushes = brushes };
             expenseSerie.ColorModel = new Syncfusion.SfChart.XForms.ChartColorModel() { Palette = Syncfusion.SfChart.XForms.ChartColorPalette.Custom, CustomBrushes = brushes };
         }

@@ -40,17 +40,17 @@ namespace Obleza.Views.UserControls
             var nextButton = new Button { Text = "Next" };
             nextButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NextStepCommand));
 
-            var firstManagementButton = new Button { Text = "Manage", CommandParameter = ManagementPage.Accounts };
-            firstManagementButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
+            var manageAccountsButton = new Button { Text = "Manage", CommandParameter = ManagementPage.Accounts };
+            manageAccountsButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
 
-            var secondManagementButton = new Button { Text = "Manage", CommandParameter = ManagementPage.Categories };
-            secondManagementButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
+            var manageCategoriesButton = new Button { Text = "Manage", CommandParameter = ManagementPage.Categories };
+            manageCategoriesButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
 
             var calendarButton = new Button { Text = "Calendar" };
             calendarButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToCalendarCommand));
 
-            var thirdManagementButton = new Button { Text = "Manage", CommandParameter = ManagementPage.Reminders };
-            thirdManagementButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
+            var manageRemindersButton = new Button { Text = "Manage", CommandParameter = ManagementPage.Reminders };
+            manageRemindersButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.NavigateToManagementCommand));
 
             var skipButton = new Button { Text = "Skip" };
             skipButton.SetBinding(Button.CommandProperty, nameof(BalancesViewModel.SkipCommand));
@@ -62,10 +62,10 @@ namespace Obleza.Views.UserControls
                     previousButton,
                     stepIndicator,
                     nextButton,
-                    firstManagementButton,
-                    secondManagementButton,
+                    manageAccountsButton,
+                    manageCategoriesButton,
                     calendarButton,
-                    thirdManagementButton,
+                    manageRemindersButton,
                     skipButton,
                 },
             };
