@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.ItemEdition {
 	public partial class RecurringEditionPage {
-		private sealed partial class bs {
+		private sealed partial class ExclusionItemTemplate {
 		/// <summary>
 		/// Builds one exclusion row: label in the star column, edit and delete buttons in the two
 		/// Auto columns. Each call returns a new Grid, so rows share no view instances.

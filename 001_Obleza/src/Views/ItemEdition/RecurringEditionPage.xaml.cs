@@ -8,10 +8,10 @@ namespace Obleza.Views.ItemEdition {
         public RecurringEditionPage() {
             // Loads the XAML layout; named elements stay null until this runs.
             InitializeComponent();
-            BindableLayout.SetItemTemplate(exclusionsLayout, new DataTemplate(() => new bs { parentValues = new object[] { exclusionsLayout, this } }.LoadDataTemplate()));
+            BindableLayout.SetItemTemplate(exclusionsLayout, new DataTemplate(() => new ExclusionItemTemplate { parentValues = new object[] { exclusionsLayout, this } }.LoadDataTemplate()));
         }
 
-        private sealed partial class bs {
+        private sealed partial class ExclusionItemTemplate {
             internal object[] parentValues;
         }
     }

@@ -127,7 +127,7 @@ namespace Obleza.Views.ItemEdition
 			{
 				SelectionMode = SelectionMode.Single,
 				ItemsLayout = LinearItemsLayout.Horizontal,
-				ItemTemplate = new DataTemplate(() => new bw { parentValues = new object[] { this } }.LoadDataTemplate())
+				ItemTemplate = new DataTemplate(() => new LoanItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate())
 			};
 			loanList.SetBinding(ItemsView.ItemsSourceProperty, nameof(TransactionEditionViewModel.Loans));
 			loanList.SetBinding(SelectableItemsView.SelectedItemProperty, nameof(TransactionEditionViewModel.Recurring), BindingMode.TwoWay);

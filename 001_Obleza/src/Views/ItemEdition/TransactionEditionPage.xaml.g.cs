@@ -13,7 +13,7 @@ namespace Obleza.Views.ItemEdition
 {
 	public partial class TransactionEditionPage : InitializableContentPage
 	{
-		private sealed partial class bw
+		private sealed partial class LoanItemTemplate
 		{
 			internal object[] parentValues;
 
@@ -89,7 +89,7 @@ namespace Obleza.Views.ItemEdition
 				namespaceResolver.Add("cc", "clr-namespace:Obleza.CustomControls");
 				namespaceResolver.Add("enum", "clr-namespace:Obleza.Contracts.Enums");
 				namespaceResolver.Add("datadisplay", "clr-namespace:Obleza.ViewModels.DataDisplay");
-				serviceProvider.Add(typeof(IXamlTypeResolver), new XamlTypeResolver(namespaceResolver, typeof(bw).Assembly));
+				serviceProvider.Add(typeof(IXamlTypeResolver), new XamlTypeResolver(namespaceResolver, typeof(LoanItemTemplate).Assembly));
 				serviceProvider.Add(typeof(IXmlLineInfoProvider), new XmlLineInfoProvider(new XmlLineInfo(line, position)));
 
 				return extension.ProvideValue(serviceProvider);

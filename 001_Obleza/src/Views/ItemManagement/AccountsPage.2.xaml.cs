@@ -123,7 +123,7 @@ namespace Obleza.Views.ItemManagement
                 Footer = new Grid { HeightRequest = 58 },
                 GroupHeaderTemplate = CreateGroupHeaderTemplate(),
                 GroupFooterTemplate = CreateGroupFooterTemplate(),
-                ItemTemplate = new DataTemplate(() => new bf { parentValues = new object[] { this } }.LoadDataTemplate())
+                ItemTemplate = new DataTemplate(() => new AccountItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate())
             };
             Grid.SetRow(collectionView, 2);
             collectionView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("AccountGroups"));

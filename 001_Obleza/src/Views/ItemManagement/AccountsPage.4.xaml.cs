@@ -10,7 +10,7 @@ namespace Obleza.Views.ItemManagement {
 
     public partial class AccountsPage : Obleza.Helpers.InitializableContentPage {
 
-        private sealed partial class bf {
+        private sealed partial class AccountItemTemplate {
 
             internal object[] parentValues;
 

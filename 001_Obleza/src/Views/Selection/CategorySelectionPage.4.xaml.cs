@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Obleza.Views.Selection {
     public partial class CategorySelectionPage : InitializableContentPage {
-        private sealed partial class ax {
+        private sealed partial class CategoryGroupHeaderTemplate {
             internal object[] parentValues;
 
             internal object LoadDataTemplate() {

@@ -19,7 +19,7 @@ using XF = Xamarin.Forms;
       this.InitializeComponent();
 
       this.transactionTypesView.ItemTemplate = this.CreateTransactionTypeTemplate();
-      this.categoriesView.GroupHeaderTemplate = new XF::DataTemplate(() => new ax { parentValues = new object[] { this } }.LoadDataTemplate());
+      this.categoriesView.GroupHeaderTemplate = new XF::DataTemplate(() => new CategoryGroupHeaderTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
       this.categoriesView.ItemTemplate = new XF::DataTemplate(() => new CategoryItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
     }
 

@@ -7,7 +7,7 @@ namespace Obleza.Views.Tools
 {
     public partial class ReportsPage : InitializableContentPage
     {
-        private sealed partial class ad
+        private sealed partial class CategoryItemTemplate
         {
             internal object[] parentValues;
 

@@ -3,7 +3,7 @@
 namespace Obleza.Views.UserControls {
     public partial class BudgetSampleView : global::Xamarin.Forms.ContentView {
         
-        private sealed partial class k {
+        private sealed partial class ManageBudgetItemTemplate {
             /// <summary>
             /// Builds one complete row each time it is called and returns the outer grid as the
             /// template content. Every call creates new elements, bindings and a new name scope, so
@@ -616,7 +616,7 @@ return build_Grid_22;
                 namespaceResolver.Add("viewmodels", "clr-namespace:Obleza.ViewModels.ItemManagement");
                 namespaceResolver.Add("datadisplay", "clr-namespace:Obleza.ViewModels.DataDisplay");
                 namespaceResolver.Add("pb", "clr-namespace:Syncfusion.XForms.ProgressBar;assembly=Syncfusion.SfProgressBar.XForms");
-                serviceProvider.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(namespaceResolver, global::System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(BudgetSampleView.k)).Assembly));
+                serviceProvider.Add(typeof(global::Xamarin.Forms.Xaml.IXamlTypeResolver), new global::Xamarin.Forms.Xaml.Internals.XamlTypeResolver(namespaceResolver, global::System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(BudgetSampleView.ManageBudgetItemTemplate)).Assembly));
                 // The line and position given here are only for error reporting. They have no
                 // effect on the value that is returned.
                 serviceProvider.Add(typeof(global::Xamarin.Forms.Xaml.IXmlLineInfoProvider), new global::Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new global::Xamarin.Forms.Xaml.XmlLineInfo(line, position)));

@@ -5,7 +5,7 @@ namespace Obleza.Views.UserControls {
     
     public partial class BudgetSampleView : global::Xamarin.Forms.ContentView {
         
-        private sealed partial class m {
+        private sealed partial class VisualizeBudgetItemTemplate {
             
             /// <summary>
             /// Builds one budget card as a fresh element tree on every call, so each templated item

@@ -14,20 +14,20 @@ namespace Obleza.Views.UserControls
 
         private object LoadManageBudgetTemplate()
         {
-            return new k { parentValues = new object[] { this } }.LoadDataTemplate();
+            return new ManageBudgetItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
         }
 
         private object LoadVisualizeBudgetTemplate()
         {
-            return new m { parentValues = new object[] { this } }.LoadDataTemplate();
+            return new VisualizeBudgetItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
         }
 
-        private sealed partial class k
+        private sealed partial class ManageBudgetItemTemplate
         {
             internal object[] parentValues;
         }
 
-        private sealed partial class m
+        private sealed partial class VisualizeBudgetItemTemplate
         {
             internal object[] parentValues;
         }
