@@ -14,7 +14,7 @@ namespace Obleza.Views.Tools
 
         public OverduePage()
         {
-            // Builds the layout (the generated code in OverduePage.2); named elements stay null until this runs.
+            // Builds the layout (the generated code in OverduePage.Layout); named elements stay null until this runs.
             InitializeComponent();
         }
 

@@ -9,7 +9,7 @@ namespace Obleza.Views.UserControls
     {
         public LoanSampleView()
         {
-            // Builds the layout in code (LoanSampleView.2); the loan rows are SampleLoanItemView.
+            // Builds the layout in code (LoanSampleView.Layout); the loan rows are SampleLoanItemView.
             InitializeComponent();
         }
 
