@@ -1,9 +1,26 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
 
 namespace Obleza.Helpers
 {
     public static class ImagesHelper
     {
+        /// <summary>
+        /// Reads a picked image into an array of the stream's length, until the array is filled or
+        /// the stream ends: one read may return fewer bytes than asked for.
+        /// </summary>
+        public static async Task<byte[]> ReadImageDataAsync(Stream imageData)
+        {
+            var imageByteArray = new byte[imageData.Length];
+            int offset = 0, read;
+            while (offset < imageByteArray.Length && (read = await imageData.ReadAsync(imageByteArray, offset, imageByteArray.Length - offset)) > 0)
+            {
+                offset += read;
+            }
+            return imageByteArray;
+        }
+
         /// <summary>
         /// Keys are the stored image indexes of accounts; changing a key changes the image of saved
         /// data.

@@ -135,13 +135,7 @@ namespace Obleza.ViewModels.ItemManagement
                 //Proceed only if size is allowable, or user OK'ed it.
                 if (shouldAdd)
                 {
-                    byte[] imageByteArray = new byte[imageData.Length];
-                    int offset = 0, read;
-                    while (offset < imageByteArray.Length && (read = await imageData.ReadAsync(imageByteArray, offset, imageByteArray.Length - offset)) > 0)
-                    {
-                        offset += read;
-                    }
-                    image.ImageData = imageByteArray;
+                    image.ImageData = await ImagesHelper.ReadImageDataAsync(imageData);
                     image.ImageIndex = await GetNextImageIndex();
                     image.ImageFormat = fileType;
                     // Images added on this screen are always account images, so they use the
@@ -183,13 +177,7 @@ namespace Obleza.ViewModels.ItemManagement
 
                     //open the file for reading
                     var imageData = await fileData.OpenReadAsync();
-                    byte[] imageByteArray = new byte[imageData.Length];
-                    int offset = 0, read;
-                    while (offset < imageByteArray.Length && (read = await imageData.ReadAsync(imageByteArray, offset, imageByteArray.Length - offset)) > 0)
-                    {
-                        offset += read;
-                    }
-                    image.ImageData = imageByteArray;
+                    image.ImageData = await ImagesHelper.ReadImageDataAsync(imageData);
 
                     //update sync flag
                     image.IsSynced = false;

@@ -152,15 +152,7 @@ namespace Obleza.ViewModels.ItemManagement
                 
                 if (shouldAdd)
                 {
-                    var imageByteArray = new byte[imageData.Length];
-                    // The array is sized to the full stream length and read until it is filled
-                    // or the stream ends.
-                    int offset = 0, read;
-                    while (offset < imageByteArray.Length && (read = await imageData.ReadAsync(imageByteArray, offset, imageByteArray.Length - offset)) > 0)
-                    {
-                        offset += read;
-                    }
-                    image.ImageData = imageByteArray;
+                    image.ImageData = await ImagesHelper.ReadImageDataAsync(imageData);
 
                     // The index is fetched only after the user confirms, so declined picks never
                     // take an index.
@@ -207,13 +199,7 @@ namespace Obleza.ViewModels.ItemManagement
                     var image = await GlobalData.ImageDatabaseService.GetImageAsync(vm.ImageIndex, false) as ImageItem;
                     var imageData = await fileData.OpenReadAsync();
 
-                    var imageByteArray = new byte[imageData.Length];
-                    int offset = 0, read;
-                    while (offset < imageByteArray.Length && (read = await imageData.ReadAsync(imageByteArray, offset, imageByteArray.Length - offset)) > 0)
-                    {
-                        offset += read;
-                    }
-                    image.ImageData = imageByteArray;
+                    image.ImageData = await ImagesHelper.ReadImageDataAsync(imageData);
                     // Marks the changed image as unsynced so the pending-sync legend appears after
                     // the reload.
                     image.IsSynced = false;

@@ -151,17 +151,7 @@ namespace Obleza.ViewModels.Selection
                         //Proceed only if size is allowable, or user OK'ed it.
                         if (shouldAdd)
                         {
-                            byte[] imageByteArray = new byte[imageData.Length];
-                            // The whole stream is read into a buffer of the stream's length, and
-                            // the length is cast to int.
-                            int totalRead = 0;
-                            while (totalRead < imageByteArray.Length)
-                            {
-                                int bytesRead = await imageData.ReadAsync(imageByteArray, totalRead, imageByteArray.Length - totalRead);
-                                if (bytesRead == 0) { break; }
-                                totalRead += bytesRead;
-                            }
-                            image.ImageData = imageByteArray;
+                            image.ImageData = await ImagesHelper.ReadImageDataAsync(imageData);
                             // The index comes from the account or category sequence, depending on
                             // whether IsAccount is non-null. IsAccountImage below tests for
                             // non-empty instead, so an empty string picks the account index while
