@@ -208,7 +208,6 @@ namespace Obleza.Helpers.ModelHelpers
         /// </summary>
         public static async Task<DateTime> GetNextPaymentAsync(RecurringItem loan)
         {
-            DateTime date = DateTime.Now;
             DateTime nextDate = DateTime.Now;
 
             await Task.Run(() =>
@@ -234,7 +233,7 @@ namespace Obleza.Helpers.ModelHelpers
 
                     // Steps from the initial date by the period until it reaches the end date; a
                     // FrequencyDays of 0 or less never moves forward here.
-                    while ((initialDate.Month <= date.Month || initialDate.Year <= date.Year) && initialDate.Date < endDate)
+                    while (initialDate.Date < endDate)
                     {
                         initialDate = initialDate.AddDays(daysPeriod);
                     }
