@@ -340,8 +340,15 @@ namespace Obleza.Helpers
         {
             IsLoadingLoggedAccount = true;
 
-            // Check if the user is logged in
-            await GlobalData.OneDriveService.InitAsync(false);
+            try
+            {
+                // Check if the user is logged in
+                await GlobalData.OneDriveService.InitAsync(false);
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
+            }
 
             // Send message
             var messageArgs = new LoggedAccountMessage()
@@ -372,8 +379,8 @@ namespace Obleza.Helpers
         }
 
         /// <summary>
-        /// _processingSync blocks overlapping ticks while the login check runs; IsSyncing blocks
-        /// them while a sync runs on the main thread.
+        /// _processingSync blocks overlapping ticks while the login check, the sync check and the
+        /// sync run; IsSyncing blocks them while a sync runs on the main thread.
         /// </summary>
         private static async Task<bool> OnSyncTimerTickAsync()
         {
@@ -386,10 +393,9 @@ namespace Obleza.Helpers
                     await GlobalData.OneDriveService.InitAsync(false);
                     if (GlobalData.OneDriveService.IsLoggedIn)
                     {
-                        // The sync itself is queued to the main thread and not awaited, so
-                        // _processingSync is cleared before the sync begins; IsSyncing then guards
-                        // it.
-                        Device.BeginInvokeOnMainThread(async () =>
+                        // The check and the sync run on the main thread and are awaited, so
+                        // _processingSync stays set until they end.
+                        await Device.InvokeOnMainThreadAsync(async () =>
                         {
                             var syncInfo = await SyncService.IsSyncNeeded();
 

@@ -39,6 +39,7 @@ namespace Obleza.Views.UserControls
             wrap = new WrapLayoutView();
             BindableLayout.SetItemsSource(wrap, null);
             wrap.SetBinding(BindableLayout.ItemsSourceProperty, nameof(CalendarItemViewModel.Reminders));
+            BindableLayout.SetItemTemplate(wrap, new DataTemplate(LoadDataTemplate));
 
             var dayNumberLabel = new Label();
             dayNumberLabel.SetBinding(Label.TextProperty, nameof(CalendarItemViewModel.DayNumber));
